@@ -1,0 +1,135 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+namespace Snaker
+{
+    public class LuckyDrawUIManager : MonoBehaviour
+    {
+        public Transform boxTrans;
+        public Transform downBoxTrans;
+        public Transform decorationTrans;
+        public TweenMain[] openBoxTm;
+        public SnakerSkin[] snakerSkins;
+        public Text boxStateTxt;
+        public Image lightImg;
+        public CoinDataUI coinDataUI;
+
+        bool hasOpen = false;
+        bool firstTime = true;
+
+        private void OnEnable()
+        {
+            hasOpen = false;
+            boxStateTxt.text = "开启宝箱";
+            lightImg.color = new Color(1, 1, 1, 0);
+            foreach (var item in openBoxTm)
+            {
+                if (item.GetType() == typeof(TweenPos))
+                {
+                    item.transform.localPosition = ((TweenPos)item).from;
+                }
+                else if (item.GetType() == typeof(TweenScale))
+                {
+                    item.transform.localScale = ((TweenScale)item).from;
+                }
+            }
+            decorationTrans.SetParent(boxTrans.parent);
+            StartCoroutine("WaitForOpenBox");
+        }
+        IEnumerator ShakeBox(System.Action onFinish = null)
+        {
+            float t = 0;
+            while (t < 6)
+            {
+                // t grows 10 per second and the loop ends at 6, so one shake lasts about 0.6 s;
+                // PingPong turns t into a tilt of -5 to 5 degrees, giving three full swings.
+                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
+                t += Time.deltaTime * 10;
+                yield return 0;
+            }
+            boxTrans.transform.localEulerAngles = Vector3.zero;
+            if (onFinish != null) onFinish();
+        }
+        void Update()
+        {
+            if (!hasOpen)
+            {
+                if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Submit") || Input.GetKeyDown(KeyCode.Return) || Input.GetButtonDown("Fire1"))
+                {
+                    Open();
+                }
+            }
+        }
+        void Open()
+        {
+            float hideDelayTime = 2;
+            Singleton<AudioManager>.Instance.PlayOK();
+            // Once set, Update no longer calls Open while this screen stays enabled.
+            hasOpen = true;
+            // Stopping by name works only because the coroutine was started by name.
+            StopCoroutine("WaitForOpenBox");
+            boxTrans.transform.rotation = Quaternion.identity;
+            decorationTrans.SetParent(downBoxTrans);
+            boxStateTxt.text = "恭喜获得";
+            for (int i = 0; i < snakerSkins.Length; i++)
+            {
+                // Values below 4 out of 0 to 10 give a skin, so about 40% skins and 60% heads.
+                float r = Random.Range(0, 10F);
+                if (r < 4)
+                {
+                    SnakerData s = GameData.GetLuckyDrawSnaker();
+                    snakerSkins[i].SetSnakerInLuckyDraw(s);
+                    if (GameData.CheckSnakerIsOwner(s.id))//如已拥有
+                    {
+                        GameData.GameCoin += GameData.qualityValue[s.quality];
+                        coinDataUI.UpdateCoin();
+                        // The screen stays open longer when coins were given for a skin already
+                        // owned.
+                        hideDelayTime = 4;
+                    }
+                    else
+                    {
+                        GameData.AddSnaker(s.id);
+                    }
+                }
+                else
+                {
+                    var h = GameData.GetLuckyDrawHead();
+                    snakerSkins[i].SetHeadInLuckyDraw(h);
+                    GameData.AddHead(h.id);
+                }
+            }
+            foreach (var item in openBoxTm)
+            {
+                // Tweens are rewound only on later openings. OnEnable has already put each
+                // TweenPos and TweenScale back to its start values.
+                if (!firstTime) item.ResetToBeginning();
+                item.Play();
+            }
+            firstTime = false;
+            GameData.BoxCount--;
+            Invoke("HideLuckyDraw", hideDelayTime);
+        }
+        IEnumerator WaitForOpenBox()
+        {
+            // Three shakes start 1.5 s apart, so the box waits about 4.5 s and then resolves by
+            // itself. In a match it closes without opening.
+            for (int i = 0; i < 3; i++)
+            {
+                StartCoroutine(ShakeBox());
+                yield return new WaitForSeconds(1.5F);
+            }
+            if (Singleton<GameManager>.Instance.inGame)
+            {
+                HideLuckyDraw();
+            }
+            else
+                Open();
+        }
+        void HideLuckyDraw()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

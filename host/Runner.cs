@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using BraroZa;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Plays Unity's part for one game: builds its first scene through the game's scene builder,
+    /// runs the frame loop and carries out the host commands (see README).
+    /// </summary>
+    public class Runner
+    {
+        /// <summary>Each game: what registers its scenes and resources, and its first scene.</summary>
+        public static readonly Dictionary<string, (Action register, string firstScene)> Games = new Dictionary<string, (Action, string)>
+        {
+            { "FiveGame", (Scenes.FiveGame.Register, "FiveGame") },
+        };
+
+        public bool Quit { get { return Engine.QuitRequested; } }
+
+        public Runner(string game, int seed = 0)
+        {
+            if (!Games.ContainsKey(game)) throw new ArgumentException("Unknown game " + game + "; one of: " + string.Join(", ", Games.Keys));
+            Engine.Reset();
+            UnityEngine.Random.InitState(seed);
+            Games[game].register();
+            Engine.LoadSceneNow(Games[game].firstScene);
+            Engine.Frame();
+        }
+
+        static void Say(string line) { Console.WriteLine(line); }
+
+        public void Wait(float seconds)
+        {
+            int frames = Mathf.RoundToInt(seconds / Engine.FrameTime);
+            for (int i = 0; i < frames && !Quit; i++) Engine.Frame();
+        }
+
+        /// <summary>A key or button is down for one frame and up the next.</summary>
+        public void Key(string name)
+        {
+            Input.Press(name);
+            Engine.Frame();
+            Input.Release(name);
+            Engine.Frame();
+        }
+
+        static GameObject Named(string name)
+        {
+            var go = GameObject.Find(name);
+            if (go == null) throw new ArgumentException("No active object named " + name);
+            return go;
+        }
+
+        /// <summary>Button.onClick, else the pointer-click handlers (an EventTrigger), else OnMouseDown.</summary>
+        public void Click(string name)
+        {
+            var go = Named(name);
+            var button = go.GetComponent<Button>();
+            if (button != null)
+            {
+                if (!button.interactable) { Say("(" + name + " is not interactable)"); return; }
+                if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(go);
+                button.OnPointerClick(new PointerEventData());
+            }
+            else if (EventSystem.Handlers<IPointerClickHandler>(go).Length > 0)
+            {
+                foreach (var h in EventSystem.Handlers<IPointerClickHandler>(go)) h.OnPointerClick(new PointerEventData());
+            }
+            else go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            Engine.Frame();
+        }
+
+        public void Select(string name)
+        {
+            EventSystem.current.SetSelectedGameObject(Named(name));
+            Engine.Frame();
+        }
+
+        static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+        /// <summary>Every active Text as path: text, the selected object and the shown UI groups.</summary>
+        public List<string> Show()
+        {
+            var lines = new List<string>();
+            foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add(PathOf(text.transform) + ": " + text.text);
+            var selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+            lines.Add("selected: " + (selected != null ? selected.name : "none"));
+            foreach (var manager in UnityEngine.Object.FindObjectsOfType<UIGroupManager>())
+            {
+                var shown = manager.myUIGroupsList.Where(g => g.objects.Length > 0 && g.objects.All(o => o != null && o.activeInHierarchy)).Select(g => g.key);
+                lines.Add("groups: " + string.Join(", ", shown));
+            }
+            return lines;
+        }
+
+        /// <summary>Carries out one command line; false once the program is to end.</summary>
+        public bool Execute(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            try
+            {
+                switch (parts[0])
+                {
+                    case "wait": Wait(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
+                    case "key": Key(parts[1]); break;
+                    case "axis": Input.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); Say("axis " + parts[1] + " = " + parts[2]); break;
+                    case "click": Say("click " + parts[1]); Click(parts[1]); break;
+                    case "select": Say("select " + parts[1]); Select(parts[1]); break;
+                    case "show": foreach (var l in Show()) Say(l); break;
+                    case "prefs": foreach (var p in PlayerPrefs.All()) Say(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
+                    case "quit": PlayerPrefs.Save(); return false;
+                    default: Say("unknown command: " + parts[0]); break;
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Say("error: " + e.Message);
+            }
+            if (Quit)
+            {
+                PlayerPrefs.Save();
+                return false;
+            }
+            return true;
+        }
+    }
+}

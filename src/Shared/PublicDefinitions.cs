@@ -1,0 +1,37 @@
+using System;
+
+namespace PublicDefinitions
+{
+    /// <summary>
+    /// One game's phase: before play, in play, over, or paused. The games name each phase in
+    /// their own words, so every name is kept as an alias of its phase.
+    /// </summary>
+    [Serializable]
+    public class GameStateClass
+    {
+        public enum GameState
+        {
+            None = 0, STATELESS = 0, Ready = 0, LoadLevel = 0,
+            Start = 1, Gameing = 1, InGame = 1, GAME = 1, PLAYING = 1, Playing = 1, InPlay = 1, Operating = 1,
+            End = 2, GameOver = 2, GameState_GameOver = 2, PlayCompleted = 2, Win = 2,
+            GameState_Pause = 3
+        }
+
+        public GameState CurState = GameState.None;
+
+        public GameStateClass()
+        {
+        }
+
+        /// <summary>Before play goes into play, play (or pause) ends the game, and over stays over.</summary>
+        public void EnterToNextState()
+        {
+            CurState = CurState == GameState.None ? GameState.Start : GameState.End;
+        }
+
+        public bool CheckIsInGame()
+        {
+            return CurState == GameState.Start;
+        }
+    }
+}

@@ -1,0 +1,153 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): not
+// Unity. Graphics only hold what the scripts set; Button, EventTrigger and EventSystem pass
+// clicks and selection on to their handlers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        /// <summary>An inspector-wired call: a method of a target object, kept on Instantiate.</summary>
+        protected readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+
+        public void AddPersistentListener(Object target, string methodName) { persistent.Add(new KeyValuePair<Object, string>(target, methodName)); }
+
+        internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
+        {
+            var clone = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (var p in persistent)
+            {
+                Object target;
+                clone.persistent.Add(new KeyValuePair<Object, string>(map.TryGetValue(p.Key, out target) ? target : p.Key, p.Value));
+            }
+            return clone;
+        }
+
+        protected void InvokePersistent(object arg, bool hasArg)
+        {
+            foreach (var p in persistent.ToArray())
+            {
+                if (p.Key == null) continue;
+                var target = p.Key as MonoBehaviour;
+                var m = Engine.FindMessage(p.Key.GetType(), p.Value.Split(':')[0]);
+                if (m == null) throw new MissingMethodException(p.Key.GetType().Name + "." + p.Value);
+                var parts = p.Value.Split(':');
+                object[] args = m.GetParameters().Length == 0 ? null
+                    : new[] { parts.Length > 1 ? Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : arg };
+                try { m.Invoke(p.Key, args); }
+                catch (System.Reflection.TargetInvocationException e) { Engine.Report(e.InnerException); }
+            }
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) { calls.Add(call); }
+        public void RemoveListener(UnityAction call) { calls.Remove(call); }
+        public void RemoveAllListeners() { calls.Clear(); }
+        public void Invoke()
+        {
+            InvokePersistent(null, false);
+            foreach (var c in calls.ToArray()) c();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData { }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        void OnEnable() { current = this; }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (selected == currentSelectedGameObject) return;
+            var old = currentSelectedGameObject;
+            currentSelectedGameObject = selected;
+            foreach (var h in Handlers<IDeselectHandler>(old)) h.OnDeselect(new BaseEventData());
+            foreach (var h in Handlers<ISelectHandler>(selected)) h.OnSelect(new BaseEventData());
+        }
+
+        /// <summary>As Unity's ExecuteEvents: only an active object's enabled handlers get an event.</summary>
+        public static T[] Handlers<T>(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return new T[0];
+            return go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+        }
+    }
+
+    /// <summary>Every handler of Unity's EventTrigger, each a virtual that does nothing here.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler, ISelectHandler, IDeselectHandler
+    {
+        public virtual void OnPointerClick(PointerEventData eventData) { }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnUpdateSelected(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
+    }
+}

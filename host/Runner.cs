@@ -15,11 +15,10 @@ namespace Host
     /// </summary>
     public class Runner
     {
-        /// <summary>Each game: what registers its scenes and resources, and its first scene.</summary>
-        public static readonly Dictionary<string, (Action register, string firstScene)> Games = new Dictionary<string, (Action, string)>
-        {
-            { "FiveGame", (Scenes.FiveGame.Register, "FiveGame") },
-        };
+        /// <summary>Each game is a class in Host.Scenes with Register (its scenes and resources) and FirstScene.</summary>
+        public static readonly Dictionary<string, Type> Games = typeof(Runner).Assembly.GetTypes()
+            .Where(t => t.Namespace == "Host.Scenes" && t.GetField("FirstScene") != null)
+            .ToDictionary(t => t.Name, t => t);
 
         public bool Quit { get { return Engine.QuitRequested; } }
 
@@ -28,8 +27,8 @@ namespace Host
             if (!Games.ContainsKey(game)) throw new ArgumentException("Unknown game " + game + "; one of: " + string.Join(", ", Games.Keys));
             Engine.Reset();
             UnityEngine.Random.InitState(seed);
-            Games[game].register();
-            Engine.LoadSceneNow(Games[game].firstScene);
+            Games[game].GetMethod("Register").Invoke(null, null);
+            Engine.LoadSceneNow((string)Games[game].GetField("FirstScene").GetValue(null));
             Engine.Frame();
         }
 

@@ -10,6 +10,8 @@ namespace Host.Scenes
     /// and the sounds, with the buttons wired as the scene wires them.</summary>
     public static class FiveGame
     {
+        public const string FirstScene = "FiveGame";
+
         public static void Register()
         {
             Engine.RegisterScene("FiveGame", BuildScene);

@@ -1,16 +1,21 @@
 // Stand-in for the Umeng analytics SDK (Umeng.Analytics, Umeng.GA): not the SDK. Each call only
 // logs the event; nothing is sent anywhere.
+using UnityEngine;
+
 namespace Umeng
 {
     public class Analytics
     {
-        public static void StartWithAppKeyAndChannelId(string appKey, string channelId)
-        {
-            UnityEngine.Debug.Log("Umeng: start (" + channelId + ")");
-        }
+        public static void StartWithAppKeyAndChannelId(string appKey, string channelId) { Debug.Log("Umeng: start (" + channelId + ")"); }
+        public static void SetLogEnabled(bool value) { Debug.Log("Umeng: log " + value); }
+        public static void Event(string eventId, string label) { Debug.Log("Umeng: event " + eventId + " " + label); }
     }
 
     public class GA : Analytics
     {
+        public static void StartLevel(string level) { Debug.Log("Umeng: start level " + level); }
+        public static void FinishLevel(string level) { Debug.Log("Umeng: finish level " + level); }
+        public static void FailLevel(string level) { Debug.Log("Umeng: fail level " + level); }
+        public static void SetUserLevel(int level) { Debug.Log("Umeng: user level " + level); }
     }
 }

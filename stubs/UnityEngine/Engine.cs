@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static int suspended;
         static string pendingScene;
+        static AsyncOperation pendingLoad;
 
         /// <summary>Every exception a message threw, as Unity logs them and goes on.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -37,7 +38,7 @@ namespace UnityEngine
         {
             roots.Clear(); all.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             pendingDestroy.Clear(); sceneBuilders.Clear(); Exceptions.Clear();
-            pendingScene = null; QuitRequested = false; ActiveScene = ""; suspended = 0;
+            pendingScene = null; pendingLoad = null; QuitRequested = false; ActiveScene = ""; suspended = 0;
             Time.Reset(); Input.Clear(); Resources.Clear();
             AudioListener.volume = 1f; EventSystems.EventSystem.current = null;
             Random.InitState(0);
@@ -66,10 +67,11 @@ namespace UnityEngine
                 if (!before.Contains(root) && root.activeInHierarchy) ActiveChanged(root, true);
         }
 
-        internal static void RequestScene(string name)
+        internal static AsyncOperation RequestScene(string name)
         {
             if (!sceneBuilders.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded");
             pendingScene = name;
+            return pendingLoad = new AsyncOperation();
         }
 
         /// <summary>Makes a prefab: an object outside the scene that only Instantiate copies.</summary>
@@ -286,6 +288,7 @@ namespace UnityEngine
                 var name = pendingScene;
                 pendingScene = null;
                 LoadSceneNow(name);
+                pendingLoad.isDone = true;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (Time, Input, Debug, Application, Screen): not Unity. Time advances
+// Stand-in for the Unity engine (Time, Input, KeyCode, Debug, Application, Screen): not Unity. Time advances
 // by the host's fixed frames; Input holds what the host or a test set for the current frame.
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace UnityEngine
         public static void LogError(object message) { Emit("Error: " + message); }
     }
 
-    public static class Application
+    public static partial class Application
     {
         public static void Quit()
         {

@@ -30,7 +30,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         public static string ActiveScene { get; internal set; } = "";
 
-        /// <summary>Physics stand-ins add their fixed step here.</summary>
+        /// <summary>Physics stand-ins add their fixed step here (once: Reset keeps it).</summary>
         public static event Action FixedStep;
 
         /// <summary>Forgets every object, scene and setting, as a new run of the program; PlayerPrefs stay.</summary>
@@ -42,11 +42,11 @@ namespace UnityEngine
             Time.Reset(); Input.Clear(); Resources.Clear();
             AudioListener.volume = 1f; EventSystems.EventSystem.current = null;
             Random.InitState(0);
-            FixedStep = null;
-            ResetExtra();
+            Resetting?.Invoke();
         }
 
-        static partial void ResetExtra();
+        /// <summary>Stand-ins with state of their own clear it here on Reset.</summary>
+        public static event Action Resetting;
 
         public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
 

@@ -52,10 +52,9 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { axes[name] = value; }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Clear() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); ClearExtra(); }
-        static partial void ClearExtra();
+        internal static void Clear() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); }
 
-        static string Key(KeyCode k) { return k == (KeyCode)10 ? "10" : k.ToString(); }
+        static string Key(KeyCode k) { return k.ToString(); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(Key(key)); }
         public static bool GetKey(KeyCode key) { return held.Contains(Key(key)); }

@@ -8,7 +8,7 @@ public class UFO : MonoBehaviour
 {
     public const float cFlyingSpeed = 13f;
     public const float cSpinningSpeed = 150f;
-    public Player player;
+    public CrossyRoad.Player player;
     public Transform spinTr;
 
     void OnEnable()

@@ -56,6 +56,7 @@ namespace CrossyRoad
             // The screen is hidden before play resumes. The count is bumped only after a
             // successful revive, so the label shows the next price.
             gameObject.SetActive(false);
+            Singleton<GameCtrl>.Instance.ufo.gameObject.SetActive(false);
             Singleton<GameCtrl>.Instance.gameState.CurState = PublicDefinitions.GameStateClass.GameState.PLAYING;
             Singleton<Player>.Instance.PlayerResurgence();
             ++ResurgenceCount;

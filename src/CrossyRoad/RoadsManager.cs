@@ -54,7 +54,7 @@ namespace CrossyRoad
             });
             foreach (var obj in needToRecycleObjs)
             {
-                obstaclePool.Push(obj);
+                obj.RecycleObstacle();
             }
 
             // Starts at generatedRoadIndex + 1, so random lanes continue right after the grass.

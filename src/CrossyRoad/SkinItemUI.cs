@@ -189,12 +189,12 @@ namespace CrossyRoad
         {
             // The draw result is shown for one second, then turned over. The 0.3 s wait is assumed
             // to match the tween so the rotation can be snapped back before the face is swapped.
-            yield return new WaitForSeconds(1);
+            yield return new WaitForSecondsRealtime(1);
 
             tr.ResetToBeginning();
             tr.Play();
 
-            yield return new WaitForSeconds(0.3f);
+            yield return new WaitForSecondsRealtime(0.3f);
             tr.transform.localEulerAngles = tr.from;
             Singleton<EffectManager>.Instance.PlayEffect("StarEffect", transform, Vector3.zero);
 

@@ -97,17 +97,17 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>Every handler of Unity's EventTrigger, each a virtual that does nothing here.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerClickHandler, ISelectHandler, IDeselectHandler
+    /// <summary>Every handler of Unity's EventTrigger, each a virtual that runs its triggers' entries.</summary>
+    public partial class EventTrigger : MonoBehaviour, IPointerClickHandler, ISelectHandler, IDeselectHandler
     {
-        public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnSelect(BaseEventData eventData) { }
-        public virtual void OnUpdateSelected(BaseEventData eventData) { }
-        public virtual void OnDeselect(BaseEventData eventData) { }
+        public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
+        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
+        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
+        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+        public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
+        public virtual void OnUpdateSelected(BaseEventData eventData) { Execute(EventTriggerType.UpdateSelected, eventData); }
+        public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
     }
 }
 
@@ -120,7 +120,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
-    public class Image : Graphic
+    public partial class Image : Graphic
     {
         public Sprite sprite;
     }
@@ -135,7 +135,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Selectable : UIBehaviour
+    public partial class Selectable : UIBehaviour
     {
         public bool interactable = true;
     }

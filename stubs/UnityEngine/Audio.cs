@@ -2,7 +2,7 @@
 // scripts set and read; nothing is played or drawn.
 namespace UnityEngine
 {
-    public class AudioSource : Behaviour
+    public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;

@@ -1,0 +1,60 @@
+// Stand-in for Unity's UI pieces that CrossyRoad uses (Outline, Selectable.targetGraphic,
+// EventTrigger entries, UnityEvent<T0>): not Unity. They hold what the scripts set; an
+// EventTrigger runs the entries wired for the event it receives.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(arg0, true);
+            foreach (var c in calls.ToArray()) c(arg0);
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, UpdateSelected = 8, Select, Deselect }
+
+    public partial class EventTrigger
+    {
+        [Serializable]
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in triggers.ToArray())
+                if (entry.eventID == id) entry.callback.Invoke(eventData);
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public partial class Selectable
+    {
+        public Graphic targetGraphic;
+    }
+
+    public class Outline : UIBehaviour
+    {
+        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
+    }
+}

@@ -150,4 +150,9 @@ namespace UnityEngine.UI
             if (isActiveAndEnabled && interactable) onClick.Invoke();
         }
     }
+
+    public class Outline : UIBehaviour
+    {
+        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
+    }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class Texture : Object { }
     public class Texture2D : Texture { }
-    public class Material : Object
+    public partial class Material : Object
     {
         public Texture mainTexture;
         public Color color = Color.white;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Level root; collects its balls and objects once on Awake.
@@ -100,7 +101,7 @@ public class RollingBallLevelCtrl : Singleton<RollingBallLevelCtrl>
         {
             if (obj is MovingObject && obj.gameObject.activeSelf)
             {
-                string strObj = obj.GetInstanceID().ToString() + "_" + obj.transform.position.x + "," + obj.transform.position.y + "," + obj.transform.position.z;
+                string strObj = obj.GetInstanceID().ToString() + "_" + string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", obj.transform.position.x, obj.transform.position.y, obj.transform.position.z);
                 strMoveState += strObj + "|";
             }
             else if (obj.gameObject.activeSelf)

@@ -75,6 +75,14 @@ namespace Host
             Engine.Frame();
         }
 
+        /// <summary>One finger drags by (dx, dy) pixels in one frame and is lifted in the next.</summary>
+        public void Swipe(float dx, float dy)
+        {
+            Input.Swipe(new Vector2(dx, dy));
+            Engine.Frame();
+            Engine.Frame();
+        }
+
         public void Select(string name)
         {
             EventSystem.current.SetSelectedGameObject(Named(name));
@@ -110,6 +118,7 @@ namespace Host
                     case "wait": Wait(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
                     case "key": Key(parts[1]); break;
                     case "axis": Input.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); Say("axis " + parts[1] + " = " + parts[2]); break;
+                    case "swipe": Say("swipe " + parts[1] + " " + parts[2]); Swipe(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture)); break;
                     case "click": Say("click " + parts[1]); Click(parts[1]); break;
                     case "select": Say("select " + parts[1]); Select(parts[1]); break;
                     case "show": foreach (var l in Show()) Say(l); break;

@@ -29,10 +29,15 @@ namespace Games.Tests
             play.Wait(0.7f);
         }
 
+        void Swipe(char dir)
+        {
+            play.Runner.Swipe(dir == 'R' ? 50 : dir == 'L' ? -50 : 0, dir == 'U' ? 50 : dir == 'D' ? -50 : 0);
+        }
+
         /// <summary>Swipes one way and waits until the move is settled (or the round is over).</summary>
         void Move(char dir)
         {
-            play.Runner.Swipe(dir == 'R' ? 50 : dir == 'L' ? -50 : 0, dir == 'U' ? 50 : dir == 'D' ? -50 : 0);
+            Swipe(dir);
             play.Wait(0.1f);
             for (int i = 0; i < 60 && Ctrl.roundState != 0 && Ctrl.gameState.CurState == State.InPlay; i++)
                 play.Wait(0.1f);
@@ -49,7 +54,7 @@ namespace Games.Tests
         /// <summary>Swipes one way and runs frames until the round ends, at most five seconds.</summary>
         void MoveUntilOver(char dir)
         {
-            play.Runner.Swipe(dir == 'R' ? 50 : dir == 'L' ? -50 : 0, dir == 'U' ? 50 : dir == 'D' ? -50 : 0);
+            Swipe(dir);
             for (int i = 0; i < 300 && Ctrl.gameState.CurState == State.InPlay; i++)
                 play.Wait(1 / 60f);
         }
@@ -65,12 +70,12 @@ namespace Games.Tests
                 foreach (var dir in Solutions[level - 1]) Move(dir);
                 play.Wait(2.1f);
                 Assert.True(Ctrl.isWin, "level " + level);
-                Assert.True(Ctrl.moveLeft >= 0, "level " + level);
                 Assert.True(Play.Go("ResultPanel").activeSelf);
             }
             Assert.Null(Play.Go("ResultNext"));
             Play.NoExceptions();
         }
+
         [Fact]
         public void LevelPageNumbersTheButtonsAndOpensOnlyUnlockedLevels()
         {

@@ -85,7 +85,10 @@ namespace Host.Scenes
             gmGroups.myUIGroupsList.Add(Group("Home", home, header));
             gmGroups.myUIGroupsList.Add(Group("Game", game.transform, header));
 
+            Add<AndroidSDKManager>("AndroidSDKManager");
+
             BuildMenu(home, es, gm);
+            BuildGame(game.transform, es, uiCamera);
         }
 
         static GameObject MessageBoxPrefab()
@@ -292,6 +295,186 @@ namespace Host.Scenes
                 cloud.maxScale = 1.5f;
                 cloud.moveSpeed = 1f + i;
             }
+        }
+
+        static GameObject[] Models(Transform parent, params string[] names)
+        {
+            var models = new GameObject[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                models[i] = Object(names[i], parent, false);
+                Add<MeshRenderer>("Mesh", models[i].transform);
+            }
+            return models;
+        }
+
+        static Vector3[] Repeat(Vector3 v, int count)
+        {
+            var a = new Vector3[count];
+            for (int i = 0; i < count; i++) a[i] = v;
+            return a;
+        }
+
+        static void BuildRoadsManager(RoadsManager roads)
+        {
+            var road = Add<Road>("Road");
+            road.roadModels = Models(road.transform, "Grass", "Asphalt", "Water", "Railway");
+            road.roadModels[0].AddComponent<MeshRenderer>();
+            road.grassMat = new[] { Asset<Material>("grassLight"), Asset<Material>("grassDark") };
+            road.roadMark = Object("RoadMark", road.roadModels[1].transform, false);
+            road.trainLight = Add<Light>("TrainLight", road.roadModels[3].transform);
+            road.trainLight.enabled = false;
+            roads.roadPrefab = Prefab(road.gameObject);
+
+            var tree = Add<global::CrossyRoad.Obstacle>("Tree");
+            tree.modelObjs = Models(tree.transform, "Tree0", "Tree1", "Tree2", "Stone");
+            roads.obstaclePrefab = Prefab(tree.gameObject);
+
+            var vehicle = Add<Vehicle>("Vehicle");
+            vehicle.gameObject.layer = 12;
+            vehicle.gameObject.AddComponent<BoxCollider>();
+            vehicle.modelObjs = Models(vehicle.transform, "Car0", "Car1", "Car2", "Car3", "Car4", "TrainModel", "Log");
+            vehicle.modelColCenter = Repeat(new Vector3(0, 0.5f, 0), 6);
+            vehicle.modelColSize = new[] { new Vector3(0.8f, 0.8f, 1.2f), new Vector3(0.8f, 0.8f, 1.4f), new Vector3(0.8f, 0.9f, 1.6f), new Vector3(0.8f, 1f, 2f), new Vector3(0.8f, 1f, 2.4f), new Vector3(0.9f, 1.2f, 12f) };
+            roads.vehiclePrefab = Prefab(vehicle.gameObject);
+
+            roads.roadParent = Object("Roads", roads.transform).transform;
+            roads.obstacleParent = Object("Obstacles", roads.transform).transform;
+            roads.vehicleParent = Object("Vehicles", roads.transform).transform;
+            for (int z = -4; z <= 4; z++) roads.plantTreePos.Add(z);
+        }
+
+        static global::CrossyRoad.Player BuildPlayer(Transform game, Transform hud)
+        {
+            var player = Add<global::CrossyRoad.Player>("Player", game);
+            player.transform.localPosition = new Vector3(0, 0.5f, 0);
+            var body = player.gameObject.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            player.gameObject.AddComponent<BoxCollider>();
+            player.camTarget = Object("CamTarget", game).transform;
+            player.camTarget.localPosition = new Vector3(0, 0.5f, 0);
+            player.woodStandPoint = Object("WoodStandPoint").transform;
+            player.modelObjs = Models(player.transform, "Chick", "Panda", "Bull", "Pig", "Fox", "Robot");
+            player.deadAudios = new AudioClip[6];
+            for (int i = 0; i < 6; i++) player.deadAudios[i] = Asset<AudioClip>("dead" + i);
+            player.modelColCenter = Repeat(Vector3.zero, 6);
+            player.modelColSize = Repeat(new Vector3(0.6f, 0.6f, 0.6f), 6);
+            var burst = Object("WaterBurst");
+            burst.AddComponent<ParticleSystem>();
+            burst.AddComponent<AutoDestroyEffect>();
+            player.waterBurst = Prefab(burst);
+            player.shieldBuffObj = UI("ShieldBuff", hud, false).gameObject;
+            player.shield = Object("Shield", player.transform, false);
+            player.shield.AddComponent<BoxCollider>().isTrigger = true;
+            player.shield.AddComponent<ShieldTrigger>().shieldBuffObj = player.shieldBuffObj;
+            player.distance = Text("Distance", hud, "000");
+            return player;
+        }
+
+        static void BuildGame(Transform game, EventSystem es, Camera uiCamera)
+        {
+            var ctrl = Add<GameCtrl>("GameCtrl", game);
+            ctrl.roadsManager = Add<RoadsManager>("RoadsManager", game);
+            BuildRoadsManager(ctrl.roadsManager);
+            ctrl.startObj = Object("StartSign", game);
+
+            var ui = UI<GameUIManager>("GameUI", game);
+            var groups = ui.gameObject.AddComponent<UIGroupManager>();
+            var hud = UI("HUD", ui.transform);
+            ctrl.player = BuildPlayer(game, hud);
+            ctrl.uiManager = ui;
+            ctrl.ufo = Add<UFO>("UFO", game, false);
+            ctrl.ufo.player = ctrl.player;
+            ctrl.ufo.spinTr = Object("UFOSpin", ctrl.ufo.transform).transform;
+
+            var camera = Add<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            var follow = camera.gameObject.AddComponent<UnityStandardAssets.Utility.SmoothFollow>();
+            follow.target = ctrl.player.camTarget;
+            follow.Distance = 6f;
+            follow.Height = 8f;
+            follow.CameraAngle = 70f;
+            ui.UICamera = uiCamera;
+            ui.mainCamera = camera;
+            ui.eventSystem = es;
+
+            var startBuy = UI<StartBuyManager>("StartBuy", ui.transform, false);
+            startBuy.buy1 = Button("BuyShield", startBuy.transform, "护盾", startBuy, "BuyShield");
+            startBuy.buy2 = Button("BuyDoubleEXP", startBuy.transform, "双倍经验", startBuy, "BuyDoubleEXP");
+            startBuy.buy1.targetGraphic = startBuy.buy1.GetComponent<Image>();
+            startBuy.buy2.targetGraphic = startBuy.buy2.GetComponent<Image>();
+            startBuy.shieldPrice = Text("ShieldPrice", startBuy.buy1.transform, "");
+            startBuy.doubleEXPPrice = Text("DoubleEXPPrice", startBuy.buy2.transform, "");
+            startBuy.shieldImg = UI<Image>("ShieldImage", startBuy.buy1.transform);
+            startBuy.doubleEXPImg = UI<Image>("DoubleEXPImage", startBuy.buy2.transform);
+            startBuy.freeBtnBg = Asset<Sprite>("freeButton");
+            startBuy.buyBtnBg = Asset<Sprite>("buyButton");
+            startBuy.lock1 = UI("ShieldLock", startBuy.buy1.transform).gameObject;
+            startBuy.lock2 = UI("DoubleEXPLock", startBuy.buy2.transform).gameObject;
+            startBuy.free1 = Text("ShieldFree", startBuy.buy1.transform, "首次免费").gameObject;
+            startBuy.free2 = Text("DoubleEXPFree", startBuy.buy2.transform, "首次免费").gameObject;
+            startBuy.shieldBuff = ctrl.player.shieldBuffObj;
+            startBuy.doubleEXPBuff = UI("DoubleEXPBuff", hud, false).gameObject;
+            Button("StartGameButton", startBuy.transform, "开始", startBuy, "StartGame");
+
+            var pause = UI("Pause", ui.transform, false);
+            Text("PauseText", pause, "暂停");
+            var tip = Text("GameTip", ui.transform, "空格跳跃，方向键移动，Esc暂停");
+
+            var revive = UI<ResurgenceManager>("Resurgence", ui.transform, false);
+            revive.firstSelected = Button("ReviveButton", revive.transform, "复活", revive, "BuyResurgence").gameObject;
+            revive.priceTxt = Text("RevivePrice", revive.transform, "");
+            Button("GiveUpButton", revive.transform, "放弃", ctrl, "GameOver");
+
+            var packet = UI<RedPacketUIManager>("RedPacket", ui.transform, false);
+            var holder = UI("PacketHolder", packet.transform);
+            packet.boxTrans = UI("Packet", holder);
+            packet.downBoxTrans = UI("PacketBottom", holder);
+            packet.decorationTrans = UI("PacketDecoration", packet.boxTrans);
+            packet.packageImg = packet.boxTrans.gameObject.AddComponent<Image>();
+            packet.normalSp = Asset<Sprite>("packet");
+            packet.openSp = Asset<Sprite>("packetOpen");
+            packet.boxStateTxt = Text("PacketState", packet.transform, "");
+            packet.lightImg = UI<Image>("PacketLight", packet.transform);
+            var rise = UI("PacketRewardHolder", packet.transform).gameObject.AddComponent<TweenPos>();
+            rise.to = new Vector3(0, 100, 0);
+            rise.duration = 0.3f;
+            rise.enabled = false;
+            packet.openBoxTm = new TweenMain[] { rise };
+            packet.skinItem = SkinItem("PacketReward", rise.transform);
+            ui.redPacketObj = packet.gameObject;
+
+            var balance = UI<GameBalanceUIManager>("GameBalance", ui.transform, false);
+            balance.levelTxt = Text("ResultLevel", balance.transform, "");
+            balance.scoreTxt = Text("ResultScore", balance.transform, "");
+            balance.experienceImg = UI<Image>("ExperienceBar", balance.transform);
+            balance.replayBtnObj = Button("ReplayButton", balance.transform, "再来一次", balance, "RestartGame").gameObject;
+            Button("ResultSelectLevel", balance.transform, "选择游戏", balance, "SelectLevel");
+            Button("ResultMainMenu", balance.transform, "主菜单", balance, "BackToMainMenu");
+            // The stars' pop-in animation calls FinishStarAnim with each star as it ends.
+            for (int i = 0; i < 3; i++)
+            {
+                var star = UI("star" + "LMR"[i], balance.transform);
+                var pop = star.gameObject.AddComponent<TweenScale>();
+                pop.from = Vector3.zero;
+                pop.duration = 0.3f;
+                pop.delay = 0.2f * i;
+                pop.OnFinished.AddListener(() => balance.FinishStarAnim(star));
+            }
+
+            var upgrade = UI<UpgradeUIManager>("Upgrade", ui.transform, false);
+            upgrade.panelTs = UI("UpgradePanel", upgrade.transform).gameObject.AddComponent<TweenScale>();
+            upgrade.panelTs.from = Vector3.zero;
+            upgrade.panelTs.duration = 0.3f;
+            upgrade.levelTxt = Text("UpgradeLevel", upgrade.panelTs.transform, "");
+            var draw = LuckyDraw("GameLuckyDraw", ui.transform);
+            balance.luckyDrawObj = draw.gameObject;
+
+            groups.myUIGroupsList = new List<UIGroupManager.UIGroup>
+            {
+                Group("StartBuy", startBuy), Group("Pause", pause), Group("Game", tip), Group("Resurgence", revive),
+                Group("RedPacket", packet), Group("GameBalance", balance), Group("Upgrade", upgrade), Group("LuckyDraw", draw),
+            };
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI pieces that CrossyRoad uses (Outline, Selectable.targetGraphic,
-// EventTrigger entries, UnityEvent<T0>): not Unity. They hold what the scripts set; an
+// Stand-in for Unity's UI pieces that CrossyRoad uses (Selectable.targetGraphic, EventTrigger
+// entries, UnityEvent<T0>): not Unity. They hold what the scripts set; an
 // EventTrigger runs the entries wired for the event it receives.
 using System;
 using System.Collections.Generic;
@@ -51,10 +51,5 @@ namespace UnityEngine.UI
     public partial class Selectable
     {
         public Graphic targetGraphic;
-    }
-
-    public class Outline : UIBehaviour
-    {
-        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's renderer parts (ParticleSystemRenderer, Material.SetColor, the renderer
-// shorthand, Color / float): not Unity. They hold what the scripts set; nothing is drawn.
+// shorthand): not Unity. They hold what the scripts set; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,11 +11,6 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public void SetColor(string name, Color value) { colors[name] = value; }
-    }
-
-    public partial struct Color
-    {
-        public static Color operator /(Color c, float d) { return new Color(c.r / d, c.g / d, c.b / d, c.a / d); }
     }
 
     public partial class Component

@@ -4,6 +4,7 @@ using CrossyRoad;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using GameState = PublicDefinitions.GameStateClass.GameState;
 
 namespace Games.Tests
 {
@@ -12,12 +13,12 @@ namespace Games.Tests
         readonly Play play = Launch();
 
         /// <summary>A new run of the program: the statics the game keeps across scene loads start over.</summary>
-        static Play Launch()
+        static Play Launch(int seed = 1, string startScene = "Home")
         {
-            GameManager.startScene = "Home";
+            GameManager.startScene = startScene;
             GameManager.startPage = "MainMenu";
             typeof(ResurgenceManager).GetField("ResurgenceCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-            return new Play("CrossyRoad");
+            return new Play("CrossyRoad", seed);
         }
 
         /// <summary>Loads the scene again, as the game does, so that saved prefs are read at start.</summary>
@@ -142,6 +143,271 @@ namespace Games.Tests
             Assert.Equal("s01", GameData.CurrentRole);
             Assert.False(Get<Button>("s06").interactable);
             Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AvatarsEquipOnlyOwnedOnes()
+        {
+            PlayerPrefs.SetString("CrossyRoad_PlayerName", "Bob");
+            PlayerPrefs.SetString("CrossyRoad_HeadOwner", "h001,h003");
+            Reload();
+            play.Click("HeadButton");
+            play.Wait(0.1f);
+            play.Click("h002");
+            Assert.Equal("h001", GameData.CurrentHead);
+            Assert.True(Shown("HeadNotGet"));
+            play.Click("h003");
+            Assert.Equal("h003", GameData.CurrentHead);
+            Assert.Same(GameData.GetHead("h003").headSprite, Get<Image>("HeadImage").sprite);
+            Assert.Contains("使用中", Get<SkinItemUI>("h003").nameTxt.text);
+            Assert.DoesNotContain("使用中", Get<SkinItemUI>("h001").nameTxt.text);
+        }
+
+        [Fact]
+        public void ALuckyBoxOpensByItselfOrOnSpaceGrantsARewardAndIsUsedUp()
+        {
+            PlayerPrefs.SetString("CrossyRoad_PlayerName", "Bob");
+            PlayerPrefs.SetInt("CrossyRoad_BoxCount", 6);
+            Reload();
+            play.Click("LuckyBoxesButton");
+            play.Wait(0.2f);
+            Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, Object.FindObjectsOfType<BoxUI>().Select(b => b.numberTxt.text).OrderBy(t => t));
+            play.Runner.Select("Box1");
+            Assert.False(Shown("BoxUp"));
+            Assert.True(Shown("BoxDown"));
+
+            string Owned() { return PlayerPrefs.GetString("CrossyRoad_Owner") + PlayerPrefs.GetString("CrossyRoad_HeadOwner") + GameData.GameCoin; }
+            var before = Owned();
+            play.Click("Box1");
+            play.Wait(4f);
+            Assert.Equal(6, GameData.BoxCount);
+            play.Wait(0.6f);
+            Assert.Equal(5, GameData.BoxCount);
+            Assert.NotEqual(before, Owned());
+            play.Wait(4.1f);
+            Assert.False(Shown("MenuLuckyDraw"));
+            Assert.Equal(5, Object.FindObjectsOfType<BoxUI>().Length);
+
+            PlayerPrefs.SetInt("CrossyRoad_BoxCount", 1);
+            play.Click("Box1");
+            play.Key("Space");
+            Assert.Equal(0, GameData.BoxCount);
+            play.Wait(4.1f);
+            Assert.True(Shown("MainMenu"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AShopPurchaseAddsCoinsOnlyWhenPaid()
+        {
+            play.Click("NicknameConfirm");
+            play.Click("ShopButton");
+            Assert.Equal("600金币", Play.Text("ShopCount2"));
+            play.Click("ShopItem2");
+            Assert.Equal("购买失败！", Message);
+            Assert.Equal(200, GameData.GameCoin);
+            play.Click("MessageBoxSure");
+            AndroidSDKManager.AnswerNextPaidForTest();
+            play.Click("ShopItem2");
+            Assert.Equal("成功购买600金币！", Message);
+            Assert.Equal(800, GameData.GameCoin);
+        }
+
+        [Fact]
+        public void BoostsAreFreeTheFirstRoundThenCostFiftyCoinsAfterAConfirm()
+        {
+            StartRound();
+            Assert.True(Ctrl.boughtShiled && Ctrl.boughtDoubleEXP);
+            Assert.True(Shown("Shield") && Shown("ShieldBuff") && Shown("DoubleEXPBuff"));
+
+            PlayerPrefs.SetInt("CrossyRoad_GameCoin", 60);
+            Reload("Game");
+            play.Wait(0.1f);
+            Assert.False(Ctrl.boughtShiled || Ctrl.boughtDoubleEXP);
+            Assert.Equal("50金币购买", Play.Text("ShieldPrice"));
+            play.Click("BuyShield");
+            play.Click("MessageBoxSure");
+            Assert.Equal(10, GameData.GameCoin);
+            Assert.True(Ctrl.boughtShiled && Shown("Shield"));
+            Assert.False(Get<Button>("BuyShield").interactable);
+            play.Click("BuyDoubleEXP");
+            play.Click("MessageBoxSure");
+            Assert.Equal("金币不足，是否前往金币商店？", Message);
+            Assert.False(Ctrl.boughtDoubleEXP);
+            play.Click("MessageBoxSure");
+            play.Wait(0.3f);
+            Assert.True(Shown("Shop") && Shown("ShopFromGameBack"));
+            play.Key("Escape");
+            Assert.True(Shown("StartBuy"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheRunHopsOnGrassIsBlockedByTreesAndRidesLogs()
+        {
+            StartRound();
+            Assert.True(Ctrl.gameState.CheckIsInGame());
+            Hop();
+            Hop("RightArrow");
+            Hop();
+            Assert.Equal(new Vector3(2, 0.5f, -1), Hero.transform.position);
+            Assert.Equal("002", Play.Text("Distance"));
+            for (int i = 0; i < 3; i++) Hop("RightArrow");
+            Hop("RightArrow");
+            Assert.Equal(-4f, Hero.transform.position.z);
+
+            int x = BeforeLane(Road.RoadType.Water);
+            var log = RoadsManager.Instance.vehiclePool.Pop(true);
+            log.InitWater(new Vector3(x + 1, 0, 1), 3f);
+            Hop();
+            Assert.Equal("Wood", Hero.standingWood.name);
+            Assert.False(Hero.isDead);
+            float z = Hero.transform.position.z;
+            play.Wait(0.5f);
+            Assert.True(Hero.transform.position.z < z - 1);
+            play.Wait(3f);
+            Assert.True(Hero.isDead);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void LanesAheadKeepComingAndThoseFarBehindGoBack()
+        {
+            Launch(82, "Game");
+            var roads = RoadsManager.Instance;
+            Assert.DoesNotContain(roads.obstaclePool.UsingList, o => o.transform.position.z == 0 && o.transform.position.x >= 0);
+            // With this seed a tree fell on the start row, at x 5: it went back with its model off.
+            Assert.All(roads.obstacleParent.GetComponentsInChildren<CrossyRoad.Obstacle>(true).Where(o => !o.gameObject.activeSelf),
+                o => Assert.DoesNotContain(o.modelObjs, m => m.activeSelf));
+            for (int step = 0; step < 60; step++)
+            {
+                Hero.camTarget.localPosition += Vector3.right;
+                roads.UpdateRoads();
+                var xs = roads.roadPool.UsingList.Select(r => (int)r.transform.position.x).OrderBy(v => v).ToList();
+                Assert.Equal(Enumerable.Range(xs[0], xs.Count), xs);
+                Assert.True(xs[xs.Count - 1] - Hero.camTarget.localPosition.x >= 7);
+                Assert.True(Hero.camTarget.localPosition.x - xs[0] <= 17);
+                foreach (var grass in roads.roadPool.UsingList.Where(r => r.roadType == Road.RoadType.Grass))
+                    Assert.Equal(6, roads.obstaclePool.UsingList.Count(o => o.transform.position.x == grass.transform.position.x && Mathf.Abs(o.transform.position.z) >= 5));
+            }
+        }
+
+        Vehicle CarTowardsPlayer(float dz)
+        {
+            var car = RoadsManager.Instance.vehiclePool.Pop(true);
+            car.Init(0, Hero.transform.position + new Vector3(0, -0.5f, dz), 5f);
+            return car;
+        }
+
+        [Fact]
+        public void TheShieldAbsorbsOneHitAndTheNextCarFlattensThePlayer()
+        {
+            StartRound();
+            Hop();
+            CarTowardsPlayer(2);
+            play.Wait(0.6f);
+            Assert.False(Hero.isDead);
+            Assert.False(Shown("Shield"));
+            Assert.True(Ctrl.boughtShiled && Hero.rigidbody.isKinematic);
+            play.Wait(1.6f);
+            Assert.False(Ctrl.boughtShiled || Shown("ShieldBuff") || Hero.rigidbody.isKinematic);
+
+            CarTowardsPlayer(-2);
+            play.Wait(0.6f);
+            Assert.True(Hero.isDead);
+            Assert.True(Hero.transform.localScale.y < 0.01f);
+            Assert.False(Shown("Resurgence"));
+            play.Wait(2f);
+            Assert.True(Shown("Resurgence"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void HoppingIntoACarsSideCarriesThePlayerOff()
+        {
+            StartRound();
+            Hero.RemoveShield();
+            Hop();
+            var car = CarTowardsPlayer(0);
+            car.transform.position += Vector3.right;
+            Hop();
+            Assert.True(Hero.isDead);
+            Assert.Same(car.transform, Hero.woodStandPoint.parent);
+            play.Wait(0.5f);
+            Assert.Equal(car.transform.position.z, Hero.transform.position.z, 0);
+        }
+
+        [Fact]
+        public void JumpingIntoWaterWithNoLogDrowns()
+        {
+            StartRound();
+            BeforeLane(Road.RoadType.Water);
+            Hop();
+            Assert.True(Hero.isDead);
+            Assert.False(Hero.modelObjs[Hero.currentAnimal].activeSelf);
+            Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("WaterBurst"));
+        }
+
+        [Fact]
+        public void FallingBehindSendsTheUfoAndAfterAReviveItCanHappenAgain()
+        {
+            StartRound();
+            Hop();
+            play.Wait(15f);
+            Assert.False(Hero.isDead);
+            play.Wait(3f);
+            Assert.True(Shown("UFO"));
+            play.Wait(3.5f);
+            Assert.True(Hero.isDead);
+            Assert.False(Hero.modelObjs[Hero.currentAnimal].activeSelf);
+            Assert.True(Shown("Resurgence"));
+            Assert.Equal("免费复活", Play.Text("RevivePrice"));
+            play.Click("ReviveButton");
+            Assert.False(Shown("UFO"));
+            Assert.False(Hero.isDead);
+            Assert.True(Hero.modelObjs[Hero.currentAnimal].activeSelf);
+            Hop();
+            play.Wait(25f);
+            Assert.True(Shown("Resurgence"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void ReviveIsFreeThenTwentyCoinsThenPaidAndUnpaidDoesNothing()
+        {
+            StartRound();
+            LoseBySides();
+            play.Click("ReviveButton");
+            Assert.False(Hero.isDead);
+            LoseBySides();
+            Assert.Equal("花费20金币复活", Play.Text("RevivePrice"));
+            play.Click("ReviveButton");
+            play.Click("MessageBoxSure");
+            Assert.Equal(180, GameData.GameCoin);
+            Assert.False(Hero.isDead);
+            LoseBySides();
+            Assert.Equal("花费1元复活", Play.Text("RevivePrice"));
+            play.Click("ReviveButton");
+            play.Wait(1f);
+            Assert.True(Hero.isDead && Shown("Resurgence"));
+            Assert.Equal(180, GameData.GameCoin);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void EscapePausesAndResumes()
+        {
+            StartRound();
+            Hop();
+            play.Key("Escape");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Shown("Pause"));
+            var x = Hero.camTarget.position.x;
+            play.Wait(1f);
+            Assert.Equal(x, Hero.camTarget.position.x);
+            play.Key("Fire2");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Shown("GameTip") && !Shown("Pause"));
         }
     }
 }

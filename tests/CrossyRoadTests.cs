@@ -61,6 +61,12 @@ namespace Games.Tests
             return x;
         }
 
+        void WaitUntil(System.Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++) play.Wait(1f / 60);
+            Assert.True(done());
+        }
+
         void LoseBySides()
         {
             Hero.transform.position += Vector3.forward * 8;
@@ -408,6 +414,115 @@ namespace Games.Tests
             play.Key("Fire2");
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Shown("GameTip") && !Shown("Pause"));
+        }
+
+        [Fact]
+        public void ARunPast100SavesTheBestGivesARedPacketThenFillsTheBarWithALevelUpAndALuckyDraw()
+        {
+            StartRound();
+            Hop();
+            Hero.transform.position = new Vector3(120, 0.5f, 8);
+            play.Wait(2.1f);
+            string Owned() { return PlayerPrefs.GetString("CrossyRoad_Owner") + PlayerPrefs.GetString("CrossyRoad_HeadOwner") + GameData.GameCoin; }
+            var before = Owned();
+            play.Click("GiveUpButton");
+            Assert.Equal(120, PlayerPrefs.GetInt("CrossyRoad_Best"));
+            Assert.Equal(2400, GameData.experience);
+            Assert.True(Shown("RedPacket") && !Shown("Resurgence"));
+            Assert.Equal(0f, Time.timeScale);
+            play.Key("Space");
+            Assert.NotEqual(before, Owned());
+            WaitUntil(() => Shown("GameBalance"), 4.1f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal("奔跑的距离：120步", Play.Text("ResultScore"));
+            WaitUntil(() => Shown("Upgrade"), 5f);
+            Assert.Equal("1", Play.Text("UpgradeLevel"));
+            WaitUntil(() => Shown("GameLuckyDraw"), 3.1f);
+            Assert.False(Shown("Upgrade"));
+            Assert.Equal(1, GameData.BoxCount);
+            play.Wait(12f);
+            Assert.Equal(0, GameData.BoxCount);
+            Assert.Equal(2400, GameData.Experience);
+            Assert.Equal("1", Play.Text("ResultLevel"));
+            Assert.Equal("ReplayButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AnOwnedRoleFromTheRedPacketTurnsIntoCoinsWhileTheGameIsPaused()
+        {
+            StartRound();
+            Hero.transform.position = new Vector3(100, 0.5f, 8);
+            play.Wait(2.1f);
+            play.Click("GiveUpButton");
+            Assert.True(Shown("RedPacket"));
+            Assert.False(PlayerPrefs.HasKey("CrossyRoad_Best"));
+            var tile = Get<SkinItemUI>("PacketReward");
+            tile.SetRoleInLuckyDraw(GameData.GetRole("s01"));
+            play.Wait(1.5f);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("<color=#17BEF7FF>金币：10</color>", tile.nameTxt.text);
+            Assert.False(tile.lockObj.activeSelf);
+        }
+
+        [Fact]
+        public void TheResultScreenLeadsToAReplayTheLevelSelectOrTheMainMenu()
+        {
+            StartRound();
+            Hop();
+            Hero.transform.position = new Vector3(14, 0.5f, 0);
+            LoseBySides();
+            play.Click("GiveUpButton");
+            Assert.Equal(200, GameData.experience);
+            play.Click("ReplayButton");
+            play.Wait(0.1f);
+            Assert.Equal(200, GameData.Experience);
+            Assert.True(Shown("StartBuy"));
+
+            play.Click("StartGameButton");
+            LoseBySides();
+            play.Click("GiveUpButton");
+            play.Click("ResultSelectLevel");
+            play.Wait(0.1f);
+            Assert.True(Shown("SelectLevel"));
+            play.Key("Escape");
+            Assert.True(Shown("MainMenu"));
+
+            play.Click("StartButton");
+            play.Click("StartGameButton");
+            LoseBySides();
+            play.Click("GiveUpButton");
+            play.Click("ResultMainMenu");
+            play.Wait(0.1f);
+            Assert.True(Shown("MainMenu") && !Shown("Game"));
+            play.Click("SkinButton");
+            play.Key("Fire2");
+            Assert.True(Shown("MainMenu"));
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void TheMenuTrainPassesWithItsLightAndCloudsDrift()
+        {
+            var light = Object.FindObjectOfType<MenuAnimation>().trainLight;
+            var cloud = Play.Go("Cloud1").transform;
+            float x = cloud.localPosition.x;
+            WaitUntil(() => light.enabled, 10f);
+            Assert.True(cloud.localPosition.x < x);
+            play.Wait(1.5f);
+            Assert.InRange(Play.Go("MenuTrain").transform.localPosition.x, -19f, 39f);
+            play.Wait(1f);
+            Assert.False(light.enabled);
+        }
+
+        [Fact]
+        public void ExperienceAndLevelsFollowTheirBands()
+        {
+            Assert.Equal(0, GameData.GetGameExperience(9, true));
+            Assert.Equal(100, GameData.GetGameExperience(14, false));
+            Assert.Equal(500, GameData.GetGameExperience(27, true));
+            Assert.Equal(new[] { 0, 1, 5, 5, 6, 16, 17 }, new[] { 1499, 1500, 7500, 8499, 8500, 18999, 19200 }.Select(GameData.GetLevelByExperience));
+            Assert.Equal(new[] { 7500, 8500, 18500, 19000 }, new[] { 5, 6, 16, 17 }.Select(GameData.GetUpgradeExperience));
         }
     }
 }

@@ -245,7 +245,7 @@ namespace Host.Scenes
             shop.shopItems = new ShopItem[packs.Length];
             for (int i = 0; i < packs.Length; i++)
             {
-                var item = Button("ShopItem" + (i + 1), shop.transform, "", shop, "Buy:" + i).gameObject.AddComponent<ShopItem>();
+                var item = Button("ShopItem" + (i + 1), shop.transform, "购买", shop, "Buy:" + i).gameObject.AddComponent<ShopItem>();
                 (item.toolId, item.count, item.price) = packs[i];
                 item.countTxt = Text("ShopCount" + (i + 1), item.transform, "");
                 item.priceTxt = Text("ShopPrice" + (i + 1), item.transform, "");

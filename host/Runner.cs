@@ -114,7 +114,7 @@ namespace Host
                     case "select": Say("select " + parts[1]); Select(parts[1]); break;
                     case "show": foreach (var l in Show()) Say(l); break;
                     case "prefs": foreach (var p in PlayerPrefs.All()) Say(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
-                    case "quit": PlayerPrefs.Save(); return false;
+                    case "quit": Engine.ApplicationQuit(); PlayerPrefs.Save(); return false;
                     default: Say("unknown command: " + parts[0]); break;
                 }
             }
@@ -124,6 +124,7 @@ namespace Host
             }
             if (Quit)
             {
+                Engine.ApplicationQuit();
                 PlayerPrefs.Save();
                 return false;
             }

@@ -218,6 +218,9 @@ namespace DownHill
             if (deadTNT.activeSelf) {
                 deadTNT.SetActive (false);
             }
+            if (openedBox.activeSelf) {
+                openedBox.SetActive (false);
+            }
 
         }
 

@@ -61,6 +61,7 @@ namespace DownHill
             var usingList = stepPool.UsingList.FindAll (obj => obj.name.StartsWith (startFloorIndex + ",")).GetEnumerator ();
             while (usingList.MoveNext()) {
                 var step = usingList.Current;
+                step.RevertToStartState ();
                 stepPool.Recycle (step);
             }
             

@@ -56,4 +56,10 @@ public class ObjectPool<T> where T : Component
             freeList.Add(item);
         }
     }
+
+    /// <summary>Returns an item to the pool, as Push.</summary>
+    public void Recycle(T item)
+    {
+        Push(item);
+    }
 }

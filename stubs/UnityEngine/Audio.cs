@@ -34,7 +34,7 @@ namespace UnityEngine
     }
 
     /// <summary>Plays for duration seconds of game time (for ever when loop), then is done.</summary>
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         public float duration = 1f;
         public bool loop;

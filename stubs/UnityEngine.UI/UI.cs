@@ -123,6 +123,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
+        /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
+        public void SetNativeSize() { }
     }
 
     public class RawImage : Graphic

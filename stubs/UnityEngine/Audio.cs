@@ -38,6 +38,7 @@ namespace UnityEngine
     {
         public float duration = 1f;
         public bool loop;
+        public Color startColor = Color.white;
         bool playing;
         float startedAt;
 

@@ -40,6 +40,7 @@ namespace UnityEngine
         public float duration = 1f;
         public bool loop;
         public bool playOnAwake;
+        public Color startColor = Color.white;
         bool playing;
         float startedAt;
 

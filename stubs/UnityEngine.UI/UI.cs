@@ -120,9 +120,11 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
-    public partial class Image : Graphic
+    public class Image : Graphic
     {
         public Sprite sprite;
+        /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
+        public void SetNativeSize() { }
     }
 
     public class RawImage : Graphic

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (Mathf.PingPong/InverseLerp, Color.Lerp and Color / float): not
-// Unity; the members DownHill and Shadow call, computed as Unity computes them.
+// Stand-in for the Unity engine (Mathf.PingPong/InverseLerp, Color.Lerp): not Unity; the members DownHill and Shadow call, computed as Unity computes them.
 namespace UnityEngine
 {
     public static partial class Mathf
@@ -25,7 +24,5 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public static Color operator /(Color c, float d) { return new Color(c.r / d, c.g / d, c.b / d, c.a / d); }
     }
 }

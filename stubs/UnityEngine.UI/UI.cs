@@ -123,6 +123,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
+        /// <summary>Blank sprites have no pixel size, so the size stays as it is.</summary>
+        public void SetNativeSize() { }
     }
 
     public class RawImage : Graphic
@@ -138,6 +140,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable, IPointerClickHandler

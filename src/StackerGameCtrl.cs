@@ -320,7 +320,7 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
         List<T> newList = new List<T>();
         foreach (T item in ListT)
         {
-            newList.Insert(random.Next(newList.Count), item);
+            newList.Insert(random.Next(newList.Count + 1), item);
         }
         return newList;
     }

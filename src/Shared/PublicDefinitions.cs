@@ -34,4 +34,26 @@ namespace PublicDefinitions
             return CurState == GameState.Start;
         }
     }
+
+    /// <summary>
+    /// An axis-aligned play area in world units; a point on its edge counts as inside.
+    /// </summary>
+    [Serializable]
+    public struct Boundary
+    {
+        public float xMin, xMax, yMin, yMax;
+
+        public Boundary(float xMin, float xMax, float yMin, float yMax)
+        {
+            this.xMin = xMin;
+            this.xMax = xMax;
+            this.yMin = yMin;
+            this.yMax = yMax;
+        }
+
+        public bool Contains(UnityEngine.Vector2 point)
+        {
+            return point.x >= xMin && point.x <= xMax && point.y >= yMin && point.y <= yMax;
+        }
+    }
 }

@@ -140,6 +140,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable, IPointerClickHandler

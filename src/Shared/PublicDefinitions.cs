@@ -34,4 +34,18 @@ namespace PublicDefinitions
             return CurState == GameState.Start;
         }
     }
+
+    /// <summary>
+    /// The record of one game's maps, made by the game's menu under the game's name; only its
+    /// construction is used.
+    /// </summary>
+    public class MapRecord
+    {
+        private readonly string mapName;
+
+        public MapRecord(string mapName)
+        {
+            this.mapName = mapName;
+        }
+    }
 }

@@ -123,6 +123,7 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
+        public float fillAmount = 1f;
     }
 
     public class RawImage : Graphic

@@ -36,6 +36,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene and setting, as a new run of the program; PlayerPrefs stay.</summary>
         public static void Reset()
         {
+            foreach (var go in all) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             roots.Clear(); all.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             pendingDestroy.Clear(); sceneBuilders.Clear(); Exceptions.Clear();
             pendingScene = null; pendingLoad = null; QuitRequested = false; ActiveScene = ""; suspended = 0;

@@ -125,6 +125,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
         /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
         public void SetNativeSize() { }
+        public float fillAmount = 1f;
     }
 
     public class RawImage : Graphic

@@ -125,6 +125,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
         /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
         public void SetNativeSize() { }
+        public float fillAmount = 1f;
     }
 
     public class RawImage : Graphic
@@ -140,6 +141,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable, IPointerClickHandler

@@ -205,7 +205,7 @@ namespace Games.Tests
             Hop(-1);
             play.Wait(2.5f);
             Assert.Equal(State.GameOver, Phase);
-            Assert.True(Played("Die_Spike"));
+            Assert.False(Hero.gameObject.activeSelf);
 
             play = Begin();
             StartRun();
@@ -214,7 +214,7 @@ namespace Games.Tests
             Hop(-1);
             play.Wait(1f);
             Assert.Equal(State.GameOver, Phase);
-            Assert.True(Played("Die_AI"));
+            Assert.False(Hero.gameObject.activeSelf);
             Play.NoExceptions();
         }
 

@@ -160,8 +160,7 @@ namespace Host.Scenes
             Roles(player.transform);
             player.shieldObj = Object("ShieldBubble", player.transform, false);
             player.camTarget = camTarget;
-            player.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.8f, 0.6f);
-            player.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            Body(player.gameObject);
             player.mirrorPlayer = Add<MirrorPlayer>("MirrorPlayer", camTarget);
             player.mirrorPlayer.player = player.gameObject;
             player.mirrorPlayer.transform.localPosition = new Vector3(0, -2, 0);
@@ -238,14 +237,17 @@ namespace Host.Scenes
             return go.AddComponent<T>();
         }
 
-        /// <summary>One tile: a model per tile code, trees and pickups, four spikes, the TNT wreck
-        /// and the opened chest.</summary>
+        /// <summary>One tile (its pivot on its top face): a model per tile code, the left and right
+        /// spike tiles sharing one model, turned for the right; trees and pickups; the spikes in their
+        /// models; the TNT wreck and the opened chest.</summary>
         static GameObject StepPrefab()
         {
             var step = Add<Step>("Step");
             step.stepModels = new GameObject[72];
-            foreach (int code in System.Enum.GetValues(typeof(Step.StepType)))
-                step.stepModels[code] = Object("Model_" + (Step.StepType)code, step.transform, false);
+            foreach (Step.StepType code in System.Enum.GetValues(typeof(Step.StepType)))
+                if (code != Step.StepType.HorizontalSpikeRight)
+                    step.stepModels[(int)code] = Object("Model_" + code, step.transform, false);
+            var spikeModel = step.stepModels[(int)Step.StepType.HorizontalSpikeRight] = step.stepModels[(int)Step.StepType.HorizontalSpikeLeft];
             step.trees = new GameObject[6];
             step.trees[0] = Object("Tree0", step.transform, false);
             step.trees[1] = Object("Tree1", step.transform, false);
@@ -262,21 +264,33 @@ namespace Host.Scenes
             bob.from = new Vector3(0, 0.9f, 0);
             bob.to = new Vector3(0, 1.1f, 0);
             step.trees[3].GetComponent<GetItem>().pos = bob;
-            step.spikes = new Transform[4];
-            step.spikes[0] = Trigger<SpikeTrigger>("SpikeUp", step.transform, new Vector3(0, -0.3f, 0), 0.8f * Vector3.one).transform;
-            step.spikes[1] = Trigger<SpikeTrigger>("Spike", step.transform, new Vector3(0, 0.5f, -0.8f), new Vector3(0.3f, 0.5f, 0.3f)).transform;
-            step.spikes[2] = Trigger<SpikeTrigger>("SpikeA", step.transform, new Vector3(0, 0.5f, -0.6f), new Vector3(0.3f, 0.5f, 0.3f)).transform;
-            step.spikes[3] = Trigger<SpikeTrigger>("SpikeB", step.transform, new Vector3(0.6f, 0.5f, 0), new Vector3(0.3f, 0.5f, 0.3f)).transform;
+            var blade = new Vector3(0.3f, 0.5f, 0.3f);
+            var both = step.stepModels[(int)Step.StepType.HorizontalSpikeBoth].transform;
+            step.spikes = new[] {
+                Trigger<SpikeTrigger>("SpikeUp", step.stepModels[(int)Step.StepType.VerticalSpike].transform, new Vector3(0, -0.3f, 0), 0.6f * Vector3.one).transform,
+                Trigger<SpikeTrigger>("Spike", spikeModel.transform, new Vector3(0, 0.5f, -0.8f), blade).transform,
+                Trigger<SpikeTrigger>("SpikeA", both, new Vector3(0, 0.5f, -0.6f), blade).transform,
+                Trigger<SpikeTrigger>("SpikeB", both, new Vector3(0.6f, 0.5f, 0), blade).transform };
             step.deadTNT = Object("TNTWreck", step.transform, false);
             step.openedBox = Object("OpenedChest", step.transform, false);
             return Prefab(step.gameObject);
         }
 
+        /// <summary>A kinematic body standing on a tile: one unit tall below its pivot.</summary>
+        static BoxCollider Body(GameObject go)
+        {
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            var box = go.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.5f, 0);
+            box.size = new Vector3(0.6f, 0.9f, 0.6f);
+            return box;
+        }
+
         /// <summary>The moving AI: an animal (0) or one of two vehicles (1, 2), a trigger round it.</summary>
         static GameObject BusPrefab()
         {
-            var ai = Trigger<MovingAI>("Bus", null, Vector3.zero, new Vector3(0.6f, 0.8f, 0.6f));
-            ai.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            var ai = Object("Bus").AddComponent<MovingAI>();
+            Body(ai.gameObject).isTrigger = true;
             ai.displayObjs = new[] { Object("Animal", ai.transform, false), Object("Bus", ai.transform, false), Object("Truck", ai.transform, false) };
             return Prefab(ai.gameObject);
         }

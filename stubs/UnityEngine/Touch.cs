@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's touch and mouse input and key names (Input.touchCount,
-// Input.GetTouch, Touch, Input.GetKeyDown(string), Input.GetMouseButtonDown): not Unity. The host
-// has no touch screen, so there are no touches; mouse button N is the key MouseN, and a key name
-// such as "space" is its KeyCode, as Unity names them.
+// Input.GetTouch, Touch, Input.GetKeyDown(string), Input.GetMouseButtonDown): not Unity. The host's
+// swipe puts one finger on the screen for one frame, moved by the swipe's delta in that frame;
+// mouse button N is the key MouseN, and a key name such as "space" is its KeyCode, as Unity names them.
 using System;
 
 namespace UnityEngine
@@ -13,11 +13,22 @@ namespace UnityEngine
 
     public static partial class Input
     {
-        public static int touchCount { get { return 0; } }
+        static Touch swipe;
+        static int swipeFrame = -1;
+
+        /// <summary>Host side: one finger drags by delta pixels during the next frame.</summary>
+        public static void Swipe(Vector2 delta)
+        {
+            swipe = new Touch { deltaPosition = delta };
+            swipeFrame = Time.frameCount + 1;
+        }
+
+        public static int touchCount { get { return swipeFrame == Time.frameCount ? 1 : 0; } }
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
+            return swipe;
         }
 
         public static bool GetKeyDown(string name)

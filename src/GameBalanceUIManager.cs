@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Umeng;
+namespace Snaker;
 
 public class GameBalanceUIManager : MonoBehaviour
 {

@@ -33,6 +33,19 @@ namespace BraroZa
         public static MessageBox instance;
 
         /// <summary>
+        /// The button count by name: OKCancel shows both buttons.
+        /// </summary>
+        public enum ButtonStyle
+        {
+            OKCancel = 2
+        }
+
+        public static void OpenMessageBox(Transform parentTrans, string _content, ButtonStyle _buttonStyle, Action _sureAction, Action _cancelAction, Vector3 _initPos)
+        {
+            OpenMessageBox(parentTrans, _content, (int)_buttonStyle, _sureAction, _cancelAction, _initPos);
+        }
+
+        /// <summary>
         /// Opens the box at _initPos in the parent's local space instead of at the centre.
         /// </summary>
         public static void OpenMessageBox(Transform parentTrans, string _content, int _buttonCount, Action _sureAction, Action _cancelAction, Vector3 _initPos)
@@ -131,5 +144,13 @@ namespace BraroZa
             instance = null;
         }
 
+    }
+
+    /// <summary>
+    /// The button count of a message box by name: YesNo shows both buttons.
+    /// </summary>
+    public enum BoxType
+    {
+        YesNo = 2
     }
 }

@@ -17,7 +17,7 @@ namespace Snaker
             if (target.Value!=null)
             {
                 if(target.Value.GetComponent<Item>()!=null
-                    && target.Value.GetComponent<Item>().eatenBy == moveTrans.Value)
+                    && target.Value.GetComponent<Item>().eatenBy == moveTrans.Value.GetComponent<SingleSnaker>())
                 {
                     return TaskStatus.Success;
                 }

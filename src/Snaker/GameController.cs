@@ -13,7 +13,7 @@ namespace Snaker
 		public enum GameMode
 		{
 			ENDLESS = 0,
-			TIME, SCORE, COMPETITION, FFA, NULL, SURVIVAL,
+			TIME, SCORE, COMPETITION, FFA, NULL, SURVIVAL, GameModeDuoJi,
 		}
 
 		public static GameMode gameMode;

@@ -616,6 +616,11 @@ namespace Snaker
             }
         }
 
+        public static String FormatTime(float TimeValue)
+        {
+            return FormatTime(TimeValue, false, 0);
+        }
+
         public static String FormatTime(float TimeValue, bool ShowFraction, float FractionDecimals)
         {
             String Timer_String = "00:00:00";

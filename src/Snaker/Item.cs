@@ -17,7 +17,9 @@ namespace Snaker
             BODY_DIE,
             BALL,
             CANDY,
-            REDPACKET
+            REDPACKET,
+            GOLDEN = REDPACKET,
+            SILVER = CANDY
         }
         public Sprite foodSp;
         public Sprite bodySp;

@@ -32,7 +32,7 @@ namespace Snaker
 
 			Debug.Log ("测试1=="+buttonImg[0].name);
 
-			if(GameData.DoubleLength > 0)
+			if(GameData.DoubleExperience > 0)
 			{
 				buttonImg[0].sprite = openSp;
 				buttonTxt[0].text = "已开启";
@@ -79,7 +79,7 @@ namespace Snaker
 
 			Debug.Log (GameData.DoubleLength + " " + GameData.DoubleExperience + " " + GameData.UnBeatableChance);
 
-			if(GameData.DoubleLength == 0)
+			if(GameData.DoubleExperience == 0)
 			{
 				EventSystem.current.SetSelectedGameObject(buttonImg[0].gameObject);
 			}

@@ -120,7 +120,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
-    public class Image : Graphic
+    public partial class Image : Graphic
     {
         public Sprite sprite;
     }

@@ -16,7 +16,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
     }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
@@ -34,7 +34,7 @@ namespace UnityEngine
     }
 
     /// <summary>Plays for duration seconds of game time (for ever when loop), then is done.</summary>
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         public float duration = 1f;
         public bool loop;

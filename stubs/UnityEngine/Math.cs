@@ -136,7 +136,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Mathf
+    public static partial class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
@@ -186,7 +186,7 @@ namespace UnityEngine
     }
 
     /// <summary>Seedable: the host takes --seed N and tests seed it.</summary>
-    public static class Random
+    public static partial class Random
     {
         static System.Random rng = new System.Random(0);
 

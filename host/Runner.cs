@@ -88,6 +88,7 @@ namespace Host
         {
             var lines = new List<string>();
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add(PathOf(text.transform) + ": " + text.text);
+            foreach (var mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add(PathOf(mesh.transform) + ": " + mesh.text);
             var selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
             lines.Add("selected: " + (selected != null ? selected.name : "none"));
             foreach (var manager in UnityEngine.Object.FindObjectsOfType<UIGroupManager>())

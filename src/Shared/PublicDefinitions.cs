@@ -34,4 +34,42 @@ namespace PublicDefinitions
             return CurState == GameState.Start;
         }
     }
+
+    /// <summary>
+    /// An axis-aligned play area in world units; a point on its edge counts as inside.
+    /// </summary>
+    [Serializable]
+    public struct Boundary
+    {
+        public float xMin, xMax, yMin, yMax;
+
+        public Boundary(float xMin, float xMax, float yMin, float yMax)
+        {
+            this.xMin = xMin;
+            this.xMax = xMax;
+            this.yMin = yMin;
+            this.yMax = yMax;
+        }
+
+        public bool Contains(UnityEngine.Vector2 point)
+        {
+            return point.x >= xMin && point.x <= xMax && point.y >= yMin && point.y <= yMax;
+        }
+
+        /// <summary>
+        /// True when the whole circle of radius round point lies inside.
+        /// </summary>
+        public bool Contains(UnityEngine.Vector2 point, float radius)
+        {
+            return point.x - radius >= xMin && point.x + radius <= xMax && point.y - radius >= yMin && point.y + radius <= yMax;
+        }
+
+        /// <summary>
+        /// A random point inside, keeping margin away from each side.
+        /// </summary>
+        public UnityEngine.Vector2 RandomArea(UnityEngine.Vector2 margin)
+        {
+            return new UnityEngine.Vector2(UnityEngine.Random.Range(xMin + margin.x, xMax - margin.x), UnityEngine.Random.Range(yMin + margin.y, yMax - margin.y));
+        }
+    }
 }

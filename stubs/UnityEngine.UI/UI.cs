@@ -16,31 +16,43 @@ namespace UnityEngine.Events
     {
         /// <summary>An inspector-wired call: a method of a target object, kept on Instantiate.</summary>
         protected readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+        readonly List<Object> objectArguments = new List<Object>();
 
-        public void AddPersistentListener(Object target, string methodName) { persistent.Add(new KeyValuePair<Object, string>(target, methodName)); }
+        public void AddPersistentListener(Object target, string methodName) { AddPersistentListener(target, methodName, null); }
+        /// <summary>An inspector-wired call with an Object argument (as an animation event's), remapped by Instantiate.</summary>
+        public void AddPersistentListener(Object target, string methodName, Object argument)
+        {
+            persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+            objectArguments.Add(argument);
+        }
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
             var clone = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (var p in persistent)
+            for (int i = 0; i < persistent.Count; i++)
             {
-                Object target;
-                clone.persistent.Add(new KeyValuePair<Object, string>(map.TryGetValue(p.Key, out target) ? target : p.Key, p.Value));
+                Object target, argument;
+                clone.AddPersistentListener(map.TryGetValue(persistent[i].Key, out target) ? target : persistent[i].Key, persistent[i].Value,
+                    objectArguments[i] != null && map.TryGetValue(objectArguments[i], out argument) ? argument : objectArguments[i]);
             }
             return clone;
         }
 
         protected void InvokePersistent(object arg, bool hasArg)
         {
-            foreach (var p in persistent.ToArray())
+            var calls = persistent.ToArray();
+            var arguments = objectArguments.ToArray();
+            for (int i = 0; i < calls.Length; i++)
             {
+                var p = calls[i];
+                var objectArgument = arguments[i];
                 if (p.Key == null) continue;
                 var target = p.Key as MonoBehaviour;
                 var m = Engine.FindMessage(p.Key.GetType(), p.Value.Split(':')[0]);
                 if (m == null) throw new MissingMethodException(p.Key.GetType().Name + "." + p.Value);
                 var parts = p.Value.Split(':');
                 object[] args = m.GetParameters().Length == 0 ? null
-                    : new[] { parts.Length > 1 ? Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : arg };
+                    : new[] { objectArgument != null ? objectArgument : parts.Length > 1 ? Convert.ChangeType(parts[1], m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : arg };
                 try { m.Invoke(p.Key, args); }
                 catch (System.Reflection.TargetInvocationException e) { Engine.Report(e.InnerException); }
             }
@@ -97,17 +109,17 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>Every handler of Unity's EventTrigger, each a virtual that does nothing here.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerClickHandler, ISelectHandler, IDeselectHandler
+    /// <summary>Every handler of Unity's EventTrigger, each a virtual that runs its triggers' entries.</summary>
+    public partial class EventTrigger : MonoBehaviour, IPointerClickHandler, ISelectHandler, IDeselectHandler
     {
-        public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerEnter(PointerEventData eventData) { }
-        public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
-        public virtual void OnSelect(BaseEventData eventData) { }
-        public virtual void OnUpdateSelected(BaseEventData eventData) { }
-        public virtual void OnDeselect(BaseEventData eventData) { }
+        public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
+        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
+        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
+        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+        public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
+        public virtual void OnUpdateSelected(BaseEventData eventData) { Execute(EventTriggerType.UpdateSelected, eventData); }
+        public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
     }
 }
 
@@ -123,6 +135,8 @@ namespace UnityEngine.UI
     public partial class Image : Graphic
     {
         public Sprite sprite;
+        /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
+        public void SetNativeSize() { }
     }
 
     public class RawImage : Graphic
@@ -138,6 +152,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
+        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable, IPointerClickHandler

@@ -33,11 +33,14 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    /// <summary>Plays for duration seconds of game time (for ever when loop), then is done.</summary>
-    public partial class ParticleSystem : Component
+    /// <summary>Plays for duration seconds of game time (for ever when loop), then is done; with
+    /// playOnAwake (as the builder sets it) it starts when its object becomes active.</summary>
+    public class ParticleSystem : Component
     {
         public float duration = 1f;
         public bool loop;
+        public bool playOnAwake;
+        public Color startColor = Color.white;
         bool playing;
         float startedAt;
 
@@ -45,6 +48,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren = true) { return isPlaying; }
         public void Play() { playing = true; startedAt = Time.time; }
         public void Stop() { playing = false; }
+        public void Stop(bool withChildren) { Stop(); }
     }
 
     /// <summary>A plain orthographic mapping between world and screen.</summary>

@@ -33,9 +33,15 @@ namespace UnityEngine
         /// <summary>Physics stand-ins add their fixed step here (once: Reset keeps it).</summary>
         public static event Action FixedStep;
 
-        /// <summary>Forgets every object, scene and setting, as a new run of the program; PlayerPrefs stay.</summary>
+        /// <summary>Forgets every object (references left to them test null), scene and setting, as a new
+        /// run of the program; PlayerPrefs stay.</summary>
         public static void Reset()
         {
+            foreach (var go in all.Concat(roots))
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             roots.Clear(); all.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             pendingDestroy.Clear(); sceneBuilders.Clear(); Exceptions.Clear();
             pendingScene = null; pendingLoad = null; QuitRequested = false; ActiveScene = ""; suspended = 0;
@@ -160,6 +166,7 @@ namespace UnityEngine
 
         static void Wake(Component c)
         {
+            if (c is ParticleSystem ps && ps.playOnAwake) ps.Play();
             var b = c as Behaviour;
             if (b == null) return;
             if (!b.awoken)

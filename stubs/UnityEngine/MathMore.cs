@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's math (Mathf, Vector2, Color, Random): not Unity. The members
+// Stand-in for the Unity engine's math (Mathf, Vector2, Random): not Unity. The members
 // below are computed as Unity computes them.
 using System;
 
@@ -31,11 +31,6 @@ namespace UnityEngine
             if (m <= maxDistanceDelta || m == 0f) return target;
             return current + d / m * maxDistanceDelta;
         }
-    }
-
-    public partial struct Color
-    {
-        public static Color operator /(Color c, float d) { return new Color(c.r / d, c.g / d, c.b / d, c.a / d); }
     }
 
     public static partial class Random

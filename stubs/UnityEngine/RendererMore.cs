@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's renderers and particles (sorting order, start colour): not
-// Unity. They only hold what the scripts set.
+// Stand-in for the Unity engine's renderers (sorting order, MeshRenderer): not Unity. They only
+// hold what the scripts set; nothing is drawn.
 namespace UnityEngine
 {
     public partial class Renderer
@@ -7,8 +7,5 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
-    public partial class ParticleSystem
-    {
-        public Color startColor = Color.white;
-    }
+    public class MeshRenderer : Renderer { }
 }

@@ -102,7 +102,7 @@ namespace UnityEngine
                 foreach (var item in (IList)v) list.Add(CloneValue(item, t.GetGenericArguments()[0], map, standInField, out _));
                 return list;
             }
-            if (IsSerializableClass(t) && t.Assembly != standIn)
+            if (IsSerializableClass(t))
             {
                 var clone = RuntimeHelpers.GetUninitializedObject(t);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

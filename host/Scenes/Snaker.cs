@@ -438,7 +438,9 @@ namespace Host.Scenes
             // The HUD's manager wakes before GameController, which then opens the prop panel on top.
             var canvas = UI("Canvas");
             var gc = Add<GameController>("GameController");
+            // Player data and the prop state stay up under every screen: the prop panel updates both.
             PlayerData(canvas);
+            Fill(UI<PropStateUI>("PropState", canvas));
             var root = UI("UIManager", canvas);
             var ui = root.gameObject.AddComponent<GameUIManager>();
             var groups = root.gameObject.AddComponent<UIGroupManager>();
@@ -458,7 +460,6 @@ namespace Host.Scenes
                 line.scoreTxt = Text("Score", line.transform, "");
                 ui.highBoardList.Add(line);
             }
-            Fill(UI<PropStateUI>("PropState", hud));
             var fps = UI<FPSDisplay>("FPS", hud);
             fps.mFPSText = fps.gameObject.AddComponent<Text>();
             var arrow = UI("ArrowTip", hud, false);
@@ -476,7 +477,7 @@ namespace Host.Scenes
             {
                 var b = Button("Prop" + i, propPage, "50金币", prop, buys[i]);
                 prop.buttonImg[i] = b.GetComponent<Image>();
-                prop.buttonTxt[i] = b.GetComponentInChildren<Text>();
+                prop.buttonTxt[i] = b.GetComponentInChildren<Text>(true);
                 prop.freeObj[i] = UI("Free", b.transform, false).gameObject;
             }
             UI("DoubleLength", propPage);

@@ -141,10 +141,12 @@ namespace Snaker
         }
 
         /// <summary>
-        /// Starts again at full starting length in a free spot, safe from bodies for a while.
+        /// Starts again at full starting length in a free spot, safe from bodies for a while, with
+        /// the HUD back in place of the revive panel.
         /// </summary>
         public void Revive()
         {
+            Singleton<GameController>.Instance.uiManager.SendMessage("ShowUIGroup", "Game");
             base.Init();
             transform.position = Singleton<GameController>.Instance.enemySpawner.GetRandomPosition(null);
             transform.localEulerAngles = Vector3.zero;

@@ -327,7 +327,7 @@ namespace Host.Scenes
             var nick = nickPage.gameObject.AddComponent<NicknameUIManager>();
             nick.randomNameObj = Button("RandomName", nickPage, "换一个", nick, "RandomName:False").gameObject;
             nick.shakeTrans = UI("Dice", nickPage);
-            nick.nicknameTxt = Text("Nickname", nickPage, "");
+            nick.nicknameTxt = Text("NicknameText", nickPage, "");
             Button("Confirm", nickPage, "确定", nick, "Confirm");
 
             var select = LevelPage(groups, "SelectLevel", root, false);

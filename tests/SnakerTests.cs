@@ -106,6 +106,7 @@ namespace Games.Tests
         public void TheModePagesTurnWithTheArrowsTellEachRuleAndStartTheModeInTheMiddle()
         {
             Named();
+            var audio = AudioManager.Instance;
             play.Click("Start");
             Assert.Equal("新手模式：无经验加成。", Play.Text("InstructionText"));
             play.Runner.Select("OK");
@@ -130,6 +131,10 @@ namespace Games.Tests
             play.Wait(0.1f);
             Assert.Equal(GameScene, Engine.ActiveScene);
             Assert.Equal(Mode.SURVIVAL, GameController.gameMode);
+            Assert.Same(audio, Play.Find<AudioManager>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioManager>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<AndroidSDKManager>());
+            Assert.Equal("gameMusic", audio.musicAS.clip.name);
             Assert.True(Shown("Prop"));
             Assert.Equal(9f, GameData.Strength);
             Play.NoExceptions();
@@ -162,6 +167,7 @@ namespace Games.Tests
             play.Wait(2f);
             Assert.Equal(10f, Player.moveSpeed);
             Assert.InRange(Player.score, score - 12, score - 8);
+            Assert.True(((Vector2)(Camera.main.transform.position - Player.transform.position)).magnitude < 1f);
             Assert.InRange(Gc.gameTime, 176f, 177.5f);
             Assert.StartsWith("02:5", Play.Text("Time"));
             Assert.InRange(float.Parse(Play.Text("FPS"), System.Globalization.CultureInfo.InvariantCulture), 59f, 61f);

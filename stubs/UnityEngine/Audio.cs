@@ -16,7 +16,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
     }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         public bool enabled = true;
         public Material material;

@@ -188,7 +188,7 @@ namespace UnityEngine
     }
 
     /// <summary>Seedable: the host takes --seed N and tests seed it.</summary>
-    public static class Random
+    public static partial class Random
     {
         static System.Random rng = new System.Random(0);
 

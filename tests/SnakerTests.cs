@@ -452,7 +452,7 @@ namespace Games.Tests
             Gc.gameTime = 0.1f;
             play.Wait(0.2f);
             Assert.True(Shown("RedPacket"));
-            play.Key("Return");
+            play.Key("Submit");
             Assert.Equal("恭喜获得", Play.Text("BoxState"));
             play.Wait(4.5f);
             Assert.True(GameData.GameCoin > 200 || GameData.CheckIsNewGain("s0") || GameData.CheckIsNewGain("h00"));

@@ -65,7 +65,7 @@ namespace Snaker
         {
             if (!hasOpen)
             {
-                if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Submit") || Input.GetKeyDown(KeyCode.Return) || Input.GetButtonDown("Fire1"))
+                if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Submit") || Input.GetKeyDown((KeyCode)10) || Input.GetButtonDown("Fire1"))
                 {
                     StartCoroutine("Open");
                 }

@@ -96,6 +96,7 @@ namespace Host
         {
             var lines = new List<string>();
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add(PathOf(text.transform) + ": " + text.text);
+            foreach (var mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add(PathOf(mesh.transform) + ": " + mesh.text);
             var selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
             lines.Add("selected: " + (selected != null ? selected.name : "none"));
             foreach (var manager in UnityEngine.Object.FindObjectsOfType<UIGroupManager>())
@@ -123,7 +124,7 @@ namespace Host
                     case "select": Say("select " + parts[1]); Select(parts[1]); break;
                     case "show": foreach (var l in Show()) Say(l); break;
                     case "prefs": foreach (var p in PlayerPrefs.All()) Say(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
-                    case "quit": PlayerPrefs.Save(); return false;
+                    case "quit": Engine.ApplicationQuit(); PlayerPrefs.Save(); return false;
                     default: Say("unknown command: " + parts[0]); break;
                 }
             }
@@ -133,6 +134,7 @@ namespace Host
             }
             if (Quit)
             {
+                Engine.ApplicationQuit();
                 PlayerPrefs.Save();
                 return false;
             }

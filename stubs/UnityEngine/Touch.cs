@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine's touch input (Input.touchCount, Input.GetTouch, Touch): not Unity. The
-// host's swipe puts one finger on the screen for one frame, moved by the swipe's delta in that frame.
+// Stand-in for the Unity engine's touch and mouse input and key names (Input.touchCount,
+// Input.GetTouch, Touch, Input.GetKeyDown(string), Input.GetMouseButtonDown): not Unity. The host's
+// swipe puts one finger on the screen for one frame, moved by the swipe's delta in that frame;
+// mouse button N is the key MouseN, and a key name such as "space" is its KeyCode, as Unity names them.
 using System;
 
 namespace UnityEngine
@@ -28,5 +30,14 @@ namespace UnityEngine
             if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
             return swipe;
         }
+
+        public static bool GetKeyDown(string name)
+        {
+            KeyCode key;
+            if (!Enum.TryParse(name, true, out key)) throw new ArgumentException("Input Key named: " + name + " is unknown");
+            return GetKeyDown(key);
+        }
+
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
     }
 }

@@ -11,7 +11,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            if (args.Length == 0)
+            if (args.Length == 0 || !Runner.Games.ContainsKey(args[0]))
             {
                 Console.WriteLine("usage: Host <Game> [--seed N]; games: " + string.Join(", ", Runner.Games.Keys));
                 return 1;
@@ -24,11 +24,11 @@ namespace Host
             var runner = new Runner(args[0], seed);
             Console.WriteLine("started " + args[0] + " (seed " + seed + ")");
             string line;
-            while ((line = Console.ReadLine()) != null)
+            do
             {
-                if (!runner.Execute(line)) break;
+                line = Console.ReadLine() ?? "quit";
             }
-            PlayerPrefs.Save();
+            while (runner.Execute(line));
             return 0;
         }
     }

@@ -117,7 +117,7 @@ namespace Host
                 switch (parts[0])
                 {
                     case "wait": Wait(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
-                    case "key": Key(parts[1]); break;
+                    case "key": Say("key " + parts[1]); Key(parts[1]); break;
                     case "axis": Input.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); Say("axis " + parts[1] + " = " + parts[2]); break;
                     case "swipe": Say("swipe " + parts[1] + " " + parts[2]); Swipe(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture)); break;
                     case "click": Say("click " + parts[1]); Click(parts[1]); break;

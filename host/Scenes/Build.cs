@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,6 +55,14 @@ namespace Host.Scenes
         public static T Asset<T>(string name) where T : UnityEngine.Object, new()
         {
             return new T { name = name };
+        }
+
+        /// <summary>Gives every AudioClip field of a sound component a blank clip named after the field.</summary>
+        public static T Clips<T>(T component) where T : Component
+        {
+            foreach (var f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (f.FieldType == typeof(AudioClip)) f.SetValue(component, Asset<AudioClip>(f.Name));
+            return component;
         }
 
         /// <summary>Turns a built object into a prefab, outside the scene.</summary>

@@ -51,8 +51,7 @@ namespace Host.Scenes
             audio.gameObject.AddComponent<AudioSource>();
             audio.musicAS = Add<AudioSource>("Music", audio.transform);
             audio.musicAS.loop = true;
-            foreach (var f in typeof(AudioManager).GetFields())
-                if (f.FieldType == typeof(AudioClip)) f.SetValue(audio, Asset<AudioClip>(f.Name));
+            Clips(audio);
 
             var effects = Add<EffectManager>("EffectManager");
             effects.followCamera = uiCamera;

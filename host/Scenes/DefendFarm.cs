@@ -28,13 +28,7 @@ namespace Host.Scenes
             audioManager.gameObject.AddComponent<AudioSource>();
             audioManager.musicAS = Add<AudioSource>("Music", audioManager.transform);
             audioManager.musicAS.loop = true;
-            audioManager.menuMusic = Asset<AudioClip>("menuMusic");
-            audioManager.gameMusic = Asset<AudioClip>("gameMusic");
-            audioManager.gameWin = Asset<AudioClip>("gameWin");
-            audioManager.gameFail = Asset<AudioClip>("gameFail");
-            audioManager.goback = Asset<AudioClip>("goback");
-            audioManager.ok = Asset<AudioClip>("ok");
-            audioManager.spin = Asset<AudioClip>("spin");
+            Clips(audioManager);
         }
 
         static UIGroupManager.UIGroup Group(string key, params Component[] objects)

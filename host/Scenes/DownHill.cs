@@ -34,15 +34,7 @@ namespace Host.Scenes
             audio.gameObject.AddComponent<AudioSource>();
             audio.musicAS = Add<AudioSource>("Music", audio.transform);
             audio.musicAS.loop = true;
-            audio.menuMusic = Asset<AudioClip>("menuMusic");
-            audio.gameMusic = Asset<AudioClip>("gameMusic");
-            audio.gameFail = Asset<AudioClip>("gameFail");
-            audio.goback = Asset<AudioClip>("goback");
-            audio.ok = Asset<AudioClip>("ok");
-            audio.getItem = Asset<AudioClip>("getItem");
-            audio.jump = Asset<AudioClip>("jump");
-            audio.debuff = Asset<AudioClip>("debuff");
-            audio.dead = Asset<AudioClip>("dead");
+            Clips(audio);
 
             var effects = Add<EffectManager>("EffectManager");
             effects.followCamera = effects.effectCamera = cam;

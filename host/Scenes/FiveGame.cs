@@ -25,13 +25,7 @@ namespace Host.Scenes
             audioManager.gameObject.AddComponent<AudioSource>();
             audioManager.musicAS = Add<AudioSource>("Music", audioManager.transform);
             audioManager.musicAS.loop = true;
-            audioManager.menuMusic = Asset<AudioClip>("menuMusic");
-            audioManager.gameMusic = Asset<AudioClip>("gameMusic");
-            audioManager.gameFail = Asset<AudioClip>("gameFail");
-            audioManager.gameWin = Asset<AudioClip>("gameWin");
-            audioManager.goback = Asset<AudioClip>("goback");
-            audioManager.ok = Asset<AudioClip>("ok");
-            audioManager.move = Asset<AudioClip>("move");
+            Clips(audioManager);
 
             var canvas = UI("Canvas");
             var ctrl = canvas.gameObject.AddComponent<FiveGameCtrl>();

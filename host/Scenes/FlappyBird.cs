@@ -25,11 +25,7 @@ namespace Host.Scenes
 
             var audioManager = Add<AudioManager>("AudioManager");
             audioManager.gameObject.AddComponent<AudioSource>();
-            audioManager.goback = Asset<AudioClip>("goback");
-            audioManager.ok = Asset<AudioClip>("ok");
-            audioManager.jump = Asset<AudioClip>("jump");
-            audioManager.hit = Asset<AudioClip>("hit");
-            audioManager.celebration = Asset<AudioClip>("celebration");
+            Clips(audioManager);
 
             var anims = new RuntimeAnimatorController[Birds];
             for (int i = 0; i < Birds; i++) anims[i] = Asset<RuntimeAnimatorController>("Bird" + (i + 1));

@@ -55,15 +55,7 @@ namespace Host.Scenes
             audio.gameObject.AddComponent<AudioSource>();
             audio.musicAS = Add<AudioSource>("Music", audio.transform);
             audio.musicAS.loop = true;
-            audio.menuMusic = Asset<AudioClip>("menuMusic");
-            audio.gameMusic = Asset<AudioClip>("gameMusic");
-            audio.boom = Asset<AudioClip>("boom");
-            audio.goback = Asset<AudioClip>("goback");
-            audio.stop = Asset<AudioClip>("stop");
-            audio.reachPoint = Asset<AudioClip>("reachPoint");
-            audio.touchWall = Asset<AudioClip>("touchWall");
-            audio.ok = Asset<AudioClip>("ok");
-            audio.move = Asset<AudioClip>("move");
+            Clips(audio);
 
             var effects = Add<EffectManager>("EffectManager");
             effects.effects.Add(Effect("Success"));

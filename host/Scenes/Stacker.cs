@@ -35,14 +35,7 @@ namespace Host.Scenes
             audio.gameObject.AddComponent<AudioSource>();
             audio.musicAS = Add<AudioSource>("Music", audio.transform);
             audio.musicAS.loop = true;
-            audio.menuMusic = Asset<AudioClip>("menuMusic");
-            audio.gameMusic = Asset<AudioClip>("gameMusic");
-            audio.gameWin = Asset<AudioClip>("gameWin");
-            audio.gameFail = Asset<AudioClip>("gameFail");
-            audio.place = Asset<AudioClip>("place");
-            audio.tick = Asset<AudioClip>("tick");
-            audio.goback = Asset<AudioClip>("goback");
-            audio.ok = Asset<AudioClip>("ok");
+            Clips(audio);
 
             foreach (var shape in new[] { "Circle", "Square", "Triangle" }) Resources.Register("Prefabs/" + shape, PiecePrefab(shape));
 

@@ -1,5 +1,6 @@
 // Stand-in for the uGUI tween add-on (TweenMain, TweenPos, TweenScale, TweenRot): not the add-on.
-// A tween runs from `from` to `to` over duration after delay, then disables itself and calls
+// A tween runs from `from` to `to` over duration after delay (in unscaled time: the games play
+// tweens while Time.timeScale is 0), then disables itself and calls
 // OnFinished, so `enabled` means running.
 using UnityEngine.Events;
 
@@ -41,8 +42,8 @@ namespace UnityEngine.UI
 
         void Update()
         {
-            if (waited < delay) { waited += Time.deltaTime; return; }
-            float step = duration > 0f ? Time.deltaTime / duration : 1f;
+            if (waited < delay) { waited += Time.unscaledDeltaTime; return; }
+            float step = duration > 0f ? Time.unscaledDeltaTime / duration : 1f;
             factor = Mathf.Clamp01(factor + (forward ? step : -step));
             Apply(Ease(factor));
             if (forward ? factor >= 1f : factor <= 0f)

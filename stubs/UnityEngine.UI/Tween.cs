@@ -19,9 +19,6 @@ namespace UnityEngine.UI
         float waited;
         bool forward = true;
 
-        /// <summary>0 at from, 1 at to.</summary>
-        public float tweenFactor { get { return factor; } }
-
         public void ResetToBeginning()
         {
             factor = forward ? 0f : 1f;

@@ -16,8 +16,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { integers[name] = value; }
         public int GetInteger(string name) { int v; return integers.TryGetValue(name, out v) ? v : 0; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        /// <summary>Whether a trigger was set (and not yet read back here).</summary>
-        public bool TakeTrigger(string name) { return triggers.Remove(name); }
     }
 
     /// <summary>Plays clips by name, one after another; each clip lasts clipLength seconds.</summary>
@@ -42,7 +40,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return current != null; } }
-        public bool IsPlaying(string name) { return current == name; }
 
         public bool Play(string name)
         {

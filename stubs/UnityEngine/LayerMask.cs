@@ -25,6 +25,5 @@ namespace UnityEngine
         public static void SetLayerName(int layer, string name) { names[layer] = name; }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
     }
 }

@@ -57,13 +57,9 @@ namespace UnityEngine
         static string Key(KeyCode k) { return k.ToString(); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(Key(key)); }
-        public static bool GetKey(KeyCode key) { return held.Contains(Key(key)); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(Key(key)); }
         public static bool GetButtonDown(string button) { return down.Contains(button); }
-        public static bool GetButton(string button) { return held.Contains(button); }
-        public static bool GetButtonUp(string button) { return up.Contains(button); }
         public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axis) { return Mathf.Sign(GetAxis(axis)) * (GetAxis(axis) == 0 ? 0 : 1); }
     }
 
     public enum KeyCode

@@ -43,6 +43,7 @@ namespace Host
         /// <summary>A key or button is down for one frame and up the next.</summary>
         public void Key(string name)
         {
+            Engine.RunStarts();
             Input.Press(name);
             Engine.Frame();
             Input.Release(name);
@@ -56,9 +57,10 @@ namespace Host
             return go;
         }
 
-        /// <summary>Button.onClick, else the pointer-click handlers (an EventTrigger), else OnMouseDown.</summary>
+        /// <summary>Button.onClick, else the pointer-click handlers (an EventTrigger), else OnMouseDown on a collider.</summary>
         public void Click(string name)
         {
+            Engine.RunStarts();
             var go = Named(name);
             var button = go.GetComponent<Button>();
             if (button != null)
@@ -71,13 +73,14 @@ namespace Host
             {
                 foreach (var h in EventSystem.Handlers<IPointerClickHandler>(go)) h.OnPointerClick(new PointerEventData());
             }
-            else go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            else if (go.GetComponent<Collider>() != null || go.GetComponent<Collider2D>() != null) go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             Engine.Frame();
         }
 
         /// <summary>One finger drags by (dx, dy) pixels in one frame and is lifted in the next.</summary>
         public void Swipe(float dx, float dy)
         {
+            Engine.RunStarts();
             Input.Swipe(new Vector2(dx, dy));
             Engine.Frame();
             Engine.Frame();
@@ -85,6 +88,7 @@ namespace Host
 
         public void Select(string name)
         {
+            Engine.RunStarts();
             EventSystem.current.SetSelectedGameObject(Named(name));
             Engine.Frame();
         }
@@ -94,6 +98,7 @@ namespace Host
         /// <summary>Every active Text as path: text, the selected object and the shown UI groups.</summary>
         public List<string> Show()
         {
+            Engine.RunStarts();
             var lines = new List<string>();
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add(PathOf(text.transform) + ": " + text.text);
             foreach (var mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>()) lines.Add(PathOf(mesh.transform) + ": " + mesh.text);
@@ -103,6 +108,23 @@ namespace Host
             {
                 var shown = manager.myUIGroupsList.Where(g => g.objects.Length > 0 && g.objects.All(o => o != null && o.activeInHierarchy)).Select(g => g.key);
                 lines.Add("groups: " + string.Join(", ", shown));
+            }
+            return lines;
+        }
+
+        /// <summary>Unity's screen in words: every active Image and SpriteRenderer with a sprite as
+        /// path: sprite (x, y), with its scale and colour where they are not 1 and white.</summary>
+        public List<string> Sprites()
+        {
+            var lines = new List<string>();
+            var shown = UnityEngine.Object.FindObjectsOfType<Image>().Select(i => (i.transform, i.sprite, i.color))
+                .Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Select(r => (r.transform, r.sprite, r.color)));
+            foreach (var (t, sprite, color) in shown.Where(s => s.sprite != null))
+            {
+                var line = string.Format(CultureInfo.InvariantCulture, "{0}: {1} ({2:0.##}, {3:0.##})", PathOf(t), sprite.name, t.position.x, t.position.y);
+                if (t.localScale != Vector3.one) line += string.Format(CultureInfo.InvariantCulture, " scale {0:0.##}", t.localScale.x);
+                if (color != Color.white) line += string.Format(CultureInfo.InvariantCulture, " colour ({0:0.##}, {1:0.##}, {2:0.##})", color.r, color.g, color.b);
+                lines.Add(line);
             }
             return lines;
         }
@@ -123,6 +145,7 @@ namespace Host
                     case "click": Say("click " + parts[1]); Click(parts[1]); break;
                     case "select": Say("select " + parts[1]); Select(parts[1]); break;
                     case "show": foreach (var l in Show()) Say(l); break;
+                    case "sprites": foreach (var l in Sprites()) Say(l); break;
                     case "prefs": foreach (var p in PlayerPrefs.All()) Say(p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
                     case "quit": Engine.ApplicationQuit(); PlayerPrefs.Save(); return false;
                     default: Say("unknown command: " + parts[0]); break;

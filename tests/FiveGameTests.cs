@@ -83,6 +83,7 @@ namespace Games.Tests
             Assert.Equal(1, Pieces);
             Assert.Equal(Vector3.zero, Ctrl.piecePool.UsingList[0].transform.localPosition);
             Assert.Equal(FiveGameCtrl.IngameState.WhiteTurn, Ctrl.ingameState);
+            Assert.Contains("Canvas/Board/Pieces/Piece(Clone): black (0, 0) scale 0.9", play.Runner.Sprites());
         }
 
         [Theory]

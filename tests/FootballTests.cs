@@ -95,6 +95,18 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AnArrowClickedAsTheMenuComesBackSlidesTheStartedCarousel()
+        {
+            StartMatch();
+            play.Key("P");
+            play.Click("Btn_Menu");
+            play.Click("LeftArrow");
+            play.Wait(0.5f);
+            Assert.Equal(2, Menu.currentSelect);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void TheCountdownShowsThreeNumbersThenGoesAwayAndTheClockStarts()
         {
             StartMatch();

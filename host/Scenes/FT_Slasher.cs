@@ -3,8 +3,8 @@ using static Host.Scenes.Build;
 
 namespace Host.Scenes
 {
-    /// <summary>The FT_Slasher scene: a character with its attack and idle animation and the click
-    /// Button, and the slash effect prefab (a looped particle system stopped by
+    /// <summary>The FT_Slasher scene: a character with its attack and idle animation, its collider and the
+    /// click Button, and the slash effect prefab (a looped particle system stopped by
     /// CFX3_AutoStopLoopedEffect).</summary>
     public static class FT_Slasher
     {
@@ -27,6 +27,8 @@ namespace Host.Scenes
 
             var character = Object("Character");
             character.AddComponent<Animation>();
+            character.AddComponent<BoxCollider>();
+            character.AddComponent<SpriteRenderer>().sprite = Asset<Sprite>("character");
             var button = character.AddComponent<global::FT_Slasher.Button>();
             button.objectToAnimate = character.transform;
             button.effectToPlay = effect.transform;

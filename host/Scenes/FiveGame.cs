@@ -39,6 +39,7 @@ namespace Host.Scenes
             var board = UI("Board", canvas);
             ctrl.pieceParent = UI("Pieces", board);
             ctrl.cursorImage = UI<Image>("Cursor", board);
+            ctrl.cursorImage.sprite = Asset<Sprite>("cursor");
             ctrl.cursor = ctrl.cursorImage.transform;
             ctrl.ingameInstrucment = UI("Instruction", canvas).gameObject;
             ctrl.name1 = Text("Name1", board, "");

@@ -38,7 +38,9 @@ namespace Host.Scenes
                 bird.birdAnims = anims;
                 bird.animator = bird.gameObject.AddComponent<Animator>();
                 bird.spriteRender = bird.gameObject.AddComponent<SpriteRenderer>();
+                bird.spriteRender.sprite = Asset<Sprite>("bird");
                 bird.locker = Add<SpriteRenderer>("Lock", bird.transform).gameObject;
+                bird.locker.GetComponent<SpriteRenderer>().sprite = Asset<Sprite>("lock");
                 menu.birdItems[i] = bird;
             }
 

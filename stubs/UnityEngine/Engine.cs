@@ -299,7 +299,8 @@ namespace UnityEngine
             }
         }
 
-        static void RunStarts()
+        /// <summary>Runs the Start of every enabled behaviour that hasn't started yet.</summary>
+        public static void RunStarts()
         {
             foreach (var b in behaviours.ToArray())
             {

@@ -12,7 +12,7 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
-    public enum TaskStatus { Inactive, Failure, Success, Running }
+    public enum TaskStatus { Failure, Success, Running }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TaskDescriptionAttribute : Attribute { public TaskDescriptionAttribute(string description) { } }

@@ -9,13 +9,7 @@ namespace UnityEngine.Events
 {
     public abstract class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(arg0, true);
-            foreach (var c in calls.ToArray()) c(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0, true); }
     }
 }
 

@@ -39,8 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { return current != null; } }
-
         public bool Play(string name)
         {
             queued.Clear();
@@ -54,7 +52,5 @@ namespace UnityEngine
             if (current == null) Play(name);
             else queued.Enqueue(name);
         }
-
-        public void Stop() { queued.Clear(); playing = null; }
     }
 }

@@ -275,7 +275,6 @@ namespace UnityEngine
                 ForEachBehaviour("FixedUpdate");
                 FixedStep?.Invoke();
                 Time.inFixedStep = false;
-                ResumeCoroutines(c => c.wait is WaitForFixedUpdate);
                 RunStarts();
             }
             ForEachBehaviour("Update");
@@ -407,7 +406,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int startFrame;
         internal bool done;
-        internal IEnumerator Root { get { return stack.Count > 0 ? stack.Last() : null; } }
 
         internal bool IsReady()
         {
@@ -415,7 +413,7 @@ namespace UnityEngine
             if (wait is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= resumeAt;
             if (wait is Coroutine c) return c.done;
             if (wait is AsyncOperation a) return a.isDone;
-            if (wait is WaitForEndOfFrame || wait is WaitForFixedUpdate) return false;
+            if (wait is WaitForEndOfFrame) return false;
             return true;
         }
     }
@@ -433,11 +431,9 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 }

@@ -129,9 +129,12 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
-    public partial class Image : Graphic
+    public class Image : Graphic
     {
         public Sprite sprite;
+        /// <summary>0 to 1, how much of a filled image shows.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
+        float fill = 1f;
         /// <summary>Blank placeholder sprites have no pixel size, so the size stays as it is.</summary>
         public void SetNativeSize() { }
     }
@@ -145,9 +148,10 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public partial class Selectable : UIBehaviour
+    public class Selectable : UIBehaviour
     {
         public bool interactable = true;
+        public Graphic targetGraphic;
         public Image image { get { return GetComponent<Image>(); } }
     }
 

@@ -2,7 +2,7 @@
 // scripts set and read; nothing is played or drawn.
 namespace UnityEngine
 {
-    public partial class AudioSource : Behaviour
+    public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
@@ -14,12 +14,14 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayOneShot(oneShot); }
     }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
+        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
@@ -35,12 +37,13 @@ namespace UnityEngine
 
     /// <summary>Plays for duration seconds of game time (for ever when loop), then is done; with
     /// playOnAwake (as the builder sets it) it starts when its object becomes active.</summary>
-    public partial class ParticleSystem : Component
+    public class ParticleSystem : Component
     {
         public float duration = 1f;
         public bool loop;
         public bool playOnAwake;
         public Color startColor = Color.white;
+        public int maxParticles = 1000;
         bool playing;
         float startedAt;
 

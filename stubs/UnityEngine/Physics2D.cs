@@ -137,7 +137,7 @@ namespace UnityEngine
             if (ib > 0f) bb.transform.position += (Vector3)(n * (depth * ib / (ia + ib)));
             Vector2 va = ia > 0f ? ba.velocity : Vector2.zero, vb = ib > 0f ? bb.velocity : Vector2.zero;
             var rel = vb - va;
-            float closing = Dot(rel, n);
+            float closing = Vector2.Dot(rel, n);
             if (closing >= 0f) return;
             var tangent = rel - n * closing;
             float slide = tangent.magnitude;
@@ -167,7 +167,7 @@ namespace UnityEngine
             {
                 if (corners == null)
                 {
-                    min = Dot(centre, axis) - radius;
+                    min = Vector2.Dot(centre, axis) - radius;
                     max = min + 2f * radius;
                     return;
                 }
@@ -175,7 +175,7 @@ namespace UnityEngine
                 max = float.MinValue;
                 foreach (var c in corners)
                 {
-                    float p = Dot(c, axis);
+                    float p = Vector2.Dot(c, axis);
                     min = Mathf.Min(min, p);
                     max = Mathf.Max(max, p);
                 }
@@ -210,7 +210,7 @@ namespace UnityEngine
                 }
             }
             if (depth == float.MaxValue) return false;
-            if (Dot(b.centre - a.centre, normal) < 0f) normal = normal * -1f;
+            if (Vector2.Dot(b.centre - a.centre, normal) < 0f) normal = normal * -1f;
             return true;
         }
 
@@ -228,8 +228,6 @@ namespace UnityEngine
         {
             return polygon.corners.OrderBy(c => (c - point).sqrMagnitude).First();
         }
-
-        static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
     }
 
     public partial class Component

@@ -1,10 +1,13 @@
-// Stand-in for the Unity engine's renderer parts (ParticleSystemRenderer, Material.SetColor, the renderer
-// shorthand, Color / float): not Unity. They hold what the scripts set; nothing is drawn.
+// Stand-in for the Unity engine's renderer parts (ParticleSystemRenderer, MeshRenderer, Light,
+// Material.SetColor, the renderer shorthand, Color / float): not Unity. They hold what the scripts
+// set; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class ParticleSystemRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
+    public class Light : Behaviour { }
 
     public partial class Material
     {

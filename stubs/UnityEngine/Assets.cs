@@ -93,7 +93,7 @@ namespace UnityEngine
                 var raw = string.Join("\t", parts.Skip(2));
                 if (parts[0] == "i") values[parts[1]] = int.Parse(raw, CultureInfo.InvariantCulture);
                 else if (parts[0] == "f") values[parts[1]] = float.Parse(raw, CultureInfo.InvariantCulture);
-                else values[parts[1]] = raw.Replace("\\n", "\n").Replace("\\\\", "\\");
+                else values[parts[1]] = System.Text.RegularExpressions.Regex.Unescape(raw);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's EventTrigger entries and UnityEvent<T0> (UnityEngine.EventSystems,
 // UnityEngine.Events): not Unity. An EventTrigger runs the entries wired for the event it
-// receives. (The same text as the CrossyRoad branch's copy, so one of the two can go.)
+// receives.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

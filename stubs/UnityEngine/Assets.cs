@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's assets and services (Sprite, Texture, Material, AudioClip,
-// TextAsset, Resources, PlayerPrefs, scene loading): not Unity. Art and sound are blank
+// Stand-in for the Unity engine's assets (Sprite, Texture, Material, AudioClip, TextAsset,
+// Resources) and PlayerPrefs: not Unity. Art and sound are blank
 // placeholders that only hold a name.
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's touch and mouse input and key names (Input.touchCount,
 // Input.GetTouch, Touch, Input.GetKeyDown(string), Input.GetMouseButtonDown): not Unity. The host's
 // swipe puts one finger on the screen for one frame, moved by the swipe's delta in that frame;
-// mouse button N is the key MouseN, and a key name such as "space" is its KeyCode, as Unity names them.
+// mouse button 0 is the key Mouse0, and a key name such as "space" is its KeyCode, as Unity names them.
 using System;
 
 namespace UnityEngine

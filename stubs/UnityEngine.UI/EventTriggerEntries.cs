@@ -1,6 +1,6 @@
 // Stand-in for Unity's EventTrigger entries and UnityEvent<T0> (UnityEngine.EventSystems,
 // UnityEngine.Events): not Unity. An EventTrigger runs the entries wired for the event it
-// receives. (The same text as the CrossyRoad branch's copy, so one of the two can go.)
+// receives.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -9,13 +9,7 @@ namespace UnityEngine.Events
 {
     public abstract class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(arg0, true);
-            foreach (var c in calls.ToArray()) c(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0, true); }
     }
 }
 

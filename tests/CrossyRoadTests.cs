@@ -50,6 +50,7 @@ namespace Games.Tests
         }
 
         static string Message { get { return Play.Text("MessageBoxText"); } }
+        static string Owned() { return PlayerPrefs.GetString("CrossyRoad_Owner") + PlayerPrefs.GetString("CrossyRoad_HeadOwner") + GameData.GameCoin; }
 
         /// <summary>Puts the player on the lane before the first lane of type at or past x 5.</summary>
         static int BeforeLane(Road.RoadType type)
@@ -182,7 +183,6 @@ namespace Games.Tests
             Assert.False(Shown("BoxUp"));
             Assert.True(Shown("BoxDown"));
 
-            string Owned() { return PlayerPrefs.GetString("CrossyRoad_Owner") + PlayerPrefs.GetString("CrossyRoad_HeadOwner") + GameData.GameCoin; }
             var before = Owned();
             play.Click("Box1");
             play.Wait(4f);
@@ -423,7 +423,6 @@ namespace Games.Tests
             Hop();
             Hero.transform.position = new Vector3(120, 0.5f, 8);
             play.Wait(2.1f);
-            string Owned() { return PlayerPrefs.GetString("CrossyRoad_Owner") + PlayerPrefs.GetString("CrossyRoad_HeadOwner") + GameData.GameCoin; }
             var before = Owned();
             play.Click("GiveUpButton");
             Assert.Equal(120, PlayerPrefs.GetInt("CrossyRoad_Best"));

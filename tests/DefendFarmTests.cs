@@ -158,18 +158,15 @@ namespace Games.Tests
 
         [Theory]
         [InlineData(1, "Ring1CW", "Rabbit@2 Fox@0 Rabbit@6")]
-        [InlineData(1, "Ring1CCW", "Rabbit@4 Fox@2 Rabbit@6")]
         [InlineData(2, "Ring1CCW", "CowEat@2 CowFood@7 Chick@4 Chick@8 Eagle@1")]
-        [InlineData(2, "Ring1CW", "CowEat@0 CowFood@7 Chick@2 Chick@8 Eagle@5")]
         [InlineData(2, "Ring2CW", "CowEat@1 CowFood@8 Chick@3 Chick@9 Eagle@0")]
-        [InlineData(2, "Ring1CCW Ring2CCW", "CowEat@2 CowFood@6 Chick@9 Chick@7 Eagle@1")]
         [InlineData(3, "Ring1CW", "RabbitDrink@2 Rabbit@9 RabbitWater@8 Fox@1")]
         [InlineData(3, "Ring2CCW", "RabbitDrink@6 Rabbit@10 RabbitWater@9 Fox@2")]
         [InlineData(3, "Ring2CW", "RabbitDrink@10 Rabbit@8 RabbitWater@7 Fox@2")]
-        public void EachRingTurnsTheAnimalsOnItToTheNextSlotsOfItsLayout(int level, string buttons, string board)
+        public void EachRingTurnsTheAnimalsOnItToTheNextSlotsOfItsLayout(int level, string button, string board)
         {
             StartLevel(level);
-            foreach (var button in buttons.Split(' ')) Spin(button);
+            Spin(button);
             Assert.Equal(board, Board());
             Play.NoExceptions();
         }

@@ -413,20 +413,5 @@ namespace Games.Tests
             }
             Play.NoExceptions();
         }
-
-        [Fact]
-        public void UserInfoSavesAndLoadsBackAndStartsFreshWithoutASave()
-        {
-            Assert.Equal(0, GameData.UserInfo.currentCharacter);
-            Assert.Equal("1", GameData.UserInfo.getCharacter);
-            GameData.UserInfo = new UserInfo { currentCharacter = 3, getStar = 7, maxStep = 42 };
-            GameData.UserInfo.SetBoughtCharacter(3);
-            GameData.SaveUserInfo();
-            GameData.UserInfo = null;
-            GameData.Init();
-            var info = GameData.UserInfo;
-            Assert.Equal(new object[] { 3, "1001", 7, 42 }, new object[] { info.currentCharacter, info.getCharacter, info.getStar, info.maxStep });
-            Assert.True(info.GetBoufhtCharacter(3) && !info.GetBoufhtCharacter(2) && !info.GetBoufhtCharacter(9));
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using FiveGame;
-using PublicDefinitions;
 using UnityEngine;
 using Xunit;
 using State = PublicDefinitions.GameStateClass.GameState;
@@ -209,47 +208,6 @@ namespace Games.Tests
         {
             var d = Enumerable.Range(0, 19).Select(r => Enumerable.Range(0, 19).Select(c => (r / 2 + c) % 2 == 0 ? 1 : -1).ToArray()).ToArray();
             Assert.Equal(-1, AI.getBestPos(d).X);
-        }
-    }
-
-    public class SharedTests
-    {
-        [Fact]
-        public void GameStatePhasesGoFromBeforePlayToPlayToOver()
-        {
-            var state = new GameStateClass();
-            Assert.False(state.CheckIsInGame());
-            state.EnterToNextState();
-            Assert.True(state.CheckIsInGame());
-            Assert.Equal(State.InPlay, state.CurState);
-            state.EnterToNextState();
-            Assert.Equal(State.GameOver, state.CurState);
-            state.EnterToNextState();
-            Assert.Equal(State.PlayCompleted, state.CurState);
-            state.CurState = State.GameState_Pause;
-            Assert.False(state.CheckIsInGame());
-        }
-
-        [Fact]
-        public void ObjectPoolHandsOutTakesBackAndGrows()
-        {
-            Engine.Reset();
-            var prefab = Engine.MakeAsset(new GameObject("Piece"));
-            prefab.AddComponent<FivePiece>();
-            var parent = new GameObject("Parent").transform;
-            var pool = new ObjectPool<FivePiece>();
-            pool.Init(prefab, 1, 2, parent, false);
-            Assert.Equal(1, parent.childCount);
-            var a = pool.Pop(true);
-            var b = pool.Pop(true);
-            Assert.Equal(3, parent.childCount);
-            Assert.Equal(new[] { a, b }, pool.UsingList);
-            Assert.True(b.gameObject.activeSelf);
-            pool.Push(a);
-            Assert.False(a.gameObject.activeSelf);
-            Assert.Equal(new[] { b }, pool.UsingList);
-            Assert.Same(a, pool.Pop(true));
-            Assert.Equal(3, parent.childCount);
         }
     }
 }

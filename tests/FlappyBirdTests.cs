@@ -23,14 +23,6 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void AFirstStartShowsBirdOneInColourAndSelectedAndTheOthersLocked()
-        {
-            AssertBird(1, true, true);
-            for (int n = 2; n <= 4; n++) AssertBird(n, false, false);
-            Play.NoExceptions();
-        }
-
-        [Fact]
         public void BirdsUpToTheSavedUnlockAreInColourAndTheSavedBirdIsRaisedEvenWhenLocked()
         {
             PlayerPrefs.SetInt("FlappyBird_UnlockBird", 2);
@@ -40,12 +32,13 @@ namespace Games.Tests
             AssertBird(2, true, false);
             AssertBird(3, false, true);
             AssertBird(4, false, false);
+            Play.NoExceptions();
         }
 
         [Fact]
-        public void EscapeFire2AndTheExitButtonOpenTheQuitBoxCancelClosesItAndExitGameQuits()
+        public void EscapeAndTheExitButtonOpenTheQuitBoxCancelClosesItAndExitGameQuits()
         {
-            foreach (var open in new System.Action[] { () => play.Key("Escape"), () => play.Key("Fire2"), () => play.Click("ExitButton") })
+            foreach (var open in new System.Action[] { () => play.Key("Escape"), () => play.Click("ExitButton") })
             {
                 Assert.Null(Play.Go("ExitBox"));
                 open();

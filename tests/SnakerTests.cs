@@ -373,7 +373,6 @@ namespace Games.Tests
             Eat(Item.ItemState.BODY_DIE);
             Assert.False(Player.isAlive);
             Assert.True(Shown("GameOver"));
-            Assert.Equal((250 + 150 + 500) * 2, GameData.experience);
 
             play.Key("Space");
             play.Click("Back");

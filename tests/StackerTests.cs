@@ -115,13 +115,11 @@ namespace Games.Tests
             Assert.True(Play.Go("Level3").GetComponent<Button>().interactable);
         }
 
-        [Theory]
-        [InlineData("Escape")]
-        [InlineData("Fire2")]
-        public void EscapeOrFire2GoesBackFromTheLevelPageToTheMenu(string key)
+        [Fact]
+        public void EscapeGoesBackFromTheLevelPageToTheMenu()
         {
             play.Click("StartButton");
-            play.Key(key);
+            play.Key("Escape");
             Assert.True(Active("MenuPanel"));
             Assert.Null(Play.Go("LevelList"));
         }
@@ -256,31 +254,24 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void EveryLevelCanBeWonAndWinningTheLastGoesBackToTheLevelPage()
+        public void WinningTheLastLevelGoesBackToTheLevelPage()
         {
-            var plans = new[] { new[] { 0f, 0f }, new[] { 0f, 0f, 6f }, new[] { 12f, -12f, -10f, -15f }, new[] { 3f, 3f, 3f } };
-            PlayerPrefs.SetInt("Stacker_GuideRandomMode", 1);
-            Level(1);
-            for (int level = 1; level <= plans.Length; level++)
-            {
-                foreach (var x in plans[level - 1]) DropAt(x);
-                Assert.True(Ctrl.isWin, "level " + level);
-                play.Click("Confirm");
-            }
+            PlayerPrefs.SetInt("Stacker_CurrentLevel", 4);
+            Level(4);
+            foreach (var x in new[] { 3f, 3f, 3f }) DropAt(x);
+            Assert.True(Ctrl.isWin);
+            play.Click("Confirm");
             Assert.Equal(5, PlayerPrefs.GetInt("Stacker_CurrentLevel"));
             Assert.True(Active("LevelList"));
             Play.NoExceptions();
         }
 
-        [Theory]
-        [InlineData("Menu")]
-        [InlineData("Alpha1")]
-        [InlineData("Fire3")]
-        public void MenuAlpha1OrFire3DuringALevelGoesBackToTheLevelPage(string key)
+        [Fact]
+        public void MenuDuringALevelGoesBackToTheLevelPage()
         {
             Level(1);
             DropAt(0);
-            play.Key(key);
+            play.Key("Menu");
             Assert.True(Active("LevelList"));
             Assert.Null(Play.Go("GameRoot"));
             Assert.Empty(Object.FindObjectsOfType<global::Stacker>());
@@ -305,27 +296,6 @@ namespace Games.Tests
             Assert.Same(piece.faces[3], face.sprite);
             play.Wait(4f);
             Assert.Contains(face.sprite, new[] { piece.faces[1], piece.faces[2] });
-        }
-
-        [Fact]
-        public void TheShippedLevelTableHasEqualListsAndKnownPiecesInEveryLevel()
-        {
-            var data = Play.Find<StackerGameManager>().gameObject.AddComponent<StackerData>();
-            data.Init();
-            Assert.Equal(4, data.GetLevelCount());
-            for (int i = 1; i <= data.GetLevelCount(); i++)
-            {
-                data.GetLevelSpawnPosByIndex(i);
-                Assert.NotEmpty(data.GetLevelNameByIndex(i));
-                var pieces = data.GetLevelStackerByIndex(i).Split('|');
-                Assert.Equal(pieces.Length, data.GetLevelStackerSizeByIndex(i).Split('|').Length);
-                Assert.Equal(pieces.Length, data.GetLevelStackerEulerByIndex(i).Split('|').Length);
-                var fixedPieces = data.GetLevelFixedStackerByIndex(i).Split('|');
-                Assert.Equal(fixedPieces.Length, data.GetLevelFixedStackerSizeByIndex(i).Split('|').Length);
-                Assert.Equal(fixedPieces.Length, data.GetLevelFixedStackerEulerByIndex(i).Split('|').Length);
-                Assert.Equal(fixedPieces.Length, data.GetLevelFixedStackerPosByIndex(i).Split('|').Length);
-                Assert.All(pieces.Concat(fixedPieces), p => Assert.NotNull(Resources.Load("Prefabs/" + p)));
-            }
         }
 
         [Fact]

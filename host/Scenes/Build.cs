@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using BraroZa;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,9 +53,21 @@ namespace Host.Scenes
             return b;
         }
 
+        /// <summary>Adds to groups a UI group named key that shows and hides objects.</summary>
+        public static void Group(UIGroupManager groups, string key, params GameObject[] objects)
+        {
+            groups.myUIGroupsList.Add(new UIGroupManager.UIGroup { key = key, objects = objects });
+        }
+
         public static T Asset<T>(string name) where T : UnityEngine.Object, new()
         {
             return new T { name = name };
+        }
+
+        /// <summary>Four blank sprites, name1 to name4.</summary>
+        public static Sprite[] Sprites(string name)
+        {
+            return new[] { Asset<Sprite>(name + 1), Asset<Sprite>(name + 2), Asset<Sprite>(name + 3), Asset<Sprite>(name + 4) };
         }
 
         /// <summary>Gives every AudioClip field of a sound component a blank clip named after the field.</summary>

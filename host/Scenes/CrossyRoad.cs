@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using BraroZa;
 using CrossyRoad;
 using UnityEngine;
@@ -18,18 +17,6 @@ namespace Host.Scenes
         public static void Register()
         {
             Engine.RegisterScene(FirstScene, BuildScene);
-        }
-
-        static Sprite[] Sprites(string name, int count)
-        {
-            var sprites = new Sprite[count];
-            for (int i = 0; i < count; i++) sprites[i] = Asset<Sprite>(name + i);
-            return sprites;
-        }
-
-        static UIGroupManager.UIGroup Group(string key, params Component[] objects)
-        {
-            return new UIGroupManager.UIGroup { key = key, objects = System.Array.ConvertAll(objects, c => c.gameObject) };
         }
 
         /// <summary>An EventTrigger entry for Select, wired in the inspector to target.method.</summary>
@@ -72,17 +59,17 @@ namespace Host.Scenes
             var heads = new[] { "小鸡头像", "熊猫头像", "牛头像", "猪头像", "狐狸头像", "青蛙头像", "兔子头像" };
             for (int i = 0; i < heads.Length; i++)
                 gm.headPicDataList.Add(new HeadPictureData { id = "h00" + (i + 1), name = heads[i], headSprite = Asset<Sprite>("head" + i), outCircleColor = Color.white, insideCircleColor = new Color(0.2f * i % 1, 0.5f, 0.8f, 1) });
-            gm.rankSprites = Sprites("rank", 4);
+            gm.rankSprites = Sprites("rank");
             gm.rankBgColor = new[] { Color.white, Color.red, Color.black, Color.clear };
-            gm.qulityCoins = Sprites("coin", 4);
+            gm.qulityCoins = Sprites("coin");
             gm.messageBox = MessageBoxPrefab();
             var gmGroups = gm.gameObject.AddComponent<UIGroupManager>();
 
             var header = PlayerHeader();
             var home = UI("Home");
             var game = Object("Game");
-            gmGroups.myUIGroupsList.Add(Group("Home", home, header));
-            gmGroups.myUIGroupsList.Add(Group("Game", game.transform, header));
+            Group(gmGroups, "Home", home.gameObject, header.gameObject);
+            Group(gmGroups, "Game", game, header.gameObject);
 
             Add<AndroidSDKManager>("AndroidSDKManager");
 
@@ -267,12 +254,15 @@ namespace Host.Scenes
             var selectLevel = UI<BackButton>("SelectLevel", menu.transform, false);
             Button("SelectLevelPlay", selectLevel.transform, "过马路", gm, "LoadLevel:Game");
 
-            groups.myUIGroupsList = new List<UIGroupManager.UIGroup>
-            {
-                Group("MainMenu", main), Group("Nickname", nick), Group("Skin", skin), Group("Head", head),
-                Group("Shop", shop, shopBack), Group("ShopFromGame", shop, shopFromGameBack),
-                Group("LuckyBoxes", boxes), Group("SelectLevel", selectLevel), Group("LuckyDraw", draw),
-            };
+            Group(groups, "MainMenu", main.gameObject);
+            Group(groups, "Nickname", nick.gameObject);
+            Group(groups, "Skin", skin.gameObject);
+            Group(groups, "Head", head.gameObject);
+            Group(groups, "Shop", shop.gameObject, shopBack.gameObject);
+            Group(groups, "ShopFromGame", shop.gameObject, shopFromGameBack.gameObject);
+            Group(groups, "LuckyBoxes", boxes.gameObject);
+            Group(groups, "SelectLevel", selectLevel.gameObject);
+            Group(groups, "LuckyDraw", draw.gameObject);
 
             var scenery = Add<MenuAnimation>("MenuScenery", home);
             scenery.bullTr = Object("Bull", scenery.transform).transform;
@@ -469,11 +459,14 @@ namespace Host.Scenes
             var draw = LuckyDraw("GameLuckyDraw", ui.transform);
             balance.luckyDrawObj = draw.gameObject;
 
-            groups.myUIGroupsList = new List<UIGroupManager.UIGroup>
-            {
-                Group("StartBuy", startBuy), Group("Pause", pause), Group("Game", tip), Group("Resurgence", revive),
-                Group("RedPacket", packet), Group("GameBalance", balance), Group("Upgrade", upgrade), Group("LuckyDraw", draw),
-            };
+            Group(groups, "StartBuy", startBuy.gameObject);
+            Group(groups, "Pause", pause.gameObject);
+            Group(groups, "Game", tip.gameObject);
+            Group(groups, "Resurgence", revive.gameObject);
+            Group(groups, "RedPacket", packet.gameObject);
+            Group(groups, "GameBalance", balance.gameObject);
+            Group(groups, "Upgrade", upgrade.gameObject);
+            Group(groups, "LuckyDraw", draw.gameObject);
         }
     }
 }

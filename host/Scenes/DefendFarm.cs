@@ -31,11 +31,6 @@ namespace Host.Scenes
             Clips(audioManager);
         }
 
-        static UIGroupManager.UIGroup Group(string key, params Component[] objects)
-        {
-            return new UIGroupManager.UIGroup { key = key, objects = objects.Select(o => o.gameObject).ToArray() };
-        }
-
         static void BuildMenu()
         {
             var gameManager = Add<GameManager>("GameManager");
@@ -60,7 +55,9 @@ namespace Host.Scenes
             var level = UI("Level", menu, false);
             for (int i = 1; i <= 3; i++) Button("Level" + i, level, i.ToString(), gameManager, "StartLevel:" + i);
 
-            groups.myUIGroupsList = new List<UIGroupManager.UIGroup> { Group("MainMenu", main), Group("Loading", loading), Group("Level", level) };
+            Group(groups, "MainMenu", main.gameObject);
+            Group(groups, "Loading", loading.gameObject);
+            Group(groups, "Level", level.gameObject);
         }
 
         static void BuildGame()

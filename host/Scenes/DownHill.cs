@@ -57,11 +57,6 @@ namespace Host.Scenes
             BuildGame(game.transform, es);
         }
 
-        static void Group(UIGroupManager manager, string key, params GameObject[] objects)
-        {
-            manager.myUIGroupsList.Add(new UIGroupManager.UIGroup { key = key, objects = objects });
-        }
-
         static T Tween<T>(string name, Transform parent, float duration, UnityEngine.Object target, string method) where T : TweenMain
         {
             var tween = UI<T>(name, parent);

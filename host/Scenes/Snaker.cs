@@ -99,11 +99,6 @@ namespace Host.Scenes
             return b;
         }
 
-        static void Group(UIGroupManager groups, string key, params GameObject[] objects)
-        {
-            groups.myUIGroupsList.Add(new UIGroupManager.UIGroup { key = key, objects = objects });
-        }
-
         /// <summary>A page named after its UI group key, hidden until the group is shown.</summary>
         static RectTransform Page(UIGroupManager groups, string key, Transform parent, params GameObject[] more)
         {
@@ -179,11 +174,6 @@ namespace Host.Scenes
             gm.messageBoxPrefab = Prefab(box.gameObject);
             Fill(gm);
             return gm;
-        }
-
-        static Sprite[] Sprites(string name)
-        {
-            return new[] { Asset<Sprite>(name + 1), Asset<Sprite>(name + 2), Asset<Sprite>(name + 3), Asset<Sprite>(name + 4) };
         }
 
         static void PlayerData(Transform parent)

@@ -23,7 +23,7 @@ namespace Host.Scenes
         static UIGroupManager Groups(GameObject go, params (string key, GameObject[] objects)[] groups)
         {
             var manager = go.AddComponent<UIGroupManager>();
-            foreach (var g in groups) manager.myUIGroupsList.Add(new UIGroupManager.UIGroup { key = g.key, objects = g.objects });
+            foreach (var g in groups) Group(manager, g.key, g.objects);
             return manager;
         }
 

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Small helpers the games share. Vectors are written and read as "x,y,z" in the invariant
+/// Small helpers the games share. Vectors are read from "x,y,z" in the invariant
 /// culture, so a saved position reads back the same on any device.
 /// </summary>
 public static class ELTENIXUtilities

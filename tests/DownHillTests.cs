@@ -219,6 +219,25 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void HoppingPastARestingSpikeLivesItsOwnTileKills()
+        {
+            StartRun();
+            var blade = Lay(1, 1, Step.StepType.HorizontalSpikeLeft).spikes[1];
+            var rest = blade.localPosition;
+            Hop(1);
+            while (blade.localPosition == rest) play.Wait(0.1f);
+            while (blade.localPosition != rest) play.Wait(0.1f);
+            Hop(-1);
+            Assert.Equal("2,2", Hero.standingStep.name);
+            Assert.Equal(State.InGame, Phase);
+            Lay(3, 1, Step.StepType.HorizontalSpikeRight);
+            Hop(-1);
+            play.Wait(2.5f);
+            Assert.Equal(State.GameOver, Phase);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void TreasureOpensTheBoxShowsTheRewardThenGoesBackToTheGame()
         {
             StartRun();

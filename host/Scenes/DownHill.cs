@@ -231,7 +231,8 @@ namespace Host.Scenes
 
         /// <summary>One tile (its pivot on its top face): a model per tile code, the left and right
         /// spike tiles sharing one model, turned for the right; trees and pickups; the spikes in their
-        /// models; the TNT wreck and the opened chest.</summary>
+        /// models, turned so that a resting blade lies inside the tile one floor up; the TNT wreck and
+        /// the opened chest.</summary>
         static GameObject StepPrefab()
         {
             var step = Add<Step>("Step");
@@ -256,8 +257,9 @@ namespace Host.Scenes
             bob.from = new Vector3(0, 0.9f, 0);
             bob.to = new Vector3(0, 1.1f, 0);
             step.trees[3].GetComponent<GetItem>().pos = bob;
-            var blade = new Vector3(0.3f, 0.5f, 0.3f);
+            var blade = new Vector3(0.2f, 0.5f, 0.2f);
             var both = step.stepModels[(int)Step.StepType.HorizontalSpikeBoth].transform;
+            spikeModel.transform.localEulerAngles = both.localEulerAngles = 270 * Vector3.up;
             step.spikes = new[] {
                 Trigger<SpikeTrigger>("SpikeUp", step.stepModels[(int)Step.StepType.VerticalSpike].transform, new Vector3(0, -0.3f, 0), 0.6f * Vector3.one).transform,
                 Trigger<SpikeTrigger>("Spike", spikeModel.transform, new Vector3(0, 0.5f, -0.8f), blade).transform,

@@ -175,6 +175,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheMapsPoisonIsCuredByTheAntidoteWithinFourFloors()
+        {
+            StartRun();
+            foreach (var dir in new[] { 1, 1, -1, 1, 1, 1, -1, -1, 1, -1, 1, -1, 1, -1 }) Hop(dir);
+            Assert.Equal("14,3", Hero.standingStep.name);
+            Assert.Equal(5, Hero.poisonMove);
+            foreach (var dir in new[] { 1, -1, 1, -1, -1, -1 }) Hop(dir);
+            Assert.Equal("20,2", Hero.standingStep.name);
+            Assert.Equal(-1, Hero.poisonMove);
+            Assert.Equal(State.InGame, Phase);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void PickupsGiveAStarClearPoisonAndRaiseTheShield()
         {
             StartRun();

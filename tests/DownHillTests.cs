@@ -175,6 +175,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheMapsPoisonIsCuredByTheAntidoteWithinFourFloors()
+        {
+            StartRun();
+            foreach (var dir in new[] { 1, 1, -1, 1, 1, 1, -1, -1, 1, -1, 1, -1, 1, -1 }) Hop(dir);
+            Assert.Equal("14,3", Hero.standingStep.name);
+            Assert.Equal(5, Hero.poisonMove);
+            foreach (var dir in new[] { 1, -1, 1, -1, -1, -1 }) Hop(dir);
+            Assert.Equal("20,2", Hero.standingStep.name);
+            Assert.Equal(-1, Hero.poisonMove);
+            Assert.Equal(State.InGame, Phase);
+            Play.NoExceptions();
+        }
+
+        [Fact]
         public void PickupsGiveAStarClearPoisonAndRaiseTheShield()
         {
             StartRun();
@@ -215,6 +229,25 @@ namespace Games.Tests
             play.Wait(1f);
             Assert.Equal(State.GameOver, Phase);
             Assert.False(Hero.gameObject.activeSelf);
+            Play.NoExceptions();
+        }
+
+        [Fact]
+        public void HoppingPastARestingSpikeLivesItsOwnTileKills()
+        {
+            StartRun();
+            var blade = Lay(1, 1, Step.StepType.HorizontalSpikeLeft).spikes[1];
+            var rest = blade.localPosition;
+            Hop(1);
+            while (blade.localPosition == rest) play.Wait(0.1f);
+            while (blade.localPosition != rest) play.Wait(0.1f);
+            Hop(-1);
+            Assert.Equal("2,2", Hero.standingStep.name);
+            Assert.Equal(State.InGame, Phase);
+            Lay(3, 1, Step.StepType.HorizontalSpikeRight);
+            Hop(-1);
+            play.Wait(2.5f);
+            Assert.Equal(State.GameOver, Phase);
             Play.NoExceptions();
         }
 

@@ -79,6 +79,7 @@ public class RollingBallGameCtrl : Singleton<RollingBallGameCtrl>
         DestroyImmediate(levelCtrl.gameObject);
         levelCtrl = null;
         Time.timeScale = 1f;
+        Physics.gravity = cOriginalGravity;
     }
     public void RestartGame()
     {

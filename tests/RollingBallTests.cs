@@ -152,8 +152,7 @@ namespace Games.Tests
             Assert.Equal("挑战失败", Play.Text("ResultText"));
             Assert.Null(Play.Go("ResultNext"));
 
-            play.Wait(1);
-            play.Click("ResultRestart");
+            play.Click("ResultRestart");    // at once, while the board is still tilted
             play.Wait(0.7f);
             Assert.Null(Play.Go("ResultPanel"));
             Assert.Equal(3, Ctrl.moveLeft);

@@ -103,6 +103,9 @@ public class BallGameUICtrl : MonoBehaviour
     {
         resultPanel.SetActive(false);
         guidePanel.SetActive(false);
+        if (gameGuide.guideArrow != null)
+            Destroy(gameGuide.guideArrow.gameObject);
+        Singleton<RollingBallGameCtrl>.Instance.isGuiding = false;
         Singleton<RollingBallGameCtrl>.Instance.ClearGame();
         Singleton<BallGameManager>.Instance.LoadLevel("Level");
     }

@@ -286,6 +286,30 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LeavingAGuidedLevelEndsItsGuide()
+        {
+            OpenLevels(guided: 0);
+            play.Click("LevelBtn1");
+            play.Wait(0.7f);
+            TiltRight();
+            play.Click("Back");
+            play.Click("LevelBtn1");
+            play.Wait(0.7f);
+            Assert.Null(Play.Go("GuideArrow2"));
+            Assert.False(Ctrl.isGuiding);
+            TiltRight();
+            At(new Vector3(4, 0, -2), "Ball");
+
+            void TiltRight()
+            {
+                Input.SetAxis("Horizontal", 1);
+                play.Wait(1 / 60f);
+                Input.SetAxis("Horizontal", 0);
+                play.Wait(1.5f);
+            }
+        }
+
+        [Fact]
         public void UndoPutsThePiecesBackAndGivesTheMoveBack()
         {
             Start(3);

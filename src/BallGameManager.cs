@@ -9,6 +9,7 @@ public class BallGameManager : Singleton<BallGameManager> {
 
     void Start() {
         SendMessage("HideAllUIGroup");
+        Singleton<BallAudioCtrl>.Instance.PlayMenuMusic();
         LoadLevel("Menu");
     }
 

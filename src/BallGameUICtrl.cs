@@ -38,6 +38,11 @@ public class BallGameUICtrl : MonoBehaviour
     public Text resultTxt;
     public GameObject nextBtn;
 
+    void OnEnable()
+    {
+        Singleton<BallAudioCtrl>.Instance.PlayGameMusic();
+    }
+
     void Update()
     {
         levelTxt.text = "第" + Singleton<RollingBallGameCtrl>.Instance.currentLevel + "关";
@@ -107,6 +112,7 @@ public class BallGameUICtrl : MonoBehaviour
             Destroy(gameGuide.guideArrow.gameObject);
         Singleton<RollingBallGameCtrl>.Instance.isGuiding = false;
         Singleton<RollingBallGameCtrl>.Instance.ClearGame();
+        Singleton<BallAudioCtrl>.Instance.PlayMenuMusic();
         Singleton<BallGameManager>.Instance.LoadLevel("Level");
     }
 }

@@ -365,6 +365,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheMenuAndTheLevelPagePlayTheMenuMusicAndALevelTheGameMusic()
+        {
+            var music = Play.Find<BallAudioCtrl>().musicAS;
+            Assert.Equal("menuMusic", music.clip.name);
+            Assert.True(music.isPlaying);
+            Start(2);
+            Assert.Equal("gameMusic", music.clip.name);
+            Assert.True(music.isPlaying);
+            play.Click("Back");
+            Assert.Equal("menuMusic", music.clip.name);
+            Assert.True(music.isPlaying);
+        }
+
+        [Fact]
         public void EyesBlinkWhileTheBallIsStillAndTheMenuBallsMove()
         {
             var red = Play.Go("MenuRedBall").transform;

@@ -298,6 +298,7 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
 
     public void ClearGame() {
         gameState.CurState = PublicDefinitions.GameStateClass.GameState.None;
+        audioCtrl.PlayTickAudio(false);
         foreach (Stacker gameStacker in gameStackers)
         {
             // Destroyed immediately, so the old pieces are gone before StartGame builds new ones

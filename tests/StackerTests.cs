@@ -206,6 +206,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LeavingDuringTheEndClockStopsTheTick()
+        {
+            Level(1);
+            DropAt(0);
+            Move(0);
+            play.Key("Space");
+            play.Wait(0.5f);
+            Assert.True(Audio.audio.isPlaying);
+            play.Key("Alpha1");
+            Assert.True(Active("LevelList"));
+            Assert.False(Audio.audio.isPlaying);
+        }
+
+        [Fact]
         public void APieceFallingOutsideTheBoundaryFailsTheLevel()
         {
             Level(1);

@@ -401,7 +401,7 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void EscapePausesAndResumes()
+        public void EscapePausesTakesNoHopAndResumes()
         {
             StartRound();
             Hop();
@@ -411,6 +411,8 @@ namespace Games.Tests
             var x = Hero.camTarget.position.x;
             play.Wait(1f);
             Assert.Equal(x, Hero.camTarget.position.x);
+            play.Key("Space");
+            Assert.False(Hero.isJumping);
             play.Key("Fire2");
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Shown("GameTip") && !Shown("Pause"));

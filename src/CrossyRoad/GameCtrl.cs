@@ -72,6 +72,8 @@ namespace CrossyRoad
                         uiManager.SendMessage("ShowUIGroup", "Game");
                     }
                 }
+                if (Time.timeScale == 0)
+                    return;
 
                 // +x is forward. Forward and back moves clear standingWood; sideways moves keep
                 // it. The right arrow maps to -z.

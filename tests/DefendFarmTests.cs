@@ -156,6 +156,26 @@ namespace Games.Tests
             Play.NoExceptions();
         }
 
+        [Fact]
+        public void APreyMadeByDrinkingBesideItsPredatorIsEatenAndLevelThreeIsWonInSevenTurns()
+        {
+            StartLevel(3);
+            var rabbit = Ctrl.animalList[0];
+            foreach (var button in new[] { "Ring1CW", "Ring2CCW", "Ring2CCW", "Ring2CCW" }) Spin(button);
+            Assert.Equal("Rabbit@2 Rabbit@6 RabbitWater@3 Fox@1", Board());
+            Assert.Equal("gray", rabbit.animalSprite.material.name);
+            Assert.Equal("gameFail", LastSound);
+
+            play.Wait(2f);
+            play.Click("Level3");
+            play.Wait(0.1f);
+            foreach (var button in new[] { "Ring1CW", "Ring1CW", "Ring1CW", "Ring1CW", "Ring1CW", "Ring2CCW", "Ring2CCW" }) Spin(button);
+            Assert.Equal("Rabbit@4 Rabbit@3 RabbitWater@10 Fox@7", Board());
+            Assert.Equal("7", Play.Text("Step"));
+            Assert.Equal("gameWin", LastSound);
+            Play.NoExceptions();
+        }
+
         [Theory]
         [InlineData(1, "Ring1CW", "Rabbit@2 Fox@0 Rabbit@6")]
         [InlineData(1, "Ring1CCW", "Rabbit@4 Fox@2 Rabbit@6")]

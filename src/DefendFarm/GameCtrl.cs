@@ -121,22 +121,20 @@ namespace DefendFarm {
 		}
 
 		/// <summary>
-		/// After a turn: waits for the spin, lets predators eat their prey, else lets the others eat
-		/// or drink, then ends the level lost or won, or puts it back in play. No ring turns
+		/// After a turn: waits for the spin, lets the animals eat or drink, then lets predators eat
+		/// their prey, then ends the level lost or won, or puts it back in play. No ring turns
 		/// meanwhile, as animals off their slots would be lost to both rings.
 		/// </summary>
 		public IEnumerator CheckGameEnded() {
 			gameState.CurState = GameStateClass.GameState.GameState_Pause;
 			yield return new WaitForSeconds(GameCircle.cSpinTime);
+			foreach (Animal animal in animalList) {
+				animal.CheckAnimalHaveDinner();
+			}
 			bool eaten = false;
 			foreach (Animal animal in animalList) {
 				if (animal.CheckEatAnimal()) {
 					eaten = true;
-				}
-			}
-			if (!eaten) {
-				foreach (Animal animal in animalList) {
-					animal.CheckAnimalHaveDinner();
 				}
 			}
 			yield return new WaitForSeconds(cEatTime);

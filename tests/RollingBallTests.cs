@@ -149,8 +149,7 @@ namespace Games.Tests
             Assert.Equal("挑战失败", Play.Text("ResultText"));
             Assert.Null(Play.Go("ResultNext"));
 
-            play.Wait(1);
-            play.Click("ResultRestart");
+            play.Click("ResultRestart");    // at once, while the board is still tilted
             play.Wait(0.7f);
             Assert.Null(Play.Go("ResultPanel"));
             Assert.Equal(3, Ctrl.moveLeft);
@@ -284,6 +283,30 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LeavingAGuidedLevelEndsItsGuide()
+        {
+            OpenLevels(guided: 0);
+            play.Click("LevelBtn1");
+            play.Wait(0.7f);
+            TiltRight();
+            play.Click("Back");
+            play.Click("LevelBtn1");
+            play.Wait(0.7f);
+            Assert.Null(Play.Go("GuideArrow2"));
+            Assert.False(Ctrl.isGuiding);
+            TiltRight();
+            At(new Vector3(4, 0, -2), "Ball");
+
+            void TiltRight()
+            {
+                Input.SetAxis("Horizontal", 1);
+                play.Wait(1 / 60f);
+                Input.SetAxis("Horizontal", 0);
+                play.Wait(1.5f);
+            }
+        }
+
+        [Fact]
         public void UndoPutsThePiecesBackAndGivesTheMoveBack()
         {
             Start(3);
@@ -336,6 +359,20 @@ namespace Games.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Volume"));
             Assert.Equal(1f, audio.musicAS.volume);
             Assert.Equal(1f, audio.audio.volume);
+        }
+
+        [Fact]
+        public void TheMenuAndTheLevelPagePlayTheMenuMusicAndALevelTheGameMusic()
+        {
+            var music = Play.Find<BallAudioCtrl>().musicAS;
+            Assert.Equal("menuMusic", music.clip.name);
+            Assert.True(music.isPlaying);
+            Start(2);
+            Assert.Equal("gameMusic", music.clip.name);
+            Assert.True(music.isPlaying);
+            play.Click("Back");
+            Assert.Equal("menuMusic", music.clip.name);
+            Assert.True(music.isPlaying);
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { axes[name] = value; }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Clear() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); }
+        internal static void Clear() { down.Clear(); held.Clear(); up.Clear(); axes.Clear(); swipeFrame = -1; }
 
         static string Key(KeyCode k) { return k.ToString(); }
 

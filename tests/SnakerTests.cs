@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BraroZa;
@@ -162,6 +164,8 @@ namespace Games.Tests
             Assert.Equal((Player.score - 10) / 10, Player.bodyList.Count);
             Assert.Equal("长度: " + Player.score, Play.Text("Length"));
             score = Player.score;
+            // With no food in its way, only the boost's drain changes the score.
+            Gc.itemSpawner.ReduceFood(Gc.itemSpawner.itemPool.UsingList.Count(i => i.itemState == Item.ItemState.FOOD));
 
             play.Key("Space");
             play.Wait(0.5f);
@@ -226,6 +230,22 @@ namespace Games.Tests
             Assert.True(food.gameObject.activeSelf);
             Assert.True(Shown("GameOver"));
             Play.NoExceptions();
+        }
+
+        [Fact]
+        public void AnEnemysTreeGoesForTheNearestFoodAndOnceItAteItForTheNext()
+        {
+            Match(Mode.ENDLESS);
+            KeepAlive();
+            // The tree's shared target, as FindFood set it.
+            var variables = typeof(BehaviorTree).GetField("variables", BindingFlags.NonPublic | BindingFlags.Instance);
+            var target = (SharedTransform)((Dictionary<string, SharedVariable>)variables.GetValue(Enemy.GetComponent<BehaviorTree>()))["target"];
+            var first = target.Value;
+            Assert.Equal(Item.ItemState.FOOD, first.GetComponent<Item>().itemState);
+            // FindFood runs again only once CloseToFood saw the food eaten by this snake and FoodEatenByOthers failed.
+            for (int i = 0; i < 60 && target.Value == first; i++) play.Wait(0.05f);
+            Assert.NotSame(first, target.Value);
+            Assert.True(target.Value.GetComponent<Item>().CanBeEaten());
         }
 
         [Fact]

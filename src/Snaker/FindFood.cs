@@ -46,9 +46,9 @@ namespace Snaker
         {
             Transform nearestTrans = null;
             float nearestDistance = Mathf.Infinity;
-            // Only pooled items in use whose tag equals targetTag count; an empty list leaves the
-            // target null and the task running.
-            List<Item> itemList = Singleton<GameController>.Instance.itemSpawner.itemPool.UsingList.FindAll(obj=>obj.tag==targetTag);
+            // Only pooled items in use whose tag equals targetTag and that can be eaten count; an
+            // empty list leaves the target null and the task running.
+            List<Item> itemList = Singleton<GameController>.Instance.itemSpawner.itemPool.UsingList.FindAll(obj=>obj.tag==targetTag && obj.CanBeEaten());
             foreach (var item in itemList)
             {
                 float distance = Vector2.Distance(moveTrans.Value.position, item.transform.position);

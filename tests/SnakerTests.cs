@@ -465,6 +465,21 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void SurvivalFireComesBackEachRoundAfterTheFirst()
+        {
+            Match(Mode.SURVIVAL);
+            KeepAlive();
+            // The first fire shows its two quarters at 63 s; the player circles in another.
+            play.Wait(64f);
+            Player.transform.position = new[] { new Vector3(-43f, 24.25f), new Vector3(43f, 24.25f), new Vector3(-43f, -24.25f), new Vector3(43f, -24.25f) }
+                .First(p => !Gc.survivalController.HasSnakerFired(p));
+            play.Wait(64f);
+            Assert.True(Gc.survivalController.warningImg.gameObject.activeSelf);
+            play.Wait(3f);
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<SurvivalArea>().Length);
+        }
+
+        [Fact]
         public void AThousandPointsOpenARedPacketBeforeTheRankingAndTheResultFillsExperienceUpALevel()
         {
             Match(Mode.TIME);

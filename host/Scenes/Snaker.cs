@@ -600,7 +600,9 @@ namespace Host.Scenes
                 quarters.areas[i] = area;
             }
             hazard.survivalGroups = new[] { quarters };
-            survival.survivalPrefabs = new[] { Prefab(hazard.gameObject) };
+            // A round takes 66.5 s (60 s wait, 3 s warning, 3 s show, 0.5 s burn): four fit in the 5 minutes.
+            var fire = Prefab(hazard.gameObject);
+            survival.survivalPrefabs = new[] { fire, fire, fire, fire };
             gc.survivalController = survival;
         }
     }

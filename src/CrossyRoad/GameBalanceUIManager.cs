@@ -46,9 +46,9 @@ namespace CrossyRoad
                     // raised to.
                     if (GameData.Experience < GameData.experience)
                     {
-                        // About 500 exp per second; a frame shorter than 2 ms adds 0 but the loop
-                        // still runs.
-                        GameData.Experience += (int)(Time.deltaTime * 500);
+                        // About 500 exp per second, never past the target; a frame shorter than
+                        // 2 ms adds 0 but the loop still runs.
+                        GameData.Experience = Mathf.Min(GameData.Experience + (int)(Time.deltaTime * 500), GameData.experience);
                         experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (float)(nextLevelExperience - currentLevelExperience);
                         if (GameData.Experience >= nextLevelExperience)
                         {
@@ -72,7 +72,7 @@ namespace CrossyRoad
                     }
                     else
                     {
-                        // Snaps to the target so overshoot from the last step is removed.
+                        // Sets the target once it is reached.
                         GameData.Experience = GameData.experience;
                         experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (float)(nextLevelExperience - currentLevelExperience);
                         GameCtrl.Instance.uiManager.eventSystem.SetSelectedGameObject(replayBtnObj);

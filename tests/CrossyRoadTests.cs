@@ -450,6 +450,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheBarStopsAtATargetJustBelowTheNextLevelWithNoLevelUp()
+        {
+            PlayerPrefs.SetInt("CrossyRoad_Experience", 1197);
+            StartRound();
+            Hop();
+            Hero.transform.position = new Vector3(15, 0.5f, 0);
+            LoseBySides();
+            play.Click("GiveUpButton");
+            Assert.Equal(1497, GameData.experience);
+            play.Wait(8f);
+            Assert.Equal(1497, GameData.Experience);
+            Assert.Equal("0", Play.Text("ResultLevel"));
+            Assert.Equal(0, GameData.BoxCount);
+        }
+
+        [Fact]
         public void AnOwnedRoleFromTheRedPacketTurnsIntoCoinsWhileTheGameIsPaused()
         {
             StartRound();

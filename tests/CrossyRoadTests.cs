@@ -146,6 +146,7 @@ namespace Games.Tests
 
             play.Key("Escape");
             play.Click("SkinButton");
+            Assert.Equal(1, Play.Go("SkinContent").transform.childCount);
             play.Click("s01");
             Assert.Equal("s01", GameData.CurrentRole);
             Assert.False(Get<Button>("s06").interactable);

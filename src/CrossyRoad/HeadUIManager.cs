@@ -186,7 +186,7 @@ namespace CrossyRoad
         {
             // Destroyed immediately so rows rebuilt in the next OnEnable do not stack with old
             // ones.
-            var skinGroups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>();
+            var skinGroups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>(true);
             foreach (var item in skinGroups)
             {
                 DestroyImmediate(item.gameObject);

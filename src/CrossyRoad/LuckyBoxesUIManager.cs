@@ -145,7 +145,7 @@ namespace CrossyRoad
         private void OnDisable()
         {
             // Rows are rebuilt on each enable, so they are cleared here to avoid duplicates.
-            BoxGroupUI[] bgus = scrollRect.content.GetComponentsInChildren<BoxGroupUI>();
+            BoxGroupUI[] bgus = scrollRect.content.GetComponentsInChildren<BoxGroupUI>(true);
             foreach (BoxGroupUI bgu in bgus)
             {
                 DestroyImmediate(bgu.gameObject);

@@ -169,7 +169,7 @@ namespace CrossyRoad
         {
             // Groups are rebuilt on every OnEnable, so they are destroyed here to avoid duplicate
             // rows the next time the panel opens.
-            SkinGroupUI[] groups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>();
+            SkinGroupUI[] groups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>(true);
             foreach (var g in groups)
             {
                 GameObject.DestroyImmediate(g.gameObject);

@@ -209,7 +209,7 @@ namespace Snaker
 
         void OnDisable()
         {
-            SkinGroupUI[] groupUIs = scrollRect.content.GetComponentsInChildren<SkinGroupUI>();
+            SkinGroupUI[] groupUIs = scrollRect.content.GetComponentsInChildren<SkinGroupUI>(true);
             foreach (SkinGroupUI item in groupUIs)
             {
                 // Rows are destroyed at once so the next OnEnable builds a new grid without old

@@ -150,7 +150,7 @@ namespace Snaker
 
         void OnDisable()
         {
-            BoxGroupUI[] objs = scrollRect.content.GetComponentsInChildren<BoxGroupUI>();
+            BoxGroupUI[] objs = scrollRect.content.GetComponentsInChildren<BoxGroupUI>(true);
             foreach (var item in objs)
             {
                 DestroyImmediate(item.gameObject);

@@ -325,7 +325,7 @@ namespace Snaker
         /// </summary>
         private void OnDisable()
         {
-            SkinGroupUI[] skinGroups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>();
+            SkinGroupUI[] skinGroups = scrollRect.content.GetComponentsInChildren<SkinGroupUI>(true);
             foreach (SkinGroupUI skinGroup in skinGroups)
             {
                 DestroyImmediate(skinGroup.gameObject);

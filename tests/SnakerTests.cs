@@ -79,6 +79,7 @@ namespace Games.Tests
             Assert.Contains(offered, System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "name.txt")));
             play.Click("Confirm");
             Assert.Equal(offered, GameData.PlayerName);
+            Assert.Equal("体力：10", Play.Text("strengthTxt"));
             Assert.False(Shown("Nickname"));
             Assert.Null(Play.Go("LuckyBoxes"));
 
@@ -177,6 +178,10 @@ namespace Games.Tests
             Assert.InRange(Gc.gameTime, 176f, 177.5f);
             Assert.StartsWith("02:5", Play.Text("Time"));
             Assert.InRange(float.Parse(Play.Text("FPS"), System.Globalization.CultureInfo.InvariantCulture), 59f, 61f);
+            // Regrown from no body at all, each new segment still follows the one before it.
+            Player.ReduceFood(Player.score);
+            Player.AddFood(40);
+            Assert.Same(Player.bodyList[1], Player.bodyList[2].targetItem);
             Play.NoExceptions();
         }
 

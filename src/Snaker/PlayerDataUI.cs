@@ -74,8 +74,7 @@ namespace Snaker
 				}
 				else
 				{
-					System.TimeSpan ts = System.DateTime.Parse(GameData.EndlessTimeLimt).Subtract(System.DateTime.Now);
-					strengthTxt.text = string.Format("无限体力",(ts.Days+1).ToString());
+					strengthTxt.text = string.Format("体力：{0}",GameData.Strength.ToString());
 				}
 			}
 		}

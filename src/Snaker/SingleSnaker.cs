@@ -152,7 +152,7 @@ namespace Snaker {
 				Item item = CreateBody (bodyCount + i);
 				// If the body is empty, the first new segment is set up as a neck segment, without
 				// a target and with order 149.
-				if (bodyCount > 0) {
+				if (bodyCount + i > 1) {
 					item.targetItem = bodyList [bodyCount + i - 2];
 					item.spriteRenderer.sortingOrder = bodyList [bodyCount + i - 2].spriteRenderer.sortingOrder - 1;
 				} else {

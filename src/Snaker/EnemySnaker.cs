@@ -91,6 +91,7 @@ namespace Snaker
 				Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(this, bodyList.ToArray(), 1f);
 				DestroySnaker();
 				Singleton<GameController>.Instance.enemySpawner.AddDeadEnemy(this);
+				return;
 			}
 
 			RunEnemyAI();
@@ -338,7 +339,7 @@ namespace Snaker
 			{
 				if (!FindOhterSnakeAhead() || safety == SafetyState.Danger)
 				{
-					if (Time.time - lastfindTime < 0.5f)
+					if (Time.time - lastfindTime >= 0.5f)
 					{
 						isAvoiding = false;
 						continue;
@@ -365,7 +366,7 @@ namespace Snaker
 
 			// A sqrMagnitude of 25 means within 5 units of the player or any other enemy's head.
 			if ((PlayerSnaker.Instance.transform.position - transform.position).sqrMagnitude < 25 ||
-				Singleton<GameController>.Instance.enemySpawner.enemySnakerList.Find(obj => obj != this && (obj.transform.position - transform.position).sqrMagnitude <= 25))
+				Singleton<GameController>.Instance.enemySpawner.enemySnakerList.Find(obj => obj != this && obj.isAlive && (obj.transform.position - transform.position).sqrMagnitude <= 25))
 			{
 				safety = SafetyState.Danger;
 				return true;

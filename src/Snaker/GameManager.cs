@@ -144,7 +144,7 @@ namespace Snaker
             System.DateTime now = System.DateTime.Now;
             // Truncated to midnight so that CheckStrength counts calendar days: a save at 23:00
             // followed by a launch at 01:00 still counts as one day.
-            now = new System.DateTime(now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
+            now = new System.DateTime(now.Year, now.Month, now.Day);
             GameData.LastLoginTime = now.ToString();
             Debug.Log("save login time" + GameData.LastLoginTime);
         }

@@ -199,11 +199,11 @@ namespace Snaker
                 {
                     arrowTipObj.transform.localEulerAngles = new Vector3(0, 0, 180);
                 }
-                else if (dotUp >= -0.9f && dotUp < -0.06f)
+                else if (dotUp >= -0.9f && dotUp < -0.3f)
                 {
                     arrowTipObj.transform.localEulerAngles = new Vector3(0, 0, -135 * Mathf.Sign(dot));
                 }
-                else if (dotUp >= -0.06f && dotUp < 0.3f)
+                else if (dotUp >= -0.3f && dotUp < 0.3f)
                 {
                     arrowTipObj.transform.localEulerAngles = new Vector3(0, 0, -90 * Mathf.Sign(dot));
                 }

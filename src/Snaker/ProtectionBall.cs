@@ -57,9 +57,8 @@ namespace Snaker
             {
                 for (int i = 0; i < totalPs.Length; i++)
                 {
-                    // timeElapsed is used raw as the lerp factor, so alpha reaches zero after one
-                    // second whatever hideTime is.
-                    totalPs[i].startColor = new Color(totalPs[i].startColor.r, totalPs[i].startColor.g, totalPs[i].startColor.b, Mathf.Lerp(startEffectAlpha[i], 0.0f, timeElapsed));
+                    // Alpha falls to zero over hideTime.
+                    totalPs[i].startColor = new Color(totalPs[i].startColor.r, totalPs[i].startColor.g, totalPs[i].startColor.b, Mathf.Lerp(startEffectAlpha[i], 0.0f, timeElapsed / hideTime));
                 }
                 timeElapsed += Time.deltaTime;
                 yield return 0;

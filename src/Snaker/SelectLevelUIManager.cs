@@ -194,6 +194,7 @@ namespace Snaker
                     instructionTxt.text = "欢乐模式：财神爷会突然出现派送红包，快去抢吧。";
                     break;
                 case GameController.GameMode.SURVIVAL:
+                    instructionObj.SetActive(true);
                     if (resetDialogue)
                     {
                         instructionTs.ResetToBeginning();

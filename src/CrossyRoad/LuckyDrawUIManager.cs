@@ -43,7 +43,7 @@ namespace CrossyRoad
         IEnumerator ShakeBox(Action onFinish = null)
         {
             float t = 0;
-            while (t < 6)
+            while (t < 6 && !hasOpen)
             {
                 // t advances 10 units per second, so one shake lasts 0.6 s and sweeps three full
                 // swings between -5 and +5 degrees on X and Z.

@@ -56,7 +56,7 @@ namespace CrossyRoad {
             float temp = 0;
             // temp advances 10 per real second, so one shake lasts about 0.6 s, tilting x and z
             // between -5 and +5 degrees.
-            while (temp < 6) {
+            while (temp < 6 && !hasOpen) {
                 boxTrans.transform.localEulerAngles =
                     new Vector3 (Mathf.PingPong (temp, 1) * 10 - 5, 0f, Mathf.PingPong (temp, 1) * 10 - 5);
                 temp += Time.unscaledDeltaTime * 10f;

@@ -40,7 +40,7 @@ namespace Snaker
         IEnumerator ShakeBox(System.Action onFinish = null)
         {
             float t = 0;
-            while (t < 6)
+            while (t < 6 && !hasOpen)
             {
                 // t grows 10 per second and the loop ends at 6, so one shake lasts about 0.6 s;
                 // PingPong turns t into a tilt of -5 to 5 degrees, giving three full swings.

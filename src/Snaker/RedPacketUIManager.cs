@@ -48,7 +48,7 @@ namespace Snaker
         private IEnumerator ShakeBox(System.Action onFinish = null)
         {
             var time = 0f;
-            while (time < 6f)
+            while (time < 6f && !hasOpen)
             {
                 boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Time advances 10 units per real second and PingPong repeats every 2 units, so 6

@@ -61,7 +61,7 @@ namespace Snaker
             float time = 0;
             // time advances ten times faster than real time, so the shake lasts about 0.6 s.
             // PingPong keeps the tilt between -5 and 5 degrees; for example, time 0.3 gives -2.
-            while (time < 6)
+            while (time < 6 && !hasOpen)
             {
                 boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Unscaled time keeps the shake running when Time.timeScale is 0.

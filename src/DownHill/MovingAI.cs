@@ -38,7 +38,7 @@ namespace DownHill {
 		private void OnTriggerEnter( Collider other ) {
 
 			// Animal bump.
-			if( other.name == this.name && other.GetInstanceID() < this.GetInstanceID() ) {
+			if( other.name == this.name && other.gameObject.GetInstanceID() < this.gameObject.GetInstanceID() ) {
 				// When two same-named animals touch, both get the trigger; only the one with the
 				// higher instance ID destroys the other, so one survives.
 				Destroy( other.gameObject );
@@ -127,8 +127,8 @@ namespace DownHill {
 					this.transform.localScale = Vector3.Lerp( Vector3.one, railScale, 3.3f * this.jumpT );
 				}
 				else {
-					this.transform.position = Vector3.Lerp( peak, dstPos, 1.43f * this.jumpT - 0.3f );
-					this.transform.localScale = Vector3.Lerp( railScale, Vector3.one, 1.43f * this.jumpT - 0.3f );
+					this.transform.position = Vector3.Lerp( peak, dstPos, 1.43f * ( this.jumpT - 0.3f ) );
+					this.transform.localScale = Vector3.Lerp( railScale, Vector3.one, 1.43f * ( this.jumpT - 0.3f ) );
 				}
 				yield return 0;
 			}

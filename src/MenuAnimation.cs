@@ -16,10 +16,10 @@ public class MenuAnimation : MonoBehaviour
 
 
 
-    void Start()
+    void OnEnable()
     {
         // Int overloads exclude the max, so the first train comes after 1 to 9 s and then repeats
-        // every 14 to 19 s. Both values are drawn once per Start.
+        // every 14 to 19 s. Both values are drawn each time the menu is enabled.
         InvokeRepeating("TrainIsComing", Random.Range(1, 10), Random.Range(14, 20));
     }
 

@@ -63,6 +63,7 @@ namespace CrossyRoad
             headPicImg.sprite = se.headSprite;
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
+            button.interactable = true;
             if (GameData.CheckRoleIsOwner(se.id))
             {
                 lockObj.SetActive(false);

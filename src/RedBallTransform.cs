@@ -57,7 +57,7 @@ public class RedBallTransform : MonoBehaviour {
         // direction is not normalized, so speed scales with the endpoint gap, e.g. 2 units apart
         // at 0.3 gives 0.6 units/s.
         transform.Translate(direction * moveSpeed * Time.deltaTime, Space.World);
-        transform.Rotate(transform.forward * rotateDir * rotateSpeed * Time.deltaTime, Space.Self);
+        transform.Rotate(Vector3.forward * rotateDir * rotateSpeed * Time.deltaTime, Space.Self);
 	}
 
     void OnDisable()

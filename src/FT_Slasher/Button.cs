@@ -20,9 +20,9 @@ public class Button : MonoBehaviour {
 		yield return new WaitForSeconds(0.4f);
 		float effectOffset = -10;
 			
-		// The forward vector times -10 is used as a local point, then shifted by fixed world
+		// The local forward axis times -10 is taken as a local point, then shifted by fixed world
 		// offsets.
-		Vector3 effectPos = objectToAnimate.TransformPoint(objectToAnimate.forward * effectOffset);
+		Vector3 effectPos = objectToAnimate.TransformPoint(Vector3.forward * effectOffset);
 		effectPos.y += 1.2f;  
 		effectPos.x -= 1.5f;
 			// instantiate the effect

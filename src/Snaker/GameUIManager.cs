@@ -60,9 +60,11 @@ namespace Snaker
             Debug.Log("GameOver==" + snakerLengthTxt.text + "击杀==" + snakerkillTxt.text);
             // This bridge only works in an Android build; on other platforms the Java class cannot
             // be made.
-            AndroidJavaClass jc = new AndroidJavaClass("com.daltetec.UtilsJave");
-            // Sends the label texts as shown, prefix included, not the bare numbers.
-            jc.CallStatic<int>("rank", snakerLengthTxt.text, snakerkillTxt.text);
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.daltetec.UtilsJave"))
+            {
+                // Sends the label texts as shown, prefix included, not the bare numbers.
+                jc.CallStatic<int>("rank", snakerLengthTxt.text, snakerkillTxt.text);
+            }
             Singleton<AudioManager>.Instance.PlayGameLose();
             SendMessage("ShowUIGroup", "GameOver");
 

@@ -1,8 +1,9 @@
 // Stand-in for Unity's Android Java bridge (AndroidJavaClass): not Unity. There is no Java behind
-// it: a static call only logs and returns the default value of its type.
+// it: a static call only logs and returns the default value of its type, and Dispose has no handle
+// to release.
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : System.IDisposable
     {
         readonly string className;
 
@@ -13,5 +14,7 @@ namespace UnityEngine
             Debug.Log("AndroidJavaClass: " + className + "." + methodName + " (no Java)");
             return default(T);
         }
+
+        public void Dispose() { }
     }
 }

@@ -78,22 +78,22 @@ public class MovingObject : StillObject {
 	}
 	
 	/// <summary>
-	/// Casts along the gravity axis; x wins when both are set, and a zero vector is passed when
+	/// Checks along the gravity axis; x wins when both are set, and a zero vector is passed when
 	/// neither is.
 	/// </summary>
 	public bool CheckCanMove()
 	{
-		Vector3 rayDir = Vector3.zero;
+		Vector3 moveDir = Vector3.zero;
 		if(Physics.gravity.x != 0)
 		{
-			rayDir = Mathf.Sign(Physics.gravity.x) * Vector3.right;
+			moveDir = Mathf.Sign(Physics.gravity.x) * Vector3.right;
 		}
 		else if(Physics.gravity.z != 0)
 		{
-			rayDir = Mathf.Sign(Physics.gravity.z) * Vector3.forward;
+			moveDir = Mathf.Sign(Physics.gravity.z) * Vector3.forward;
 		}
 		
-		return GetCanMoveByDir(rayDir);
+		return GetCanMoveByDir(moveDir);
 	}
 	
 	public bool CheckMovingObjectMoved()

@@ -227,8 +227,8 @@ public class RollingBallGameCtrl : Singleton<RollingBallGameCtrl>
         if (currentLevel == PlayerPrefsManager.RollingBallPrefs.LoadCurrentLevel())
             PlayerPrefsManager.RollingBallPrefs.SaveCurrentLevel(currentLevel + 1);
 
-        GamePoint[] goPoints = FindObjectsOfType(typeof(GamePoint)) as GamePoint[];
-        foreach(GamePoint point in goPoints)
+        GamePoint[] gamePoints = FindObjectsOfType(typeof(GamePoint)) as GamePoint[];
+        foreach(GamePoint point in gamePoints)
             Singleton<EffectManager>.Instance.PlayEffect("Success", point.transform.position, true);
 
         // The result is delayed 2 s so the success effects show; a loss shows its result at once.

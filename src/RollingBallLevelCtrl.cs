@@ -27,10 +27,10 @@ public class RollingBallLevelCtrl : Singleton<RollingBallLevelCtrl>
 
     public StillObject FindObjectNextObject(StillObject myObject, Vector3 dir)
     {
-        Vector3 soPos = myObject.transform.position + dir;
+        Vector3 nextPos = myObject.transform.position + dir;
         // Neighbour match within squared distance 0.1 (about 0.32 units), which tolerates drift
         // off the grid.
-        return stillObjects.Find(obj => (obj.transform.position - soPos).sqrMagnitude < 0.1f);
+        return stillObjects.Find(obj => (obj.transform.position - nextPos).sqrMagnitude < 0.1f);
     }
 
     public bool CheckObjectsMoving()
@@ -139,20 +139,20 @@ public class RollingBallLevelCtrl : Singleton<RollingBallLevelCtrl>
 
             if (objInfo.Length == 1)
             {
-                StillObject obj = stillObjects.Find(obj1 => obj1.GetInstanceID() == id);
+                StillObject obj = stillObjects.Find(o => o.GetInstanceID() == id);
                 obj.gameObject.SetActive(true);
             }  
             else
             {
                 string strPos = objInfo[1];
-                MovingObject obj = movingObjs.Find(obj1 => obj1.GetInstanceID() == id);
+                MovingObject obj = movingObjs.Find(o => o.GetInstanceID() == id);
                 if (obj != null)
                 {
-                    Vector3 currentPos = ELTENIXUtilities.ConvertStringToVector3(strPos);
-                    if ((obj.transform.position - currentPos).sqrMagnitude >= 1)
+                    Vector3 savedPos = ELTENIXUtilities.ConvertStringToVector3(strPos);
+                    if ((obj.transform.position - savedPos).sqrMagnitude >= 1)
                         anyObjectMoved = true;
                     obj.gameObject.SetActive(true);
-                    obj.transform.position = currentPos;
+                    obj.transform.position = savedPos;
                 }
             }
         }
@@ -181,11 +181,11 @@ public class RollingBallLevelCtrl : Singleton<RollingBallLevelCtrl>
             int id = int.Parse(objInfo[0]);
             string strPos = objInfo[1];
 
-            MovingObject obj = movingObjs.Find(obj1 => obj1.GetInstanceID() == id);
+            MovingObject obj = movingObjs.Find(o => o.GetInstanceID() == id);
             if (obj != null)
             {
-                Vector3 currentPos = ELTENIXUtilities.ConvertStringToVector3(strPos);
-                if ((obj.transform.position - currentPos).sqrMagnitude >= 1)
+                Vector3 savedPos = ELTENIXUtilities.ConvertStringToVector3(strPos);
+                if ((obj.transform.position - savedPos).sqrMagnitude >= 1)
                     anyObjectMoved = true;
             }
         }

@@ -41,7 +41,7 @@ public class RollingBall : Player
 	/// </summary>
 	public override void RemoveObject()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Singleton<RollingBallGameCtrl>.Instance.GameLose();
 	}
 }

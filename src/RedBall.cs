@@ -29,7 +29,7 @@ public class RedBall : MovingObject {
 		}
 		
 		// Settles only after 0.6 s and once squared speed drops below 0.1.
-		if( isMoving && Time.time - startMovingTime > 0.6f )
+		if( isMoving && Time.time - startMovingTime > RollingBallGameCtrl.cAccelerateDuration )
 		{
 			if( rigidbody.velocity.sqrMagnitude < 0.1f)
 			{

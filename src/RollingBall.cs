@@ -27,7 +27,7 @@ public class RollingBall : Player
 		
 		// Unlike RedBall, isMoving stays true here until the sleep coroutine clears it after 0.1
 		// s.
-		if( isMoving && Time.time - startMovingTime > 0.6f )
+		if( isMoving && Time.time - startMovingTime > RollingBallGameCtrl.cAccelerateDuration )
 		{
 			if( rigidbody.velocity.sqrMagnitude < 0.25f)
 			{

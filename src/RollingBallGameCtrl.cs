@@ -134,7 +134,7 @@ public class RollingBallGameCtrl : Singleton<RollingBallGameCtrl>
 
             // Sign reduces input to ±1, and only one axis is ever nonzero, so the tilt is 15 along
             // x or z.
-            Physics.gravity = new Vector3(ELTENIXUtilities.Sign(convertedInput.x) * cGravityConst, -9.81f, ELTENIXUtilities.Sign(convertedInput.y) * cGravityConst);
+            Physics.gravity = new Vector3(ELTENIXUtilities.Sign(convertedInput.x) * cGravityConst, cOriginalGravity.y, ELTENIXUtilities.Sign(convertedInput.y) * cGravityConst);
             Singleton<BallAudioCtrl>.Instance.PlayMove();
             levelCtrl.StartCoroutine("CheckMovedAndSetMoveLeft");
 

@@ -18,7 +18,7 @@ public class StackerBlinkEyes : GameObjectCacher {
 		if (stacker.stackerRenderer.sprite==stacker.faces[0]) {
 			return;
 		}
-		if (stacker.rigidbody2D.velocity.sqrMagnitude<0.0001f) {
+		if (stacker.rigidbody2D.velocity.sqrMagnitude<StackerGameCtrl.cStackerMovingSqrThreshold) {
 			// The flag starts the loop once per rest; OnDisable clears it so it can start again.
 			if (blink==false) {
 				blink=true;

@@ -164,7 +164,7 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
 
     bool CheckCanReleaseStacker() {
         // The held piece's collider is off, so the circle only finds other pieces.
-        Collider2D found = Physics2D.OverlapCircle(holdingStacker.overlapCenter, 0.2f);
+        Collider2D found = Physics2D.OverlapCircle(holdingStacker.overlapCenter, Stacker.cOverlapRadius);
         return found == null;
     }
 

@@ -17,7 +17,7 @@ public class StackerUI : MonoBehaviour
         if (stackerName == "Circle")
         {
             // Circles look only at x: 30 or more counts as special.
-            if (size.x < 30)
+            if (size.x < Stacker.cRemoveFaceOnCircleRadius)
             {
                 isSpecial = false;
             }
@@ -37,12 +37,12 @@ public class StackerUI : MonoBehaviour
             // A side ratio above 2 makes a thin bar. For example, "60,20" gives 3, so x is scaled
             // to otherSize and y to 0.02. A zero side divides to infinity and also counts as a
             // bar.
-            if ((size.x / size.y) > 2)
+            if ((size.x / size.y) > Stacker.cRemoveFaceOnAspectRatio)
             {
                 isSpecial = false;
                 img.transform.localScale = new Vector3(Singleton<StackerGameCtrl>.Instance.uiCtrl.otherSize, 0.02f, 1);
             }
-            else if ((size.y / size.x) > 2)
+            else if ((size.y / size.x) > Stacker.cRemoveFaceOnAspectRatio)
             {
                 isSpecial = false;
                 img.transform.localScale = new Vector3(0.02f, Singleton<StackerGameCtrl>.Instance.uiCtrl.otherSize, 1);
@@ -58,7 +58,7 @@ public class StackerUI : MonoBehaviour
         }
         else if (stackerName == "Triangle")
         {
-            if ((size.x / size.y) > 2 || (size.y / size.x) > 2)
+            if ((size.x / size.y) > Stacker.cRemoveFaceOnAspectRatio || (size.y / size.x) > Stacker.cRemoveFaceOnAspectRatio)
             {
                 isSpecial = false;
             }
@@ -83,7 +83,7 @@ public class StackerUI : MonoBehaviour
         }
         else
         {
-            if ((size.x / size.y) > 2 || (size.y / size.x) > 2)
+            if ((size.x / size.y) > Stacker.cRemoveFaceOnAspectRatio || (size.y / size.x) > Stacker.cRemoveFaceOnAspectRatio)
             {
                 isSpecial = false;
             }

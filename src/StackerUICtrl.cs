@@ -94,9 +94,9 @@ public class StackerUICtrl : MonoBehaviour
 
         // The hand sweeps one full turn over 8 seconds from startCheckPassTime, then stops. For
         // example, 2 s in gives -90 degrees.
-        if (isStackersCheckingStill && Time.timeSinceLevelLoad - Singleton<StackerGameCtrl>.Instance.startCheckPassTime <= 8)
+        if (isStackersCheckingStill && Time.timeSinceLevelLoad - Singleton<StackerGameCtrl>.Instance.startCheckPassTime <= StackerGameCtrl.cWaitToCheckPass)
         {
-            clockRT.eulerAngles = Vector3.forward * (Time.timeSinceLevelLoad - Singleton<StackerGameCtrl>.Instance.startCheckPassTime) / 8f * -360;
+            clockRT.eulerAngles = Vector3.forward * (Time.timeSinceLevelLoad - Singleton<StackerGameCtrl>.Instance.startCheckPassTime) / StackerGameCtrl.cWaitToCheckPass * -360;
         }
     }
 }

@@ -87,7 +87,7 @@ public class FootballMenuUIManager : Singleton<FootballMenuUIManager>
             firstChild.SetSiblingIndex(forSelectItem.Length - 1);
             // After the move, index Length-2 is the old last child. The recycled child goes 4.8 to
             // its right and shows the next role, e.g. old last "4" gives role 1.
-            firstChild.localPosition = new Vector3(contentTp.transform.GetChild(forSelectItem.Length - 2).transform.localPosition.x + 4.8f, firstChild.localPosition.y, firstChild.localPosition.z);
+            firstChild.localPosition = new Vector3(contentTp.transform.GetChild(forSelectItem.Length - 2).localPosition.x + 4.8f, firstChild.localPosition.y, firstChild.localPosition.z);
             firstChild.SendMessage("UpdateUI", GetRightIndex(int.Parse(contentTp.transform.GetChild(forSelectItem.Length - 2).name)));
         }
         
@@ -130,7 +130,7 @@ public class FootballMenuUIManager : Singleton<FootballMenuUIManager>
             lastChild.SetSiblingIndex(0);
             // Mirrors LeftArrow: the old last child goes 4.8 left of the new second child and
             // shows the previous role.
-            lastChild.localPosition = new Vector3(contentTp.transform.GetChild(1).transform.localPosition.x - 4.8f, lastChild.localPosition.y, lastChild.localPosition.z);
+            lastChild.localPosition = new Vector3(contentTp.transform.GetChild(1).localPosition.x - 4.8f, lastChild.localPosition.y, lastChild.localPosition.z);
             lastChild.SendMessage("UpdateUI", GetLeftIndex(int.Parse(contentTp.transform.GetChild(1).name)));
         }
 

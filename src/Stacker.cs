@@ -26,7 +26,7 @@ public class Stacker : GameObjectCacher
         gameCtrl = Singleton<StackerGameCtrl>.Instance;
     }
 
-    public virtual void Init(string stacker ,Vector2 size, float euler, bool isFixed)
+    public virtual void Init(string stackerName ,Vector2 size, float euler, bool isFixed)
     {
         // Sizes are in hundredths of a unit; size 100 becomes scale 1.
         transform.localScale = size * cSizeMultiplier;

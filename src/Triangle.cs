@@ -5,9 +5,9 @@ using Random = UnityEngine.Random;
 public class Triangle : Stacker
 {
 
-    public override void Init(string stacker , Vector2 size, float euler, bool isFixed)
+    public override void Init(string stackerName , Vector2 size, float euler, bool isFixed)
     {
-        base.Init(stacker,size, euler, isFixed);
+        base.Init(stackerName,size, euler, isFixed);
 
         // Mass is half the area times 5; 20x10 gives 500.
         rigidbody2D.mass = size.x * size.y / 2 * cMassMultiplier;

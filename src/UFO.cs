@@ -32,7 +32,7 @@ public class UFO : MonoBehaviour
 
         // The activeSelf check makes the grab happen only once even while the saucer is within 0.5
         // units.
-        if (player.modelObjs[player.currentAnimal].gameObject.activeSelf)
+        if (player.modelObjs[player.currentAnimal].activeSelf)
         {
             if (Mathf.Abs(this.transform.position.x - player.transform.position.x) <= 0.5f)
             {

@@ -36,7 +36,7 @@ namespace CrossyRoad
             int currentLevelExperience = GameData.GetUpgradeExperience(level);
             int nextLevelExperience = GameData.GetUpgradeExperience(level + 1);
             // Fill is progress within the current level: with bounds 100 and 200 and 150 exp, 0.5.
-            experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (float)(nextLevelExperience - currentLevelExperience);
+            experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (nextLevelExperience - currentLevelExperience);
             while (true)
             {
                 // Waits until FinishStarAnim has seen the starR star.
@@ -49,7 +49,7 @@ namespace CrossyRoad
                         // About 500 exp per second, never past the target; a frame shorter than
                         // 2 ms adds 0 but the loop still runs.
                         GameData.Experience = Mathf.Min(GameData.Experience + (int)(Time.deltaTime * 500), GameData.experience);
-                        experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (float)(nextLevelExperience - currentLevelExperience);
+                        experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (nextLevelExperience - currentLevelExperience);
                         if (GameData.Experience >= nextLevelExperience)
                         {
                             level++;
@@ -74,7 +74,7 @@ namespace CrossyRoad
                     {
                         // Sets the target once it is reached.
                         GameData.Experience = GameData.experience;
-                        experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (float)(nextLevelExperience - currentLevelExperience);
+                        experienceImg.fillAmount = (float)(GameData.Experience - currentLevelExperience) / (nextLevelExperience - currentLevelExperience);
                         GameCtrl.Instance.uiManager.eventSystem.SetSelectedGameObject(replayBtnObj);
                         yield break;
                     }

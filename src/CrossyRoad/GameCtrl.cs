@@ -114,7 +114,7 @@ namespace CrossyRoad
             }
 
             if (startPlay) {
-                Vector3 camPos = player.camTarget.transform.localPosition;
+                Vector3 camPos = player.camTarget.localPosition;
                 // More than 9 units behind the camera target sends the UFO, stops the scroll and
                 // calls GameLose one second later.
                 if (camPos.x - player.transform.localPosition.x > cSendEagleOffset)

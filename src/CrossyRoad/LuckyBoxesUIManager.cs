@@ -32,7 +32,7 @@ namespace CrossyRoad
                 if (group * 5 + index == GameData.BoxCount)
                 {
                     group++;
-                    GameObject _obj = (GameObject)Instantiate(boxGroupPrefab);
+                    GameObject _obj = Instantiate(boxGroupPrefab);
                     _obj.transform.SetParent(scrollRect.content);
                     _obj.transform.localPosition = Vector3.zero;
                     _obj.transform.localScale = Vector3.one;
@@ -47,7 +47,7 @@ namespace CrossyRoad
                     if (index == 5)
                     {
                         group++;
-                        GameObject _obj = (GameObject)Instantiate(boxGroupPrefab);
+                        GameObject _obj = Instantiate(boxGroupPrefab);
                         _obj.transform.SetParent(scrollRect.content);
                         _obj.transform.localPosition = Vector3.zero;
                         _obj.transform.localScale = Vector3.one;

@@ -47,12 +47,12 @@ namespace CrossyRoad
             {
                 // t advances 10 units per second, so one shake lasts 0.6 s and sweeps three full
                 // swings between -5 and +5 degrees on X and Z.
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5.0f, 0, Mathf.PingPong(t, 1) * 10 - 5.0f);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5.0f, 0, Mathf.PingPong(t, 1) * 10 - 5.0f);
                 t += Time.deltaTime * 10;
                 yield return 0;
             }
 
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
 
             if (onFinish != null)
             {
@@ -88,7 +88,7 @@ namespace CrossyRoad
             // The string must match the one passed to StartCoroutine, or the automatic open or
             // hide would still run later.
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
 
             for (int i = 0; i < skinItems.Length; ++i)

@@ -276,7 +276,7 @@ namespace CrossyRoad
 
 			var wood = list.Find(obj => {
 				if (obj.name == "Wood" && Mathf.Approximately((transform.position + dir).x, obj.transform.position.x)
-					&& Mathf.Abs(obj.transform.position.z - transform.position.z - dir.z) <= (float)obj.transform.localScale.z / 2 + 1) {
+					&& Mathf.Abs(obj.transform.position.z - transform.position.z - dir.z) <= obj.transform.localScale.z / 2 + 1) {
 					return true;
 				}
 				return false;

@@ -57,12 +57,12 @@ namespace CrossyRoad {
             // temp advances 10 per real second, so one shake lasts about 0.6 s, tilting x and z
             // between -5 and +5 degrees.
             while (temp < 6 && !hasOpen) {
-                boxTrans.transform.localEulerAngles =
+                boxTrans.localEulerAngles =
                     new Vector3 (Mathf.PingPong (temp, 1) * 10 - 5, 0f, Mathf.PingPong (temp, 1) * 10 - 5);
                 temp += Time.unscaledDeltaTime * 10f;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if (onFinish != null)
                 onFinish ();
         }
@@ -84,7 +84,7 @@ namespace CrossyRoad {
             // Stopping by name works only because OnEnable started it by name; this cancels the
             // automatic open.
             StopCoroutine ("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent (downBoxTrans);
             boxStateTxt.text = "恭喜获得";
             packageImg.sprite = openSp;

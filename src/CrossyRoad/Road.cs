@@ -89,7 +89,7 @@ namespace CrossyRoad
 		public void CreateVehiclesOnRoad(int xPos, int dir) {
 
 			vehicleSpeed = UnityEngine.Random.Range(3f,5f);
-			spawnPos = new Vector3(xPos, 0, Mathf.Sign((float)dir)*10);
+			spawnPos = new Vector3(xPos, 0, Mathf.Sign(dir)*10);
 			// Integer Range excludes the upper bound: 1 to 3 vehicles per wave, model 0 to 4, a
 			// gap of 2 or 3 s.
 			count = UnityEngine.Random.Range(1,4);
@@ -127,7 +127,7 @@ namespace CrossyRoad
 
 		private void CreatATrain(int xPos, int dir) {
 			vehicleSpeed = 30f;
-			spawnPos = new Vector3(xPos, 0, Mathf.Sign((float)dir)*10);
+			spawnPos = new Vector3(xPos, 0, Mathf.Sign(dir)*10);
 			count = 1;
 			InvokeRepeating("TrainIsComing", UnityEngine.Random.Range(1,10), UnityEngine.Random.Range(14,20));
 		}

@@ -39,10 +39,10 @@ namespace CrossyRoad
                 // Once play starts, the camera target advances 0.5 units per second whether the
                 // player moves or not.
                 player.camTarget.localPosition += Vector3.right * cCameraTgtMoveSpeed * Time.deltaTime;
-                var posX = player.camTarget.localPosition;
+                var camTgtPos = player.camTarget.localPosition;
                 // Roads are extended once per whole unit the target crosses. For example, moving
                 // from 3.9 to 4.1 triggers one UpdateRoads.
-                if ((int)posX.x > lastCamTgtPosX)
+                if ((int)camTgtPos.x > lastCamTgtPosX)
                 {
                     roadsManager.UpdateRoads();
                     lastCamTgtPosX = (int)player.camTarget.localPosition.x;

@@ -95,8 +95,8 @@ namespace CrossyRoad
         /// </summary>
         public static int GetRoleOwnerCount()
         {
-            string roleId = PlayerPrefs.GetString("CrossyRoad_Owner");
-            string[] ids = roleId.Split(',');
+            string ownerId = PlayerPrefs.GetString("CrossyRoad_Owner");
+            string[] ids = ownerId.Split(',');
             return ids.Length;
         }
 
@@ -137,9 +137,9 @@ namespace CrossyRoad
 
         public static int GetHeadOwnerCount()
         {
-            string headId = PlayerPrefs.GetString("CrossyRoad_HeadOwner");
-            string[] headIds = headId.Split(',');
-            return headIds.Length;
+            string ownerId = PlayerPrefs.GetString("CrossyRoad_HeadOwner");
+            string[] ids = ownerId.Split(',');
+            return ids.Length;
         }
 
         public static bool CheckHeadIsOwner(string headId)

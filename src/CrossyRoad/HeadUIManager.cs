@@ -88,12 +88,12 @@ namespace CrossyRoad
         {
             int currentRow = 0;
             int index = 0;
-            var tempDataList = new System.Collections.Generic.List<HeadPictureData>();
+            var rowDataList = new System.Collections.Generic.List<HeadPictureData>();
             // Condition index keeps the next head's position inside the list.
             while ((currentRow) * rowCount + index < GameManager.Instance.headPicDataList.Count)
             {
                 index++;
-                tempDataList.Add(GameManager.Instance.headPicDataList[(currentRow) * rowCount + index - 1]);
+                rowDataList.Add(GameManager.Instance.headPicDataList[(currentRow) * rowCount + index - 1]);
                 // Checked before the full-row case, so a list ending on a full row builds only one
                 // group.
                 if ((currentRow) * rowCount + index == GameManager.Instance.headPicDataList.Count)
@@ -106,7 +106,7 @@ namespace CrossyRoad
                     var groupUI = headGroup.GetComponent<SkinGroupUI>();
                     // The same list is passed to every row and cleared after; this relies on Init
                     // copying what it needs.
-                    groupUI.Init(currentRow, tempDataList, OnSelectedHead, OnClickHead);
+                    groupUI.Init(currentRow, rowDataList, OnSelectedHead, OnClickHead);
                 }
                 else if (index == rowCount)
                 {
@@ -116,9 +116,9 @@ namespace CrossyRoad
                     headGroup.transform.localPosition = Vector3.zero;
                     headGroup.transform.localScale = Vector3.one;
                     var groupUI = headGroup.GetComponent<SkinGroupUI>();
-                    groupUI.Init(currentRow, tempDataList, OnSelectedHead, OnClickHead);
+                    groupUI.Init(currentRow, rowDataList, OnSelectedHead, OnClickHead);
                     index = 0;
-                    tempDataList.Clear();
+                    rowDataList.Clear();
                 }
             }
             // 200 plus 236 per row; 13 heads give 3 rows and 908.

@@ -32,11 +32,11 @@ namespace CrossyRoad
                 if (group * 5 + index == GameData.BoxCount)
                 {
                     group++;
-                    GameObject _obj = Instantiate(boxGroupPrefab);
-                    _obj.transform.SetParent(scrollRect.content);
-                    _obj.transform.localPosition = Vector3.zero;
-                    _obj.transform.localScale = Vector3.one;
-                    BoxGroupUI bgui = _obj.GetComponent<BoxGroupUI>();
+                    GameObject groupObj = Instantiate(boxGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    BoxGroupUI bgui = groupObj.GetComponent<BoxGroupUI>();
                     bgui.Init(group, index, OnSelectScrollObject, OnClickBox);
                     // Rows are spawned one per 0.05 seconds rather than all in one frame.
                     yield return new WaitForSeconds(0.05f); 
@@ -47,11 +47,11 @@ namespace CrossyRoad
                     if (index == 5)
                     {
                         group++;
-                        GameObject _obj = Instantiate(boxGroupPrefab);
-                        _obj.transform.SetParent(scrollRect.content);
-                        _obj.transform.localPosition = Vector3.zero;
-                        _obj.transform.localScale = Vector3.one;
-                        BoxGroupUI bgui = _obj.GetComponent<BoxGroupUI>();
+                        GameObject groupObj = Instantiate(boxGroupPrefab);
+                        groupObj.transform.SetParent(scrollRect.content);
+                        groupObj.transform.localPosition = Vector3.zero;
+                        groupObj.transform.localScale = Vector3.one;
+                        BoxGroupUI bgui = groupObj.GetComponent<BoxGroupUI>();
                         bgui.Init(group, index, OnSelectScrollObject, OnClickBox);
                         yield return new WaitForSeconds(0.05f); 
                         index = 0;

@@ -77,7 +77,7 @@ namespace CrossyRoad
 
         void Open()
         {
-            float forshowTime = 2;//成功开启后整体动画显示的时间
+            float showTime = 2;//成功开启后整体动画显示的时间
 
             Singleton<AudioManager>.Instance.PlayOK();//成功开启后 菜单音效
 
@@ -93,8 +93,8 @@ namespace CrossyRoad
 
             for (int i = 0; i < skinItems.Length; ++i)
             {
-                float t = UnityEngine.Random.Range(0f, 10f);//随机数：[0，10）
-                if (t < 4)//40%概率开出角色 
+                float chance = UnityEngine.Random.Range(0f, 10f);//随机数：[0，10）
+                if (chance < 4)//40%概率开出角色 
                 {
                     RoleData roleData = GameData.GetLuckyDrawRole();//根据品质权重返回一个准备开出的角色
                     skinItems[i].SetRoleInLuckyDraw(roleData);//设置UI上开出的角色的预览图片和名字
@@ -102,7 +102,7 @@ namespace CrossyRoad
                     {
                         GameData.GameCoin += GameData.qualityValue[roleData.quality];//开到已拥有的角色则转化为游戏内货币
                         // A single duplicate in the draw keeps the screen up for 4 s instead of 2.
-                        forshowTime = 4;//整体UI展示延长时间
+                        showTime = 4;//整体UI展示延长时间
                     }
                     else
                     {
@@ -133,7 +133,7 @@ namespace CrossyRoad
             GameData.BoxCount--;
 
             // The string must match the method name, since Invoke looks it up by name.
-            Invoke("HideLuckyDraw", forshowTime);//整体展示完毕 隐藏UI
+            Invoke("HideLuckyDraw", showTime);//整体展示完毕 隐藏UI
         }
 
         IEnumerator WaitForOpenBox()

@@ -58,14 +58,14 @@ namespace CrossyRoad
 
         IEnumerator Shake(System.Action onFinish)
         {
-            float dir = 0f;
-            // dir grows 10 per second, so the shake lasts about 0.6 seconds and runs six half
+            float t = 0f;
+            // t grows 10 per second, so the shake lasts about 0.6 seconds and runs six half
             // cycles of PingPong between -5 and +5 degrees.
-            while (dir < 6f)
+            while (t < 6f)
             {
-                shakeTrans.localEulerAngles = new Vector3(Mathf.PingPong(dir, 1f) * 10f - 5f, 0f, Mathf.PingPong(dir, 1f) * 10f - 5f);
+                shakeTrans.localEulerAngles = new Vector3(Mathf.PingPong(t, 1f) * 10f - 5f, 0f, Mathf.PingPong(t, 1f) * 10f - 5f);
 
-                dir += Time.deltaTime * 10f;
+                t += Time.deltaTime * 10f;
                 yield return 0;
             }
             // The rotation is reset so the button never stays tilted.

@@ -156,9 +156,9 @@ namespace CrossyRoad
 			}
 			// The arc peak sits 0.8 above the midpoint between start and landing.
 			var parabolaTop = (startPos + targetPos)/2f+0.8f*Vector3.up;
-			var scale0 = camTarget.position;
-			var scale1 = camTarget.position + dir;
-			var newScale2 = new Vector3(1f,1.5f,0.7f);
+			var camStartPos = camTarget.position;
+			var camEndPos = camTarget.position + dir;
+			var newScale = new Vector3(1f,1.5f,0.7f);
 
 			if (dir.x > 0) {
 				transform.localEulerAngles = Player.cFaceForwardDir;
@@ -187,7 +187,7 @@ namespace CrossyRoad
 				}
 
 				if (isMoveCam) {
-					camTarget.position = Vector3.Lerp(scale0, scale1, elapsedTime);
+					camTarget.position = Vector3.Lerp(camStartPos, camEndPos, elapsedTime);
 				}
 
 				// The first 30% of the time rises to the peak (3.3 x 0.3 is about 1); the rest
@@ -195,11 +195,11 @@ namespace CrossyRoad
 				// at the target.
 				if (elapsedTime < 0.3f) {
 					transform.position = Vector3.Lerp( startPos, parabolaTop, 3.3f*elapsedTime);
-					transform.localScale = Vector3.Lerp( Vector3.one, newScale2, 3.3f*elapsedTime);
+					transform.localScale = Vector3.Lerp( Vector3.one, newScale, 3.3f*elapsedTime);
 				} 
 				else {
 					transform.position = Vector3.Lerp(parabolaTop, targetPos, 1.43f*elapsedTime - 0.3f);
-					transform.localScale = Vector3.Lerp( newScale2, Vector3.one, 1.43f*elapsedTime - 0.3f);
+					transform.localScale = Vector3.Lerp( newScale, Vector3.one, 1.43f*elapsedTime - 0.3f);
 				}				
 				yield return 0;
 			}
@@ -350,15 +350,15 @@ namespace CrossyRoad
 		}
 
 
-		private Vector3 GetNearestPosOnFloatingWood(Vehicle woodTr, Vector3 dir) {
+		private Vector3 GetNearestPosOnFloatingWood(Vehicle wood, Vector3 dir) {
 			var pos = Vector3.zero;
 			var minDistance = 10000f;
-			foreach (var p in woodTr.woodStandPoints) {
+			foreach (var p in wood.woodStandPoints) {
 				// Chooses the stand point whose world z lies nearest the target z; the 10000 start
 				// means any point wins first.
-				if (Mathf.Abs(transform.position.z+dir.z-p.z-woodTr.transform.position.z) < minDistance) {
-					pos = woodTr.transform.position + p;
-					minDistance = Mathf.Abs(transform.position.z+dir.z-p.z-woodTr.transform.position.z);
+				if (Mathf.Abs(transform.position.z+dir.z-p.z-wood.transform.position.z) < minDistance) {
+					pos = wood.transform.position + p;
+					minDistance = Mathf.Abs(transform.position.z+dir.z-p.z-wood.transform.position.z);
 				}
 			}
 			return pos;

@@ -53,13 +53,13 @@ namespace CrossyRoad {
         }
 
         IEnumerator ShakeBox (Action onFinish = null) {
-            float temp = 0;
-            // temp advances 10 per real second, so one shake lasts about 0.6 s, tilting x and z
+            float t = 0;
+            // t advances 10 per real second, so one shake lasts about 0.6 s, tilting x and z
             // between -5 and +5 degrees.
-            while (temp < 6 && !hasOpen) {
+            while (t < 6 && !hasOpen) {
                 boxTrans.localEulerAngles =
-                    new Vector3 (Mathf.PingPong (temp, 1) * 10 - 5, 0f, Mathf.PingPong (temp, 1) * 10 - 5);
-                temp += Time.unscaledDeltaTime * 10f;
+                    new Vector3 (Mathf.PingPong (t, 1) * 10 - 5, 0f, Mathf.PingPong (t, 1) * 10 - 5);
+                t += Time.unscaledDeltaTime * 10f;
                 yield return 0;
             }
             boxTrans.localEulerAngles = Vector3.zero;
@@ -93,8 +93,8 @@ namespace CrossyRoad {
             // Item odds: 10% in all, split into a role (40% of that, 4% overall) or a head (60%,
             // 6% overall).
             if (chance < 1) {
-                float c = UnityEngine.Random.Range (0f, 10f);
-                if (c < 4) {
+                float roleChance = UnityEngine.Random.Range (0f, 10f);
+                if (roleChance < 4) {
                     var role = GameData.GetLuckyDrawRole ();
                     skinItem.SetRoleInLuckyDraw (role);
                     if (GameData.CheckRoleIsOwner (role.id)) {
@@ -106,9 +106,9 @@ namespace CrossyRoad {
                         GameData.AddRole (role.id);
                     }
                 } else {
-                    var role = GameData.GetLuckyDrawHead ();
-                    skinItem.SetHeadInLuckyDraw (role);
-                    GameData.AddHead (role.id);
+                    var head = GameData.GetLuckyDrawHead ();
+                    skinItem.SetHeadInLuckyDraw (head);
+                    GameData.AddHead (head.id);
                 }
             } else {
                 // Coin odds: 50 at 10%, 20 at about 26.7% (0.9 × 8/9 × 1/3), and 10 at the rest.
@@ -126,9 +126,9 @@ namespace CrossyRoad {
                 tween.Play ();
             }
             firstTime = false;
-            var temp = 0f;
-            while (temp < showTime) {
-                temp += Time.unscaledDeltaTime;
+            var elapsed = 0f;
+            while (elapsed < showTime) {
+                elapsed += Time.unscaledDeltaTime;
                 yield return 0;
             }
             HideLuckyDraw ();
@@ -139,9 +139,9 @@ namespace CrossyRoad {
             // Three shakes, 1.5 s apart, open the packet after about 4.5 s.
             while (shakeCount < 3) {
                 StartCoroutine (ShakeBox ());
-                var temp = 0f;
-                while (temp < 1.5f) {
-                    temp += Time.unscaledDeltaTime;
+                var elapsed = 0f;
+                while (elapsed < 1.5f) {
+                    elapsed += Time.unscaledDeltaTime;
                     yield return 0;
                 }
                 shakeCount++;

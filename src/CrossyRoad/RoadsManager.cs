@@ -72,8 +72,8 @@ namespace CrossyRoad
             {
                 i++;
                 int type = GetRoadTypeRandomly();
-                int num = Random.Range(1, 5);
-                GenerateRoads(++generatedRoadIndex, num, type);
+                int roadCount = Random.Range(1, 5);
+                GenerateRoads(++generatedRoadIndex, roadCount, type);
             }
         }
 
@@ -182,14 +182,14 @@ namespace CrossyRoad
 
         /// <summary>
         /// Picks a type other than the last one, weighted by cChancesOfRoads with the last type's
-        /// share removed. Example with last = 0: sum = 60, num in 0..59; num &lt;= 30 gives type 1,
+        /// share removed. Example with last = 0: sum = 60, chance in 0..59; chance &lt;= 30 gives type 1,
         /// 31..50 type 2, otherwise type 3.
         /// </summary>
         private int GetRoadTypeRandomly()
         {
             // The weights must total 100 for this exclusion to leave the right range.
             int sum = 100 - cChancesOfRoads[lastGeneratedType];
-            int num = Random.Range(0, sum);
+            int chance = Random.Range(0, sum);
             int roadType = 0;
             while (true)
             {
@@ -199,9 +199,9 @@ namespace CrossyRoad
                 }
                 else
                 {
-                    if (cChancesOfRoads[roadType] < num)
+                    if (cChancesOfRoads[roadType] < chance)
                     {
-                        num -= cChancesOfRoads[roadType];
+                        chance -= cChancesOfRoads[roadType];
                         roadType++;
                         continue;
                     }
@@ -224,13 +224,13 @@ namespace CrossyRoad
                 return plantTreePos;
             }
             // Shuffles a copy, so trimming it leaves plantTreePos intact.
-            var s = RandomSortList<int>(plantTreePos);
+            var shuffled = RandomSortList<int>(plantTreePos);
             int i = posCount;
-            while (i < s.Count)
+            while (i < shuffled.Count)
             {
-                s.RemoveAt(i);
+                shuffled.RemoveAt(i);
             }
-            return s;
+            return shuffled;
         }
 
         /// <summary>

@@ -58,10 +58,10 @@ namespace CrossyRoad
         {
             transform.Translate(-Vector3.forward * movingSpeed * Time.deltaTime, Space.Self);
 
-            Vector3 p = Singleton<Player>.Instance.transform.localPosition;
+            Vector3 playerPos = Singleton<Player>.Instance.transform.localPosition;
             // Recycled once the player is 6 or more units ahead on x, meaning the lane is behind
             // the player.
-            if(p.x - transform.localPosition.x >= 6)
+            if(playerPos.x - transform.localPosition.x >= 6)
             {
                 RecycleVehicle();
                 return;

@@ -128,16 +128,16 @@ namespace CrossyRoad
         /// <summary>
         /// Scrolls so the selected row is visible; rows are 1-based and 236 units tall.
         /// </summary>
-        public void OnSelectedHead(SkinItemUI ss)
+        public void OnSelectedHead(SkinItemUI item)
         {
             int rowNum = Mathf.CeilToInt((float)GameManager.Instance.headPicDataList.Count / rowCount);
-            if (ss.skinGroup.group == 1)
+            if (item.skinGroup.group == 1)
             {
                 scrollRect.verticalNormalizedPosition = 1;
                 upArrowObj.SetActive(false);
                 downArrowObj.SetActive(true);
             }
-            else if (ss.skinGroup.group == rowNum)
+            else if (item.skinGroup.group == rowNum)
             {
                 scrollRect.verticalNormalizedPosition = 0;
                 upArrowObj.SetActive(true);
@@ -146,14 +146,14 @@ namespace CrossyRoad
             else
             {
                 // Middle rows sit one row below the top: row 3 gives y = 236.
-                scrollRect.content.localPosition = new Vector3(scrollRect.content.localPosition.x, 236 * (ss.skinGroup.group - 2), scrollRect.content.localPosition.z);
+                scrollRect.content.localPosition = new Vector3(scrollRect.content.localPosition.x, 236 * (item.skinGroup.group - 2), scrollRect.content.localPosition.z);
                 upArrowObj.SetActive(true);
                 downArrowObj.SetActive(true);
             }
-            ShowHead(ss.headData);
+            ShowHead(item.headData);
             if (currentSelected == null)
             {
-                currentSelected = ss;
+                currentSelected = item;
             }
         }
 

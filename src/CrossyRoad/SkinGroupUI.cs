@@ -11,13 +11,13 @@ namespace CrossyRoad
         /// Shows one slot per role, and at most ssUI.Length of them. Extra slots are hidden. An
         /// empty list hides every slot.
         /// </summary>
-        public void Init(int _group, List<RoleData> snakerDataList, System.Action<SkinItemUI> onSelect, System.Action<SkinItemUI> onClick)
+        public void Init(int _group, List<RoleData> roleDataList, System.Action<SkinItemUI> onSelect, System.Action<SkinItemUI> onClick)
         {
             group = _group;
             for (int i = 0; i < ssUI.Length; ++i) {
-                ssUI[i].gameObject.SetActive(i < snakerDataList.Count);
-                if (i < snakerDataList.Count) {
-                    ssUI[i].InitRoleInSkin(this, snakerDataList[i], onSelect, onClick);
+                ssUI[i].gameObject.SetActive(i < roleDataList.Count);
+                if (i < roleDataList.Count) {
+                    ssUI[i].InitRoleInSkin(this, roleDataList[i], onSelect, onClick);
                 }
             }
         }

@@ -55,21 +55,21 @@ namespace CrossyRoad
             SetHeadInSkin(headData);
         }
 
-		public void SetRoleInSkin(RoleData se)
+		public void SetRoleInSkin(RoleData role)
         {
 			// The GameObject name is set to the id, so OnSelectedGameObject can look up the
 			// new-gain flag by name.
-			name = se.id;
-            headPicImg.sprite = se.headSprite;
+			name = role.id;
+            headPicImg.sprite = role.headSprite;
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
             button.interactable = true;
-            if (GameData.CheckRoleIsOwner(se.id))
+            if (GameData.CheckRoleIsOwner(role.id))
             {
                 lockObj.SetActive(false);
-                if (se.id.Equals(GameData.CurrentRole))
+                if (role.id.Equals(GameData.CurrentRole))
                 {
-                    nameTxt.text = string.Format("<color=#FFCC1BFF>{0}(使用中)</color>", se.name);
+                    nameTxt.text = string.Format("<color=#FFCC1BFF>{0}(使用中)</color>", role.name);
                     bgImg.sprite = selectBgSp;
                     bgImg.SetNativeSize();
                     // Selection is delayed slightly so the event system picks this button after
@@ -78,7 +78,7 @@ namespace CrossyRoad
                 }
                 else
                 {
-                    nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", se.name);
+                    nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", role.name);
                     bgImg.sprite = normalBgSp;
                     bgImg.SetNativeSize();
                 }
@@ -90,10 +90,10 @@ namespace CrossyRoad
             {
                 // A quality of -1 marks a role that cannot be bought. It is greyed out and not
                 // clickable, with no lock or price.
-                if (se.quality == -1)
+                if (role.quality == -1)
                 {
                     lockObj.SetActive(false);
-                    nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", se.name);
+                    nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", role.name);
 
                     MaterialManager.SetGrayMat(bgImg);
                     button.interactable = false;
@@ -101,10 +101,10 @@ namespace CrossyRoad
                 else
                 {
                     lockObj.SetActive(true);
-                    nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", se.name);
+                    nameTxt.text = string.Format("<color=#3F3F3FFF>{0}</color>", role.name);
                     // Quality indexes qualityPrice, so it must lie within that array for lockable
                     // roles.
-                    priceTxt.text = string.Format("<color=#FFCC1BFF>{0}金币</color>", GameData.qualityPrice[se.quality].ToString());
+                    priceTxt.text = string.Format("<color=#FFCC1BFF>{0}金币</color>", GameData.qualityPrice[role.quality].ToString());
 
                     // Color takes 0–1 floats, so 0–255 components are divided down. Here 162/255
                     // gives about 0.64.
@@ -117,7 +117,7 @@ namespace CrossyRoad
             }
 
             // Runs in every branch, so the new badge reflects only the gain flag, not ownership.
-            newObj.SetActive(GameData.CheckIsNewGain(se.id));
+            newObj.SetActive(GameData.CheckIsNewGain(role.id));
 		}
 
         public void SetHeadInSkin(HeadPictureData hp)
@@ -165,20 +165,20 @@ namespace CrossyRoad
         /// <summary>
         /// 设置幸运抽奖用的道具
         /// </summary>
-        public void SetRoleInLuckyDraw(RoleData se)
+        public void SetRoleInLuckyDraw(RoleData role)
         {
-            name = se.id;
-            nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", se.name);
-            headPicImg.sprite = se.headSprite;
+            name = role.id;
+            nameTxt.text = string.Format("<color=#17BEF7FF>{0}</color>", role.name);
+            headPicImg.sprite = role.headSprite;
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
 
-            if (GameData.CheckRoleIsOwner(se.id))
+            if (GameData.CheckRoleIsOwner(role.id))
             {
                 // An already owned role drawn again is shown locked, then flipped into a coin
                 // reward.
                 lockObj.SetActive(true);
-                StartCoroutine(WaitForShowCoin(se));
+                StartCoroutine(WaitForShowCoin(role));
             }
             else
             {
@@ -186,7 +186,7 @@ namespace CrossyRoad
             }
         }
 
-        private IEnumerator WaitForShowCoin(RoleData se)
+        private IEnumerator WaitForShowCoin(RoleData role)
         {
             // The draw result is shown for one second, then turned over. The 0.3 s wait is assumed
             // to match the tween so the rotation can be snapped back before the face is swapped.
@@ -199,16 +199,16 @@ namespace CrossyRoad
             tr.transform.localEulerAngles = tr.from;
             Singleton<EffectManager>.Instance.PlayEffect("StarEffect", transform, Vector3.zero);
 
-            SetCoinInLuckyDraw(se);
+            SetCoinInLuckyDraw(role);
         }
 
-        private void SetCoinInLuckyDraw(RoleData se)
+        private void SetCoinInLuckyDraw(RoleData role)
         {
-            nameTxt.text = string.Format("<color=#17BEF7FF>金币：{0}</color>", GameData.qualityValue[se.quality]);
+            nameTxt.text = string.Format("<color=#17BEF7FF>金币：{0}</color>", GameData.qualityValue[role.quality]);
             lockObj.SetActive(false);
             // qulityCoins is indexed by quality - 1, while qualityValue uses quality directly. A
             // quality of 0 would index -1.
-            headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[se.quality - 1];
+            headPicImg.sprite = Singleton<GameManager>.Instance.qulityCoins[role.quality - 1];
             headPicImg.SetNativeSize();
             headPicImg.transform.localScale = skinSize;
         }

@@ -49,10 +49,10 @@ namespace CrossyRoad
             rankImg.SetNativeSize();
             levelTxt.text = level.ToString();
             skinNumTxt.text = string.Format("<color=#3DBFC2FF>{0}</color><color=#FF5C38FF>/{1}</color>", GameData.GetRoleOwnerCount(), Singleton<GameManager>.Instance.roleDataList.Count);
-            CreateSnakers();
+            CreateRoles();
         }
         
-        void CreateSnakers()
+        void CreateRoles()
         {
             int itemIndexInGroup = 0;
             int groupIndex = 0;
@@ -74,7 +74,7 @@ namespace CrossyRoad
                     groupObj.transform.localPosition = Vector3.zero;
                     groupObj.transform.localScale = Vector3.one;
                     SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
-                    skinGroup.Init(groupIndex, group, OnSelectedSnaker, OnClickSnaker);
+                    skinGroup.Init(groupIndex, group, OnSelectedRole, OnClickRole);
                 }
                 else if (itemIndexInGroup == rowCount)
                 {
@@ -84,7 +84,7 @@ namespace CrossyRoad
                     groupObj.transform.localPosition = Vector3.zero;
                     groupObj.transform.localScale = Vector3.one;
                     SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
-                    skinGroup.Init(groupIndex, group, OnSelectedSnaker, OnClickSnaker);
+                    skinGroup.Init(groupIndex, group, OnSelectedRole, OnClickRole);
                     itemIndexInGroup = 0;
                     // The same list instance is handed to every group and then cleared, so
                     // SkinGroupUI.Init must copy what it needs before this point.
@@ -96,26 +96,26 @@ namespace CrossyRoad
             scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, 20 + 300 * Mathf.CeilToInt((float)Singleton<GameManager>.Instance.roleDataList.Count / rowCount));
         }
 
-        public void OnSelectedSnaker(SkinItemUI ss)
+        public void OnSelectedRole(SkinItemUI item)
         {
-            ShowSnaker(ss);
+            ShowRole(item);
             // Only the first selection is remembered here, so a later click can restore the
             // previous item's display.
             if(currentSelected == null)
             {
-                currentSelected = ss;
+                currentSelected = item;
             }
         }
 
-        void ShowSnaker(SkinItemUI ss)
+        void ShowRole(SkinItemUI item)
         {
             for (int i = 0; i < playerModels.Length; i++)
             {
-                playerModels[i].SetActive(i == ss.roleData.modelIndex);
+                playerModels[i].SetActive(i == item.roleData.modelIndex);
             }
         }
 
-        public void OnClickSnaker(SkinItemUI selected)
+        public void OnClickRole(SkinItemUI selected)
         {
             // Clicking the skin already in use does nothing and plays no sound.
             if(GameData.CurrentRole == selected.roleData.id)
@@ -141,7 +141,7 @@ namespace CrossyRoad
                         GameData.AddRole(selected.roleData.id);
                         // After buying, the method runs again so the new skin is equipped at once
                         // through the owned branch.
-                        OnClickSnaker(selected);
+                        OnClickRole(selected);
                         skinNumTxt.text = string.Format("<color=#3DBFC2FF>{0}</color><color=#FF5C38FF>/{1}</color>", GameData.GetRoleOwnerCount(), Singleton<GameManager>.Instance.roleDataList.Count);
                 }, null, new Vector3(269,33,0));
             }

@@ -17,7 +17,7 @@ namespace CrossyRoad
         public GameObject startObj;
         public GameUIManager uiManager;
         public UFO ufo;
-        public const float cSendEagleOffset = 9;
+        public const float cSendUFOOffset = 9;
         float lastCollpaseTime;
         public bool boughtShiled;
         public bool boughtDoubleEXP;
@@ -117,7 +117,7 @@ namespace CrossyRoad
                 Vector3 camPos = player.camTarget.localPosition;
                 // More than 9 units behind the camera target sends the UFO, stops the scroll and
                 // calls GameLose one second later.
-                if (camPos.x - player.transform.localPosition.x > cSendEagleOffset)
+                if (camPos.x - player.transform.localPosition.x > cSendUFOOffset)
                 {
                     lastCollpaseTime = Time.time;
                     ufo.gameObject.SetActive(true);

@@ -167,7 +167,7 @@ namespace CrossyRoad
 
             // Uses >= here but > above, so exactly 100 opens the red packet without saving a best
             // score.
-            if ((int)player.transform.position.x >= 100) {
+            if ((int)player.transform.position.x >= GameData.redPacketRewardScore) {
                 uiManager.OpenRedPacket(true);
             }
             else {

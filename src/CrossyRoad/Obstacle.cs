@@ -11,10 +11,10 @@ namespace CrossyRoad
         public void Init(Vector3 pos)
         {
             //随机产生障碍
-            int _rndIndex = Random.Range(0, 2);
+            int modelIndex = Random.Range(0, 2);
             // Random.Range(0, 2) returns 0 or 1, so Init only ever shows one of the first two
             // models.
-            modelObjs[_rndIndex].SetActive(true);
+            modelObjs[modelIndex].SetActive(true);
             transform.position = pos;
         }
 

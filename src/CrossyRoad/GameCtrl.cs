@@ -17,7 +17,7 @@ namespace CrossyRoad
         public GameObject startObj;
         public GameUIManager uiManager;
         public UFO ufo;
-        public const float cSendEagleOffset = 9;
+        public const float cSendUFOOffset = 9;
         float lastCollpaseTime;
         public bool boughtShiled;
         public bool boughtDoubleEXP;
@@ -39,10 +39,10 @@ namespace CrossyRoad
                 // Once play starts, the camera target advances 0.5 units per second whether the
                 // player moves or not.
                 player.camTarget.localPosition += Vector3.right * cCameraTgtMoveSpeed * Time.deltaTime;
-                var posX = player.camTarget.localPosition;
+                var camTgtPos = player.camTarget.localPosition;
                 // Roads are extended once per whole unit the target crosses. For example, moving
                 // from 3.9 to 4.1 triggers one UpdateRoads.
-                if ((int)posX.x > lastCamTgtPosX)
+                if ((int)camTgtPos.x > lastCamTgtPosX)
                 {
                     roadsManager.UpdateRoads();
                     lastCamTgtPosX = (int)player.camTarget.localPosition.x;
@@ -114,10 +114,10 @@ namespace CrossyRoad
             }
 
             if (startPlay) {
-                Vector3 camPos = player.camTarget.transform.localPosition;
+                Vector3 camPos = player.camTarget.localPosition;
                 // More than 9 units behind the camera target sends the UFO, stops the scroll and
                 // calls GameLose one second later.
-                if (camPos.x - player.transform.localPosition.x > cSendEagleOffset)
+                if (camPos.x - player.transform.localPosition.x > cSendUFOOffset)
                 {
                     lastCollpaseTime = Time.time;
                     ufo.gameObject.SetActive(true);
@@ -167,7 +167,7 @@ namespace CrossyRoad
 
             // Uses >= here but > above, so exactly 100 opens the red packet without saving a best
             // score.
-            if ((int)player.transform.position.x >= 100) {
+            if ((int)player.transform.position.x >= GameData.redPacketRewardScore) {
                 uiManager.OpenRedPacket(true);
             }
             else {

@@ -47,12 +47,12 @@ namespace CrossyRoad
             {
                 // t advances 10 units per second, so one shake lasts 0.6 s and sweeps three full
                 // swings between -5 and +5 degrees on X and Z.
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5.0f, 0, Mathf.PingPong(t, 1) * 10 - 5.0f);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5.0f, 0, Mathf.PingPong(t, 1) * 10 - 5.0f);
                 t += Time.deltaTime * 10;
                 yield return 0;
             }
 
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
 
             if (onFinish != null)
             {
@@ -77,7 +77,7 @@ namespace CrossyRoad
 
         void Open()
         {
-            float forshowTime = 2;//成功开启后整体动画显示的时间
+            float showTime = 2;//成功开启后整体动画显示的时间
 
             Singleton<AudioManager>.Instance.PlayOK();//成功开启后 菜单音效
 
@@ -88,13 +88,13 @@ namespace CrossyRoad
             // The string must match the one passed to StartCoroutine, or the automatic open or
             // hide would still run later.
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
 
             for (int i = 0; i < skinItems.Length; ++i)
             {
-                float t = UnityEngine.Random.Range(0f, 10f);//随机数：[0，10）
-                if (t < 4)//40%概率开出角色 
+                float chance = UnityEngine.Random.Range(0f, 10f);//随机数：[0，10）
+                if (chance < 4)//40%概率开出角色 
                 {
                     RoleData roleData = GameData.GetLuckyDrawRole();//根据品质权重返回一个准备开出的角色
                     skinItems[i].SetRoleInLuckyDraw(roleData);//设置UI上开出的角色的预览图片和名字
@@ -102,7 +102,7 @@ namespace CrossyRoad
                     {
                         GameData.GameCoin += GameData.qualityValue[roleData.quality];//开到已拥有的角色则转化为游戏内货币
                         // A single duplicate in the draw keeps the screen up for 4 s instead of 2.
-                        forshowTime = 4;//整体UI展示延长时间
+                        showTime = 4;//整体UI展示延长时间
                     }
                     else
                     {
@@ -133,7 +133,7 @@ namespace CrossyRoad
             GameData.BoxCount--;
 
             // The string must match the method name, since Invoke looks it up by name.
-            Invoke("HideLuckyDraw", forshowTime);//整体展示完毕 隐藏UI
+            Invoke("HideLuckyDraw", showTime);//整体展示完毕 隐藏UI
         }
 
         IEnumerator WaitForOpenBox()

@@ -269,26 +269,24 @@ namespace DownHill
         {
 
             float progress = 0;
-            // The names are swapped: targetPos holds the rest position and startPos the fully
-            // extended one.
-            Vector3 targetPos = spikeStartPos [index];
+            Vector3 startPos = spikeStartPos [index];
             Vector3 halfPos = spikeHalfPos [index];
-            Vector3 startPos = spikeTargetPos [index];
+            Vector3 targetPos = spikeTargetPos [index];
             while (progress < 1) {
                 progress += 5 * Time.deltaTime;
-                spikes [index].localPosition = Vector3.Lerp (targetPos, halfPos, progress);
+                spikes [index].localPosition = Vector3.Lerp (startPos, halfPos, progress);
                 yield return 0;
             }
             progress = 0;
             while (progress < 1) {
                 progress += 8 * Time.deltaTime;
-                spikes [index].localPosition = Vector3.Lerp (halfPos, startPos, progress);
+                spikes [index].localPosition = Vector3.Lerp (halfPos, targetPos, progress);
                 yield return 0;
             }        
             yield return new WaitForSeconds (.5f);
             while (progress > 0) {
                 progress -= 3 * Time.deltaTime;
-                spikes [index].localPosition = Vector3.Lerp (targetPos, startPos, progress);
+                spikes [index].localPosition = Vector3.Lerp (startPos, targetPos, progress);
                 yield return 0;
             }
         }
@@ -456,12 +454,12 @@ namespace DownHill
         {
             // The tile's resting position, used as the centre of the wobble and restored once the
             // shaking ends.
-            Vector3 targetPos = transform.position;
+            Vector3 originalPos = transform.position;
             float t = 0;
             //中间摇晃
             while (t < 6) {
                 transform.localEulerAngles = new Vector3 (Mathf.PingPong (t, 1) * 10 - 5, 0, Mathf.PingPong (t, 1) * 10 - 5);
-                transform.position = new Vector3 (transform.position.x, targetPos.y + (Mathf.PingPong (t, 1) * 0.3f - 0.15f), transform.position.z);
+                transform.position = new Vector3 (transform.position.x, originalPos.y + (Mathf.PingPong (t, 1) * 0.3f - 0.15f), transform.position.z);
                 // The first phase runs 6 units at 10 per second, about 0.6 s, with a ±5° tilt.
                 t += Time.deltaTime * 10;
                 yield return 0;
@@ -470,19 +468,19 @@ namespace DownHill
             //快速摇晃
             while (t < 10) {
                 transform.localEulerAngles = new Vector3 (Mathf.PingPong (t, 1) * 20 - 10, 0, Mathf.PingPong (t, 1) * 20 - 10);
-                transform.position = new Vector3 (transform.position.x, targetPos.y + (Mathf.PingPong (t, 1) * 0.3f - 0.15f), transform.position.z);
+                transform.position = new Vector3 (transform.position.x, originalPos.y + (Mathf.PingPong (t, 1) * 0.3f - 0.15f), transform.position.z);
                 // The second phase runs 10 units at 30 per second, about 0.33 s, with a ±10° tilt.
                 t += Time.deltaTime * 30;
                 yield return 0;
             }
             transform.localEulerAngles = Vector3.zero;
-            transform.position = targetPos;
+            transform.position = originalPos;
             // The callback receives the restored position before the effect plays and the model is
             // swapped for the wreck.
             if (onExplode != null) {
-                onExplode (targetPos);
+                onExplode (originalPos);
             }
-            Singleton<EffectManager>.Instance.PlayEffect ("tnt", targetPos, true);
+            Singleton<EffectManager>.Instance.PlayEffect ("tnt", originalPos, true);
             stepModels [(int)stepType].SetActive (false);
             deadTNT.SetActive (true);
         }

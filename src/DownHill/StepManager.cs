@@ -58,9 +58,9 @@ namespace DownHill
         {
             // FindAll copies the matches first, so recycling them does not change the list being
             // looped over.
-            var usingList = stepPool.UsingList.FindAll (obj => obj.name.StartsWith (startFloorIndex + ",")).GetEnumerator ();
-            while (usingList.MoveNext()) {
-                var step = usingList.Current;
+            var startFloorSteps = stepPool.UsingList.FindAll (obj => obj.name.StartsWith (startFloorIndex + ",")).GetEnumerator ();
+            while (startFloorSteps.MoveNext()) {
+                var step = startFloorSteps.Current;
                 step.RevertToStartState ();
                 stepPool.Recycle (step);
             }

@@ -70,7 +70,7 @@ namespace DownHill {
 			float t;
 			Vector3 initPos = this.initPosition;
 			Vector3 targetPos = this.initPosition;
-			Vector3 targetPosition = initPos + Vector3.up * 1.5f;
+			Vector3 peakPosition = initPos + Vector3.up * 1.5f;
 			Vector3 targetScale = ( new Vector3( 1f, 1.3f, 0.7f ) ) * 2.5f;
 
 			// Lend.
@@ -90,11 +90,11 @@ namespace DownHill {
 				// t advances at twice frame time, so the jump takes about 0.5s.
 				if( t < 0.3f ) {
 					// Rise: 3t reaches 0.9 at t = 0.3, nearly the peak.
-					this.transform.localPosition = Vector3.Lerp( initPos, targetPosition, 3f * t );
+					this.transform.localPosition = Vector3.Lerp( initPos, peakPosition, 3f * t );
 					this.transform.localScale = Vector3.Lerp( this.initScale, targetScale, 3f * t );
 				}
 				else {
-					this.transform.localPosition = Vector3.Lerp( targetPosition, targetPos, 2f * t - 0.3f );
+					this.transform.localPosition = Vector3.Lerp( peakPosition, targetPos, 2f * t - 0.3f );
 					this.transform.localScale = Vector3.Lerp( targetScale, this.initScale, 2f * t - 0.3f );
 				}
 				yield return 0;

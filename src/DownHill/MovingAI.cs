@@ -111,7 +111,7 @@ namespace DownHill {
 			Vector3 dstPos = targetStep.spawnPos + Vector3.up;
 			// Arc peak sits 1.5 above the midpoint of the two spawn points, each raised by one.
 			Vector3 peak = 0.5f * ( srcPos + dstPos ) + 1.5f * Vector3.up;
-			Vector3 railScale = new Vector3( 1f, 1.5f, 0.7f );
+			Vector3 peakScale = new Vector3( 1f, 1.5f, 0.7f );
 
 			// Direction.
 			if( dir.x < 0 && dir.y < 0 ) this.transform.localEulerAngles = GameCtrl.cFaceLeftDir;
@@ -124,11 +124,11 @@ namespace DownHill {
 				// jumpT grows at 4 times frame time, so the flight lasts about 0.25s.
 				if( this.jumpT < 0.3f ) {
 					this.transform.position = Vector3.Lerp( srcPos, peak, 3.3f * this.jumpT );
-					this.transform.localScale = Vector3.Lerp( Vector3.one, railScale, 3.3f * this.jumpT );
+					this.transform.localScale = Vector3.Lerp( Vector3.one, peakScale, 3.3f * this.jumpT );
 				}
 				else {
 					this.transform.position = Vector3.Lerp( peak, dstPos, 1.43f * ( this.jumpT - 0.3f ) );
-					this.transform.localScale = Vector3.Lerp( railScale, Vector3.one, 1.43f * ( this.jumpT - 0.3f ) );
+					this.transform.localScale = Vector3.Lerp( peakScale, Vector3.one, 1.43f * ( this.jumpT - 0.3f ) );
 				}
 				yield return 0;
 			}
@@ -136,15 +136,15 @@ namespace DownHill {
 			this.standingStep = targetStep;
 
 			// Falldown animation.
-			Vector3 originScale = new Vector3 ( 1f, 0.7f, 1f );
+			Vector3 squashScale = new Vector3 ( 1f, 0.7f, 1f );
 			// Landing squash of the step and body runs at 15 times frame time, about 0.07s.
 			for( this.jumpT = 0f; this.jumpT < 1f; this.jumpT += 15f * Time.deltaTime ) {
 				if( this.jumpT < 0.5f ) {
-					this.standingStep.transform.localScale = Vector3.Lerp( Vector3.one, originScale, 2f * this.jumpT );
+					this.standingStep.transform.localScale = Vector3.Lerp( Vector3.one, squashScale, 2f * this.jumpT );
 					this.transform.position = Vector3.Lerp( dstPos, dstPos + 0.2f * Vector3.down, 2f * this.jumpT );
 				}
 				else {
-					this.standingStep.transform.localScale = Vector3.Lerp( originScale, Vector3.one, 2f * this.jumpT - 1f );
+					this.standingStep.transform.localScale = Vector3.Lerp( squashScale, Vector3.one, 2f * this.jumpT - 1f );
 					this.transform.position = Vector3.Lerp( dstPos + 0.2f * Vector3.down, dstPos, 2f * this.jumpT - 1f );
 				}
 				yield return 0;

@@ -195,7 +195,7 @@ namespace DownHill
             // new move.
             isJumping = false;
 
-            Vector3 scaleScale = new Vector3(1f, 0.7f, 1f);
+            Vector3 squashScale = new Vector3(1f, 0.7f, 1f);
             ratio = 0;
             while (ratio < 1.0f)
             {
@@ -205,14 +205,14 @@ namespace DownHill
                 if (ratio < 0.5f)
                 {
                     if (standingStep != null)
-                        standingStep.transform.localScale = Vector3.Lerp(Vector3.one, scaleScale, 2 * ratio);
+                        standingStep.transform.localScale = Vector3.Lerp(Vector3.one, squashScale, 2 * ratio);
                     if (!isJumping)
                         transform.position = Vector3.Lerp(endPosition, endPosition + 0.2f * Vector3.down, 2 * ratio);
                 }
                 else
                 {
                     if (standingStep != null)
-                        standingStep.transform.localScale = Vector3.Lerp(scaleScale, Vector3.one, 2 * ratio - 1);
+                        standingStep.transform.localScale = Vector3.Lerp(squashScale, Vector3.one, 2 * ratio - 1);
                     if (!isJumping)
                         transform.position = Vector3.Lerp(endPosition + 0.2f * Vector3.down, endPosition, 2 * ratio - 1);
                 }

@@ -48,7 +48,7 @@ namespace DownHill
                 counter = 0;
                 Vector3 ori = initPlayerPosition;
                 Vector3 targetPos = ori;
-                Vector3 jump = ori + Vector3.up * jumpHeight;
+                Vector3 peak = ori + Vector3.up * jumpHeight;
                 Vector3 jumpScale = new Vector3(initPlayerScale.x, initPlayerScale.y * 1.1f, initPlayerScale.z);
                 counter = 0f;
                 // The counter advances 2 per second, so the jump takes about 0.5 s.
@@ -59,14 +59,14 @@ namespace DownHill
                     {
                         // Rises during the first 0.3 of the counter. The lerp factor reaches 0.9,
                         // so the peak of jumpHeight is nearly reached.
-                        player.transform.localPosition = Vector3.Lerp(ori, jump, 3 * counter);
+                        player.transform.localPosition = Vector3.Lerp(ori, peak, 3 * counter);
                         player.transform.localScale = Vector3.Lerp(initPlayerScale, jumpScale, 3 * counter);
                     }
                     else
                     {
                         // The fall factor runs from about 0.3 to 1.7. Lerp clamps at 1, so the
                         // character rests at the start point before the loop ends.
-                        player.transform.localPosition = Vector3.Lerp(jump, targetPos, 2 * counter - 0.3f);
+                        player.transform.localPosition = Vector3.Lerp(peak, targetPos, 2 * counter - 0.3f);
                         player.transform.localScale = Vector3.Lerp(jumpScale, initPlayerScale, 2 * counter - 0.3f);
                     }
                     yield return 0;

@@ -30,7 +30,7 @@ namespace DownHill {
 				
 				// If the standing step is collapsing.
 				if( this.standingStep && this.standingStep.isCollapsing ) {
-					this.transform.Translate( 8f * Vector3.down * Time.deltaTime );
+					this.transform.Translate( Step.cStepCollapsingSpeed * Vector3.down * Time.deltaTime );
 				}
 			}
 		}

@@ -75,8 +75,8 @@ namespace DownHill
                 {
                     if (standingStep.isCollapsing)
                     {
-                        transform.Translate(8f * Vector3.down * Time.deltaTime);
-                        mirrorPlayer.SetFallingDownSpeed(8f);
+                        transform.Translate(Step.cStepCollapsingSpeed * Vector3.down * Time.deltaTime);
+                        mirrorPlayer.SetFallingDownSpeed(Step.cStepCollapsingSpeed);
                     }
                     else if (!standingStep.gameObject.activeSelf)
                     {

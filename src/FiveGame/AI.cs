@@ -1,13 +1,13 @@
 namespace FiveGame{
 /// <summary>
-/// Computer player for the 19x19 board of FiveGameCtrl, read as d[row][col] with Const's cell
+/// Computer player for the 19x19 board of FiveGameCtrl, read as board[row][col] with Const's cell
 /// codes: EMPTY 0, PLAYER 1, COMPUTER -1. There is no search tree. Each empty point within two
 /// cells of a stone is scored once for attack (a computer stone there) and once for defence (a
 /// player stone there), using Const's shape ranks and score weights.
 /// </summary>
 public class AI {
 	/// <summary>
-	/// A board point. X is the row and Y the column of d, both 0..18; X = -1 means no move.
+	/// A board point. X is the row and Y the column of board, both 0..18; X = -1 means no move.
 	/// </summary>
 	public class Point {
 		public int X, Y;
@@ -41,12 +41,12 @@ public class AI {
 	/// higher attack, then to the first point in row order, so the result is deterministic. An
 	/// empty board gives the centre (9, 9) and a full board gives X = -1, read as a draw.
 	/// </summary>
-	public static Point getBestPos(int[][] d) {
+	public static Point getBestPos(int[][] board) {
 		int n = Const.BOARD_WIDTH;
 		bool anyStone = false, anyEmpty = false;
 		for (int r = 0; r < n; r++) {
 			for (int c = 0; c < n; c++) {
-				if (d[r][c] == Const.EMPTY) anyEmpty = true;
+				if (board[r][c] == Const.EMPTY) anyEmpty = true;
 				else anyStone = true;
 			}
 		}
@@ -57,10 +57,10 @@ public class AI {
 		int bestTotal = -1, bestAttack = -1;
 		for (int r = 0; r < n; r++) {
 			for (int c = 0; c < n; c++) {
-				if (d[r][c] != Const.EMPTY || !NearStone(d, r, c)) continue;
+				if (board[r][c] != Const.EMPTY || !NearStone(board, r, c)) continue;
 				int attackRank, defenceRank;
-				int attack = Score(d, r, c, Const.COMPUTER, out attackRank);
-				int defence = Score(d, r, c, Const.PLAYER, out defenceRank);
+				int attack = Score(board, r, c, Const.COMPUTER, out attackRank);
+				int defence = Score(board, r, c, Const.PLAYER, out defenceRank);
 				if (attackRank == Const.FIVE) return new Point(r, c);
 				if (defenceRank == Const.FIVE && block == null) block = new Point(r, c);
 				// An alive four of our own can't be stopped, so it outranks any defence short of
@@ -82,11 +82,11 @@ public class AI {
 	/// <summary>
 	/// True if a stone lies within NEAR cells of (r, c) in both row and column.
 	/// </summary>
-	static bool NearStone(int[][] d, int r, int c) {
+	static bool NearStone(int[][] board, int r, int c) {
 		int n = Const.BOARD_WIDTH;
 		for (int i = System.Math.Max(0, r - NEAR); i <= System.Math.Min(n - 1, r + NEAR); i++) {
 			for (int j = System.Math.Max(0, c - NEAR); j <= System.Math.Min(n - 1, c + NEAR); j++) {
-				if (d[i][j] != Const.EMPTY) return true;
+				if (board[i][j] != Const.EMPTY) return true;
 			}
 		}
 		return false;
@@ -97,7 +97,7 @@ public class AI {
 	/// Const rank of the four lines. A forced win (DEAD_FOUR_AND_ALIVE_THREE or better) scores at
 	/// least ALIVE_FOUR_ALL, since it wins like an alive four.
 	/// </summary>
-	static int Score(int[][] d, int r, int c, int side, out int rank) {
+	static int Score(int[][] board, int r, int c, int side, out int rank) {
 		int n = Const.BOARD_WIDTH, sum = 0;
 		int[] ranks = new int[4];
 		int[] line = new int[SPAN];
@@ -106,7 +106,7 @@ public class AI {
 				int rr = r + DR[k] * (i - MID), cc = c + DC[k] * (i - MID);
 				if (i == MID) line[i] = OWN;
 				else if (rr < 0 || rr >= n || cc < 0 || cc >= n) line[i] = OPP;
-				else line[i] = d[rr][cc] == Const.EMPTY ? 0 : d[rr][cc] == side ? OWN : OPP;
+				else line[i] = board[rr][cc] == Const.EMPTY ? 0 : board[rr][cc] == side ? OWN : OPP;
 			}
 			int key = Lookup(line);
 			ranks[k] = rankCache[key];

@@ -83,7 +83,7 @@ namespace FiveGame
         /// stone placed by PlayerMove, -1 a stone placed by AIMove. Rows are allocated only in
         /// iniParam.
         /// </summary>
-        private int[][] board = new int[19][];
+        private int[][] board = new int[Const.BOARD_WIDTH][];
         void Awake()
         {
             Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", "Android");
@@ -282,7 +282,7 @@ namespace FiveGame
             curPiece.Init(ingameState == IngameState.BlackTurn ? 0 : 1, cursor.localPosition, moveIndex);
             // Example: cursor (100, -50) is game index (2, -1) and AI index [8][11].
             var index = ConvertGameIndexToAIIndex(new AI.Point(GetXIndexFromPos(cursor.localPosition), GetYIndexFromPos(cursor.localPosition)));
-            board[index.X][index.Y] = 1;
+            board[index.X][index.Y] = Const.PLAYER;
             Singleton<AudioManager>.Instance.PlayMove();
 
             // The win check runs before the turn flips, so the piece colour still matches the side
@@ -317,7 +317,7 @@ namespace FiveGame
             cursorImage.color = new Color((int)ingameState, (int)ingameState, (int)ingameState, 1);
             var undoPiece = piecePool.UsingList.Find(obj => obj.pieceIndex == moveIndex);
             var index = ConvertGameIndexToAIIndex(new AI.Point(GetXIndexFromPos(undoPiece.transform.localPosition), GetYIndexFromPos(undoPiece.transform.localPosition)));
-            board[index.X][index.Y] = 0;
+            board[index.X][index.Y] = Const.EMPTY;
             piecePool.Push(undoPiece);
             Singleton<AudioManager>.Instance.PlayGoBack();
             if ((ingameState == IngameState.BlackTurn && isBlackAI) || (ingameState == IngameState.WhiteTurn && isWhiteAI))
@@ -508,12 +508,12 @@ namespace FiveGame
         /// </summary>
         private void iniParam()
         {
-            for (int i = 0; i < 19; i++)
+            for (int i = 0; i < Const.BOARD_WIDTH; i++)
             {
-                board[i] = new int[19];
-                for (int j = 0; j < 19; j++)
+                board[i] = new int[Const.BOARD_WIDTH];
+                for (int j = 0; j < Const.BOARD_WIDTH; j++)
                 {
-                    board[i][j] = 0;// 空白点初始化为0  
+                    board[i][j] = Const.EMPTY;// 空白点初始化为0  
                 }
             }
         }
@@ -546,7 +546,7 @@ namespace FiveGame
             // (2, -1), position (100, -50).
             var gameMovePos = new Vector3(gameIndex.X * 50, gameIndex.Y * 50, 0f);
             curPiece.Init(ingameState == IngameState.BlackTurn ? 0 : 1, gameMovePos, moveIndex);
-            board[fallX][fallY] = -1;
+            board[fallX][fallY] = Const.COMPUTER;
             Singleton<AudioManager>.Instance.PlayMove();
 
             CheckIsWin(curPiece);

@@ -262,7 +262,7 @@ namespace FiveGame
                 return;
             }
 
-            cursor.localPosition += dir * 50;
+            cursor.localPosition += dir * Const.WIDTH;
 
             cursor.localPosition = Vector3.Min(cursor.localPosition, 450 * (Vector3.right + Vector3.up));
             cursor.localPosition = Vector3.Max(cursor.localPosition, -450 * (Vector3.right + Vector3.up));
@@ -544,7 +544,7 @@ namespace FiveGame
             var gameIndex = ConvertAIIndexToGameIndex(AIIndex);
             // Converts the AI's [row][col] back to the game's (x, y). Example: AI (8, 11) becomes
             // (2, -1), position (100, -50).
-            var gameMovePos = new Vector3(gameIndex.X * 50, gameIndex.Y * 50, 0f);
+            var gameMovePos = new Vector3(gameIndex.X * Const.WIDTH, gameIndex.Y * Const.WIDTH, 0f);
             curPiece.Init(ingameState == IngameState.BlackTurn ? 0 : 1, gameMovePos, moveIndex);
             board[fallX][fallY] = Const.COMPUTER;
             Singleton<AudioManager>.Instance.PlayMove();
@@ -682,11 +682,11 @@ namespace FiveGame
         /// </summary>
         public int GetXIndexFromPos(Vector3 pos)
         {
-            return Mathf.RoundToInt(pos.x / 50);
+            return Mathf.RoundToInt(pos.x / Const.WIDTH);
         }
         public int GetYIndexFromPos(Vector3 pos)
         {
-            return Mathf.RoundToInt(pos.y / 50);
+            return Mathf.RoundToInt(pos.y / Const.WIDTH);
         }
         /// <summary>
         /// The AI board is [row][col], so x and y swap and both shift by 9 into 0..18. Example:

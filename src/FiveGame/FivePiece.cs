@@ -26,9 +26,9 @@ namespace FiveGame
             type = (PieceType)_type;
             image.sprite = pieceSprites[_type];
         }
-        public void Init(int t, Vector3 pos, int index)
+        public void Init(int pieceType, Vector3 pos, int index)
         {
-            SetPieceType(t);
+            SetPieceType(pieceType);
             transform.localPosition = pos;
             pieceIndex = index;
             transform.localScale = 0.9f*Vector3.one;

@@ -26,7 +26,7 @@ public class Button : MonoBehaviour {
 		effectPos.y += 1.2f;  
 		effectPos.x -= 1.5f;
 			// instantiate the effect
-		Transform effectObject = (Transform)Instantiate(effectToPlay, effectPos, Quaternion.identity);
+		Transform effectObject = Instantiate(effectToPlay, effectPos, Quaternion.identity);
 		effectObject.gameObject.AddComponent<EffectSelfDestruct>();
 		}
 }

@@ -83,7 +83,7 @@ namespace FiveGame
         /// stone placed by PlayerMove, -1 a stone placed by AIMove. Rows are allocated only in
         /// iniParam.
         /// </summary>
-        private int[][] d = new int[19][];
+        private int[][] board = new int[Const.BOARD_WIDTH][];
         void Awake()
         {
             Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", "Android");
@@ -262,7 +262,7 @@ namespace FiveGame
                 return;
             }
 
-            cursor.localPosition += dir * 50;
+            cursor.localPosition += dir * Const.WIDTH;
 
             cursor.localPosition = Vector3.Min(cursor.localPosition, 450 * (Vector3.right + Vector3.up));
             cursor.localPosition = Vector3.Max(cursor.localPosition, -450 * (Vector3.right + Vector3.up));
@@ -282,7 +282,7 @@ namespace FiveGame
             curPiece.Init(ingameState == IngameState.BlackTurn ? 0 : 1, cursor.localPosition, moveIndex);
             // Example: cursor (100, -50) is game index (2, -1) and AI index [8][11].
             var index = ConvertGameIndexToAIIndex(new AI.Point(GetXIndexFromPos(cursor.localPosition), GetYIndexFromPos(cursor.localPosition)));
-            d[index.X][index.Y] = 1;
+            board[index.X][index.Y] = Const.PLAYER;
             Singleton<AudioManager>.Instance.PlayMove();
 
             // The win check runs before the turn flips, so the piece colour still matches the side
@@ -317,7 +317,7 @@ namespace FiveGame
             cursorImage.color = new Color((int)ingameState, (int)ingameState, (int)ingameState, 1);
             var undoPiece = piecePool.UsingList.Find(obj => obj.pieceIndex == moveIndex);
             var index = ConvertGameIndexToAIIndex(new AI.Point(GetXIndexFromPos(undoPiece.transform.localPosition), GetYIndexFromPos(undoPiece.transform.localPosition)));
-            d[index.X][index.Y] = 0;
+            board[index.X][index.Y] = Const.EMPTY;
             piecePool.Push(undoPiece);
             Singleton<AudioManager>.Instance.PlayGoBack();
             if ((ingameState == IngameState.BlackTurn && isBlackAI) || (ingameState == IngameState.WhiteTurn && isWhiteAI))
@@ -503,17 +503,17 @@ namespace FiveGame
         }
         #region 工具方法
         /// <summary>
-        /// Allocates a fresh empty 19x19 board. PlayerMove and AIMove index d, so this must run
+        /// Allocates a fresh empty 19x19 board. PlayerMove and AIMove index board, so this must run
         /// before the first move.
         /// </summary>
         private void iniParam()
         {
-            for (int i = 0; i < 19; i++)
+            for (int i = 0; i < Const.BOARD_WIDTH; i++)
             {
-                d[i] = new int[19];
-                for (int j = 0; j < 19; j++)
+                board[i] = new int[Const.BOARD_WIDTH];
+                for (int j = 0; j < Const.BOARD_WIDTH; j++)
                 {
-                    d[i][j] = 0;// 空白点初始化为0  
+                    board[i][j] = Const.EMPTY;// 空白点初始化为0  
                 }
             }
         }
@@ -529,7 +529,7 @@ namespace FiveGame
             }
             else
             {
-                AIIndex = AI.getBestPos(d);
+                AIIndex = AI.getBestPos(board);
             }
             int fallX = AIIndex.X;
             int fallY = AIIndex.Y;
@@ -544,9 +544,9 @@ namespace FiveGame
             var gameIndex = ConvertAIIndexToGameIndex(AIIndex);
             // Converts the AI's [row][col] back to the game's (x, y). Example: AI (8, 11) becomes
             // (2, -1), position (100, -50).
-            var gameMovePos = new Vector3(gameIndex.X * 50, gameIndex.Y * 50, 0f);
+            var gameMovePos = new Vector3(gameIndex.X * Const.WIDTH, gameIndex.Y * Const.WIDTH, 0f);
             curPiece.Init(ingameState == IngameState.BlackTurn ? 0 : 1, gameMovePos, moveIndex);
-            d[fallX][fallY] = -1;
+            board[fallX][fallY] = Const.COMPUTER;
             Singleton<AudioManager>.Instance.PlayMove();
 
             CheckIsWin(curPiece);
@@ -682,11 +682,11 @@ namespace FiveGame
         /// </summary>
         public int GetXIndexFromPos(Vector3 pos)
         {
-            return Mathf.RoundToInt(pos.x / 50);
+            return Mathf.RoundToInt(pos.x / Const.WIDTH);
         }
         public int GetYIndexFromPos(Vector3 pos)
         {
-            return Mathf.RoundToInt(pos.y / 50);
+            return Mathf.RoundToInt(pos.y / Const.WIDTH);
         }
         /// <summary>
         /// The AI board is [row][col], so x and y swap and both shift by 9 into 0..18. Example:

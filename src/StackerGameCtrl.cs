@@ -315,11 +315,11 @@ public class StackerGameCtrl : Singleton<StackerGameCtrl>
     /// Returns a new list with each item inserted at a random position among those already placed;
     /// the input is left as it is.
     /// </summary>
-    public List<T> RandomSortList<T>(List<T> ListT)
+    public List<T> RandomSortList<T>(List<T> list)
     {
         System.Random random = new System.Random();
         List<T> newList = new List<T>();
-        foreach (T item in ListT)
+        foreach (T item in list)
         {
             newList.Insert(random.Next(newList.Count + 1), item);
         }

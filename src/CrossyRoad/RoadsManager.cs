@@ -237,11 +237,11 @@ namespace CrossyRoad
         /// Random insertion into a new list yields a shuffled copy, seeded from Unity's random
         /// state.
         /// </summary>
-        public List<T> RandomSortList<T>(List<T> ListT)
+        public List<T> RandomSortList<T>(List<T> list)
         {
             System.Random random = new System.Random(Random.Range(-9999, 9999));
             List<T> newList = new List<T>();
-            foreach (T item in ListT)
+            foreach (T item in list)
             {
                 newList.Insert(random.Next(newList.Count + 1), item);
             }

@@ -106,11 +106,11 @@ namespace DownHill
         }
 
         //数组打乱
-        public List<T> RandomSortList<T> (List<T> ListT)
+        public List<T> RandomSortList<T> (List<T> list)
         {
             System.Random random = new System.Random ();
             List<T> newList = new List<T> ();
-            foreach (T item in ListT) 
+            foreach (T item in list) 
                 newList.Insert (random.Next (newList.Count + 1), item);
             return newList;
         }

@@ -17,6 +17,6 @@ public class SmoothFollow2D : MonoBehaviour
         }
         // The camera moves at most moveDelta units per frame, not per second, toward a point
         // Distance units behind the target on z.
-        this.transform.position = Vector3.MoveTowards(this.transform.position, new Vector3(target.transform.position.x, target.transform.position.y, target.position.z - Distance), moveDelta);
+        this.transform.position = Vector3.MoveTowards(this.transform.position, new Vector3(target.position.x, target.position.y, target.position.z - Distance), moveDelta);
     }
 }

@@ -35,13 +35,13 @@ namespace Snaker
             for (int i = 0; i < maxEnemyCount; i++)
             {
                 GameObject go = Instantiate(enemyPrefab);
-                go.gameObject.layer = LayerMask.NameToLayer("Enemy");
+                go.layer = LayerMask.NameToLayer("Enemy");
                 go.transform.parent = transform;
                 go.name = "Enemy" + i;
                 EnemySnaker es = go.GetComponentInChildren<EnemySnaker>();
-                es.transform.position = GetRandomPosition(es); ;
+                es.transform.position = GetRandomPosition(es);
                 enemySnakerList.Add(es);
-                go.gameObject.SetActive(true);
+                go.SetActive(true);
                 es.Init();
                 yield return new WaitForEndOfFrame();
             }

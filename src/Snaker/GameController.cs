@@ -105,7 +105,7 @@ namespace Snaker
 			gameState.EnterToNextState();
 			if (GameData.CanUnbeatable)
 			{
-				PlayerSnaker.Instance.protectionBall = (GameObject.Instantiate(protectEffectPrefab, PlayerSnaker.Instance.transform.position, Quaternion.identity) as GameObject).GetComponent<ProtectionBall>();
+				PlayerSnaker.Instance.protectionBall = GameObject.Instantiate(protectEffectPrefab, PlayerSnaker.Instance.transform.position, Quaternion.identity).GetComponent<ProtectionBall>();
 				PlayerSnaker.Instance.protectionBall.Init(PlayerSnaker.Instance.transform);
 				Debug.Log("生成护盾");
 			}

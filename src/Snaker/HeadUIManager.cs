@@ -107,7 +107,7 @@ namespace Snaker
                 {
                     group++;
                     
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab) as GameObject;
+                    GameObject goupi = GameObject.Instantiate(headGroupPrefab);
                     goupi.transform.SetParent(scrollRect.content);
                     goupi.transform.localPosition = Vector3.zero;
                     goupi.transform.localScale = Vector3.one;
@@ -121,7 +121,7 @@ namespace Snaker
                 {
                     //每达到一行，创建一行对象
                     group++;
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab) as GameObject;
+                    GameObject goupi = GameObject.Instantiate(headGroupPrefab);
                     goupi.transform.SetParent(scrollRect.content);
                     goupi.transform.localPosition = Vector3.zero;
                     goupi.transform.localScale = Vector3.one;
@@ -134,7 +134,7 @@ namespace Snaker
             }
 
             //更新滑动的大小
-            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, (100 + 240 * Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count/ (float)rowCount)));
+            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, (100 + 240 * Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count/ rowCount)));
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace Snaker
         /// <param name="ss"></param>
         public void OnSelectedHead(SnakerSkin ss)
         {
-            int maxGroup = Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count / (float)rowCount);
+            int maxGroup = Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count / rowCount);
 
             // Row numbers start at 1, matching the group value given to Init.
             if (ss.skinGroup.group == 1)//第一行

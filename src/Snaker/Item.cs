@@ -233,8 +233,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         // Squared distances are compared to avoid a square root. Contact happens
                         // when the centres are closer than the sum of the two radii.
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
@@ -263,8 +262,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             // Dead body segments are worth three times plain food, and this is
@@ -310,8 +308,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             eatenBy.SendMessage("AddFood", 10, SendMessageOptions.DontRequireReceiver);
@@ -353,8 +350,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             eatenBy.SendMessage("EatCandy", SendMessageOptions.DontRequireReceiver);

@@ -171,7 +171,7 @@ namespace Snaker
             SGBezier curve = new SGBezier(startPos, middlePos, targetPos);
             while (percent < 1)
             {
-                moveTrans.position = curve.getPointAtTime(percent / 1f);
+                moveTrans.position = curve.getPointAtTime(percent);
                 // percent grows by elapsed seconds, so each flight lasts about one second.
                 percent += Time.deltaTime;
                 yield return 0;

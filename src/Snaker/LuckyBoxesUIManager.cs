@@ -41,7 +41,7 @@ namespace Snaker
                 {
                     group++;
 
-                    GameObject gob = GameObject.Instantiate(boxGroupPrefab) as GameObject;
+                    GameObject gob = GameObject.Instantiate(boxGroupPrefab);
                     gob.transform.SetParent(scrollRect.content);
                     gob.transform.localPosition = Vector3.zero;
                     gob.transform.localScale = Vector3.one;
@@ -56,7 +56,7 @@ namespace Snaker
                 {
                     //每达到一行，创建一行对象
                     group++;
-                    GameObject gob = GameObject.Instantiate(boxGroupPrefab) as GameObject;
+                    GameObject gob = GameObject.Instantiate(boxGroupPrefab);
                     gob.transform.SetParent(scrollRect.content);
                     gob.transform.localPosition = Vector3.zero;
                     gob.transform.localScale = Vector3.one;

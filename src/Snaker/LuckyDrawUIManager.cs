@@ -44,11 +44,11 @@ namespace Snaker
             {
                 // t grows 10 per second and the loop ends at 6, so one shake lasts about 0.6 s;
                 // PingPong turns t into a tilt of -5 to 5 degrees, giving three full swings.
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
                 t += Time.deltaTime * 10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if (onFinish != null) onFinish();
         }
         void Update()
@@ -69,7 +69,7 @@ namespace Snaker
             hasOpen = true;
             // Stopping by name works only because the coroutine was started by name.
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
             boxStateTxt.text = "恭喜获得";
             for (int i = 0; i < snakerSkins.Length; i++)

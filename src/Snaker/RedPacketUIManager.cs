@@ -50,13 +50,13 @@ namespace Snaker
             var time = 0f;
             while (time < 6f && !hasOpen)
             {
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Time advances 10 units per real second and PingPong repeats every 2 units, so 6
                 // units give three swings of ±5 degrees in 0.6 s.
                 time += Time.unscaledDeltaTime * 10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if (onFinish != null)
                 onFinish();
         }
@@ -81,7 +81,7 @@ namespace Snaker
             // Set before the first yield, so Update cannot start Open a second time.
             hasOpen = true;
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
 
             boxStateTxt.text = "恭喜获得";

@@ -63,12 +63,12 @@ namespace Snaker
             // PingPong keeps the tilt between -5 and 5 degrees; for example, time 0.3 gives -2.
             while (time < 6 && !hasOpen)
             {
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Unscaled time keeps the shake running when Time.timeScale is 0.
                 time += Time.unscaledDeltaTime*10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if(onFinish != null)
                 onFinish();
         }
@@ -80,7 +80,7 @@ namespace Snaker
             Singleton<AudioManager>.Instance.PlayOK();
             hasOpen = true;
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
             // One reward uses slots 1 and 2, and slots 0 and 3 stay hidden.
             if(GameData.rewardSnakerList.Count == 1)

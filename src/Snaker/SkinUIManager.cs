@@ -207,7 +207,7 @@ namespace Snaker
 
             // Content height is 100 plus 240 per row, with rows rounded up. Example: 14 skins give
             // ceil(14/6) = 3 rows, so the height is 100 + 720 = 820.
-            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, 100 + 240 * Mathf.CeilToInt((float)snakerList.Count / (float)rowCount));
+            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, 100 + 240 * Mathf.CeilToInt((float)snakerList.Count / rowCount));
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace Snaker
         {
             // Row count comes from the unsorted snakerDataList, while the rows were built from the
             // sorted list.
-            int allRowIndex = Mathf.CeilToInt((float)GameManager.Instance.snakerDataList.Count / (float)rowCount);
+            int allRowIndex = Mathf.CeilToInt((float)GameManager.Instance.snakerDataList.Count / rowCount);
             if (ss.skinGroup.group == 1)
             {
                 scrollRect.verticalNormalizedPosition = 1;

@@ -20,7 +20,7 @@ namespace Snaker
             // 6).
             while (percent < 6f)
             {
-                transform.position = new Vector3(transform.position.x, snowkidPos.y + Mathf.PingPong(percent, 1f) * 1f, transform.position.z);
+                transform.position = new Vector3(transform.position.x, snowkidPos.y + Mathf.PingPong(percent, 1f), transform.position.z);
                 percent += Time.deltaTime * 3f;
                 yield return 0;
             }

@@ -17,8 +17,7 @@ namespace Snaker
         {
             get
             {
-                var leftPos = leftTrans.position;
-                return new PublicDefinitions.Boundary(leftPos.x, rightTrans.position.x, downTrans.position.y, upTrans.position.y);
+                return new PublicDefinitions.Boundary(leftTrans.position.x, rightTrans.position.x, downTrans.position.y, upTrans.position.y);
             }
         }
 

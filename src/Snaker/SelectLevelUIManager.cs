@@ -265,7 +265,7 @@ namespace Snaker
             Singleton<GameManager>.Instance.menuUIManager.LoadShop();
         }
 
-        void ard()
+        void DelayLoadShop()
         {
             Invoke("LoadShop", 0.2f);
         }

@@ -104,10 +104,10 @@ namespace Snaker
 			// Integer division floors before FloorToInt. At length 12 and score 130, eating 25
 			// makes 155, so the target is 14 and 2 segments are added. Gains below the next
 			// multiple of 10 add nothing.
-			int num = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
-			if (num > 0)
+			int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+			if (addLength > 0)
 			{
-				AddSnaker(num);
+				AddSnaker(addLength);
 			}
 			base.AddFood(food);
 		}
@@ -122,14 +122,14 @@ namespace Snaker
 			}
 
 			score -= food;
-			var length1 = bodyList.Count;
+			var currentLength = bodyList.Count;
 			// Shrinks to the same length rule as AddFood. Dropping below a multiple of 10 removes
 			// a whole segment.
-			var length2 = Mathf.FloorToInt((score - 10) / 10);
-			int num = length1 - length2;
-			if (num > 0)
+			var newLength = Mathf.FloorToInt((score - 10) / 10);
+			int reduceLength = currentLength - newLength;
+			if (reduceLength > 0)
 			{
-				ReduceSnaker(num);
+				ReduceSnaker(reduceLength);
 			}
 			base.ReduceFood(food);
 		}

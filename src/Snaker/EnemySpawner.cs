@@ -77,9 +77,9 @@ namespace Snaker
         {
             // Retries until the point is at least 10 units from the player and from every listed
             // enemy, dead ones included. Squared distances are compared against 100.
-            Vector2 vector2 = GameController.Instance.cAlivingBoundary.RandomArea(Vector2.one * 5);
+            Vector2 position = GameController.Instance.cAlivingBoundary.RandomArea(Vector2.one * 5);
 
-            if (Vector2.SqrMagnitude(new Vector2(vector2.x - PlayerSnaker.Instance.transform.position.x, vector2.y - PlayerSnaker.Instance.transform.position.y)) < 10 * 10)
+            if (Vector2.SqrMagnitude(new Vector2(position.x - PlayerSnaker.Instance.transform.position.x, position.y - PlayerSnaker.Instance.transform.position.y)) < 10 * 10)
             {
                 return GetRandomPosition(currentEnemy);
             }
@@ -88,13 +88,13 @@ namespace Snaker
             {
                 if (es != currentEnemy)
                 {
-                    if (Vector2.SqrMagnitude(new Vector2(vector2.x - es.transform.position.x, vector2.y - es.transform.position.y)) < 10 * 10)
+                    if (Vector2.SqrMagnitude(new Vector2(position.x - es.transform.position.x, position.y - es.transform.position.y)) < 10 * 10)
                     {
                         return GetRandomPosition(currentEnemy);
                     }
                 }
             }
-            return vector2;
+            return position;
         }
     }
 }

@@ -39,8 +39,8 @@ namespace Snaker
             // for good.
             if (lastSec >= countFPSTimes)
             {
-                float AverageFPS = totalFPSCount / fpsCount;
-                if (AverageFPS < 10 || (AverageFPS < 18 && fpsCount >= 30))
+                float averageFPS = totalFPSCount / fpsCount;
+                if (averageFPS < 10 || (averageFPS < 18 && fpsCount >= 30))
                 {
                     GameController.enableOptimization = true;
                     GameController.Instance.itemSpawner.ReduceFood(50);

@@ -209,9 +209,9 @@ namespace Snaker
 				GameData.experience += 250 * (GameData.CanDoubleExperience ? 2 : 1);
 				// Rank is 1-based. A name missing from the board gives rank 0, which earns no
 				// placing bonus.
-				int i = snakerScoreList.IndexOf(snakerScoreList.Find(
+				int rank = snakerScoreList.IndexOf(snakerScoreList.Find(
 					obj => obj.snakerName == PlayerSnaker.Instance.snakerName)) + 1;
-				if (i == 1)
+				if (rank == 1)
 				{
 					GameData.experience += 150 * (GameData.CanDoubleExperience ? 2 : 1);
 					// The timed bonus needs the clock to have run out, so first place after an
@@ -229,11 +229,11 @@ namespace Snaker
 						GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
 					}
 				}
-				else if (i == 2)
+				else if (rank == 2)
 				{
 					GameData.experience += 100 * (GameData.CanDoubleExperience ? 2 : 1);
 				}
-				else if (i == 3)
+				else if (rank == 3)
 				{
 					GameData.experience += 50 * (GameData.CanDoubleExperience ? 2 : 1);
 				}

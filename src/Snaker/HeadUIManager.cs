@@ -107,11 +107,11 @@ namespace Snaker
                 {
                     group++;
                     
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab);
-                    goupi.transform.SetParent(scrollRect.content);
-                    goupi.transform.localPosition = Vector3.zero;
-                    goupi.transform.localScale = Vector3.one;
-                    SkinGroupUI skinGroup = goupi.GetComponent<SkinGroupUI>();
+                    GameObject groupObj = GameObject.Instantiate(headGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
                     // headList is passed and later cleared, so each row relies on Init using the
                     // items before the next Clear.
                     skinGroup.Init(group, headList, OnSelectedHead, OnClickHead);
@@ -121,11 +121,11 @@ namespace Snaker
                 {
                     //每达到一行，创建一行对象
                     group++;
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab);
-                    goupi.transform.SetParent(scrollRect.content);
-                    goupi.transform.localPosition = Vector3.zero;
-                    goupi.transform.localScale = Vector3.one;
-                    SkinGroupUI skinGroup = goupi.GetComponent<SkinGroupUI>();
+                    GameObject groupObj = GameObject.Instantiate(headGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
                     skinGroup.Init(group, headList, OnSelectedHead, OnClickHead);
 
                     indexInGroup = 0;

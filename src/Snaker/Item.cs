@@ -28,7 +28,7 @@ namespace Snaker
         public SingleSnaker eatenBy;
         private float livingTime;
         private float detectDistance = 2f;
-        private float AttractSnakerTime;
+        private float attractSnakerTime;
         private GameObject ballEffectObj;
         private float scaleX = 1f;
         public Item targetItem;                 // If it is BODY_ALIVE, it will also store target item
@@ -289,12 +289,12 @@ namespace Snaker
                     // At most once every 5 seconds, the first live enemy within 30 units is
                     // steered toward this item. The timer is only reset when a snake is found, so
                     // the search repeats every frame until one is.
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -331,12 +331,12 @@ namespace Snaker
                     }
                     break;
                 case ItemState.CANDY:
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -371,12 +371,12 @@ namespace Snaker
                     }
                     break;
                 case ItemState.REDPACKET:
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -424,10 +424,10 @@ namespace Snaker
 
                     // A snake within 0.2 units, plus both radii, counts as touching the body and
                     // is killed.
-                    SingleSnaker snake2 = GetNearestSnaker(0.2f);
-                    if (snake2 != null)
+                    SingleSnaker hitSnake = GetNearestSnaker(0.2f);
+                    if (hitSnake != null)
                     {
-                        if (gc.gameState.CheckIsInGame() && snake2 == PlayerSnaker.Instance)
+                        if (gc.gameState.CheckIsInGame() && hitSnake == PlayerSnaker.Instance)
                         {
                             if (GameData.CanUnbeatable)
                             {
@@ -446,15 +446,15 @@ namespace Snaker
                                 Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(PlayerSnaker.Instance, PlayerSnaker.Instance.bodyList.ToArray(), 1f);
                                 Singleton<GameController>.Instance.gameState.EnterToNextState();
                                 Singleton<GameController>.Instance.GameOver(true);
-                                snake2.DestroySnaker();
-                                snake2 = null;
+                                hitSnake.DestroySnaker();
+                                hitSnake = null;
                             }
                         }
-                        else if (snake2 != PlayerSnaker.Instance)
+                        else if (hitSnake != PlayerSnaker.Instance)
                         {
-                            Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(snake2, snake2.bodyList.ToArray(), 1f);
-                            snake2.DestroySnaker();
-                            Singleton<GameController>.Instance.enemySpawner.AddDeadEnemy((EnemySnaker)snake2);
+                            Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(hitSnake, hitSnake.bodyList.ToArray(), 1f);
+                            hitSnake.DestroySnaker();
+                            Singleton<GameController>.Instance.enemySpawner.AddDeadEnemy((EnemySnaker)hitSnake);
                             // A kill is only credited when the body that was touched belongs to
                             // the player.
                             if (targetSnaker == PlayerSnaker.Instance)
@@ -462,7 +462,7 @@ namespace Snaker
                                 Singleton<GameController>.Instance.AddKillCount();
                                 Singleton<AudioManager>.Instance.PlayKillSuccess();
                             }
-                            snake2 = null;
+                            hitSnake = null;
                         }
                     }
                     break;

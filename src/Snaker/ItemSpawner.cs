@@ -51,9 +51,9 @@ namespace Snaker
             StartCoroutine(GameController.Instance.enemySpawner.InitEnemy());
         }
 
-        public void SpawnFood(int num)
+        public void SpawnFood(int count)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 var item = itemPool.Pop(true);
                 item.transform.position = GameController.Instance.cAlivingBoundary.RandomArea(new Vector2(5, 5));

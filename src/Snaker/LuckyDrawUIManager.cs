@@ -23,15 +23,15 @@ namespace Snaker
             hasOpen = false;
             boxStateTxt.text = "开启宝箱";
             lightImg.color = new Color(1, 1, 1, 0);
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if (item.GetType() == typeof(TweenPos))
+                if (tween.GetType() == typeof(TweenPos))
                 {
-                    item.transform.localPosition = ((TweenPos)item).from;
+                    tween.transform.localPosition = ((TweenPos)tween).from;
                 }
-                else if (item.GetType() == typeof(TweenScale))
+                else if (tween.GetType() == typeof(TweenScale))
                 {
-                    item.transform.localScale = ((TweenScale)item).from;
+                    tween.transform.localScale = ((TweenScale)tween).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -78,11 +78,11 @@ namespace Snaker
                 float r = Random.Range(0, 10F);
                 if (r < 4)
                 {
-                    SnakerData s = GameData.GetLuckyDrawSnaker();
-                    snakerSkins[i].SetSnakerInLuckyDraw(s);
-                    if (GameData.CheckSnakerIsOwner(s.id))//如已拥有
+                    SnakerData snakerData = GameData.GetLuckyDrawSnaker();
+                    snakerSkins[i].SetSnakerInLuckyDraw(snakerData);
+                    if (GameData.CheckSnakerIsOwner(snakerData.id))//如已拥有
                     {
-                        GameData.GameCoin += GameData.qualityValue[s.quality];
+                        GameData.GameCoin += GameData.qualityValue[snakerData.quality];
                         coinDataUI.UpdateCoin();
                         // The screen stays open longer when coins were given for a skin already
                         // owned.
@@ -90,22 +90,22 @@ namespace Snaker
                     }
                     else
                     {
-                        GameData.AddSnaker(s.id);
+                        GameData.AddSnaker(snakerData.id);
                     }
                 }
                 else
                 {
-                    var h = GameData.GetLuckyDrawHead();
-                    snakerSkins[i].SetHeadInLuckyDraw(h);
-                    GameData.AddHead(h.id);
+                    var headData = GameData.GetLuckyDrawHead();
+                    snakerSkins[i].SetHeadInLuckyDraw(headData);
+                    GameData.AddHead(headData.id);
                 }
             }
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only on later openings. OnEnable has already put each
                 // TweenPos and TweenScale back to its start values.
-                if (!firstTime) item.ResetToBeginning();
-                item.Play();
+                if (!firstTime) tween.ResetToBeginning();
+                tween.Play();
             }
             firstTime = false;
             GameData.BoxCount--;

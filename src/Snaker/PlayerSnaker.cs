@@ -100,10 +100,10 @@ namespace Snaker
         public override void AddFood(int food)
         {
             score += food;
-            int num = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
-            if (num > 0)
+            int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+            if (addLength > 0)
             {
-                AddSnaker(num);
+                AddSnaker(addLength);
             }
             Singleton<GameController>.Instance.uiManager.ShowSnakerLength(score);
             base.AddFood(food);
@@ -116,10 +116,10 @@ namespace Snaker
                 food = score;
             }
             score -= food;
-            int num = bodyList.Count - Mathf.FloorToInt((score - 10) / 10);
-            if (num > 0)
+            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - 10) / 10);
+            if (reduceLength > 0)
             {
-                ReduceSnaker(num);
+                ReduceSnaker(reduceLength);
             }
             Singleton<GameController>.Instance.uiManager.ShowSnakerLength(score);
             base.ReduceFood(food);

@@ -28,15 +28,15 @@ namespace Snaker
             boxStateTxt.text = "开启红包";
             lightImg.color = new Color(1, 1, 1, 0);
 
-            foreach (var v in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if (v.GetType() == typeof(TweenPos))
+                if (tween.GetType() == typeof(TweenPos))
                 {
-                    v.transform.localPosition = ((TweenPos)v).from;
+                    tween.transform.localPosition = ((TweenPos)tween).from;
                 }
-                else if (v.GetType() == typeof(TweenScale))
+                else if (tween.GetType() == typeof(TweenScale))
                 {
-                    v.transform.localScale = ((TweenScale)v).from;
+                    tween.transform.localScale = ((TweenScale)tween).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -74,7 +74,7 @@ namespace Snaker
 
         private IEnumerator Open()
         {
-            float time = 2;
+            float hideDelayTime = 2;
 
             Singleton<AudioManager>.Instance.PlayOK();
 
@@ -91,8 +91,8 @@ namespace Snaker
 
             if (random < 1)
             {
-                float random2 = Random.Range(0, 10f);
-                if (random2 < 4)
+                float skinRandom = Random.Range(0, 10f);
+                if (skinRandom < 4)
                 {
                     SnakerData snakerData = GameData.GetLuckyDrawSnaker();
                     snakerSkin.SetSnakerInLuckyDraw(snakerData);
@@ -102,7 +102,7 @@ namespace Snaker
                         GameData.GameCoin += GameData.qualityValue[snakerData.quality];
                         Singleton<PlayerDataUI>.Instance.UpdateCoin();
                         // An owned skin is paid out as coins and shown for 4 s instead of 2.
-                        time = 4;
+                        hideDelayTime = 4;
                     }
                     else
                     {
@@ -126,20 +126,20 @@ namespace Snaker
                 Singleton<PlayerDataUI>.Instance.UpdateCoin();
                 snakerSkin.SetCoinInLuckyDraw(coinValue);
             }
-            foreach (var v in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only after their first run.
                 if (firstTime == false)
                 {
-                    v.ResetToBeginning();
+                    tween.ResetToBeginning();
                 }
-                v.Play();
+                tween.Play();
             }
             firstTime = false;
-            float time2 = 0;
-            while (time2 < time)
+            float timeElapsed = 0;
+            while (timeElapsed < hideDelayTime)
             {
-                time2 += Time.unscaledDeltaTime;
+                timeElapsed += Time.unscaledDeltaTime;
                 yield return 0;
             }
             HideLuckyDraw();

@@ -32,15 +32,15 @@ namespace Snaker
             Debug.LogError(" -> " + transform.name);
             hasOpen = false;
             lightImg.color = new Color(1, 1, 1, 0);
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if(item.GetType() == typeof(TweenPos))
+                if(tween.GetType() == typeof(TweenPos))
                 {
-                    item.transform.localPosition = (item as TweenPos).from;
+                    tween.transform.localPosition = (tween as TweenPos).from;
                 }
-                else if(item.GetType() == typeof(TweenScale))
+                else if(tween.GetType() == typeof(TweenScale))
                 {
-                    item.transform.localScale = (item as TweenScale).from;
+                    tween.transform.localScale = (tween as TweenScale).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -133,13 +133,13 @@ namespace Snaker
             }
             // Cleared so a later open cannot credit the same rewards again.
             GameData.rewardSnakerList.Clear();
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only after their first run, when they already sit at their
                 // end.
                 if (!firstTime)
-                    item.ResetToBeginning();
-                item.Play();
+                    tween.ResetToBeginning();
+                tween.Play();
             }
             firstTime = false;
             var time = 0f;

@@ -233,7 +233,7 @@ namespace Snaker {
             isAlive = false;
 		}
 
-        Item CreateBody(int num)
+        Item CreateBody(int bodyNumber)
 		{
 			Item item = Singleton<GameController> .Instance.itemSpawner.itemPool.Pop(true);
 			item.Init(Item.ItemState.BODY_ALIVE);

@@ -168,40 +168,40 @@ namespace Snaker
         {
             int step = 0;
             int row = 0;
-            List<SnakerData> sss = new List<SnakerData>();
+            List<SnakerData> rowList = new List<SnakerData>();
 
             List<SnakerData> snakerList = GameData.GetSortSnakerList(GameManager.Instance.snakerDataList);
             while (row * rowCount + step < snakerList.Count)
             {
                 step++;
-                sss.Add(snakerList[row * rowCount + step - 1]);
+                rowList.Add(snakerList[row * rowCount + step - 1]);
 
                 // The last-item check comes before the full-row check so a short final row is
                 // still emitted. When the count is a multiple of six, this branch emits the last
-                // full row. step and sss are not reset there, but the loop ends right after.
+                // full row. step and rowList are not reset there, but the loop ends right after.
                 if (row * rowCount + step == snakerList.Count)
                 {
                     row++;
-                    GameObject snaker = Instantiate(snakerGroupPrefab);
+                    GameObject groupObj = Instantiate(snakerGroupPrefab);
                     // Parenting, then resetting position and scale, places the row in content
                     // space and undoes any scale inherited from the parent.
-                    snaker.transform.SetParent(scrollRect.content);
-                    snaker.transform.localPosition = Vector3.zero;
-                    snaker.transform.localScale = Vector3.one;
-                    SkinGroupUI snakerUI = snaker.GetComponent<SkinGroupUI>();
-                    snakerUI.Init(row, sss, OnSelectedSnaker, OnClickSnaker);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
+                    skinGroup.Init(row, rowList, OnSelectedSnaker, OnClickSnaker);
                 }
                 else if (step == rowCount)
                 {
                     row++;
-                    GameObject snaker = Instantiate(snakerGroupPrefab);
-                    snaker.transform.SetParent(scrollRect.content);
-                    snaker.transform.localPosition = Vector3.zero;
-                    snaker.transform.localScale = Vector3.one;
-                    SkinGroupUI snakerUI = snaker.GetComponent<SkinGroupUI>();
-                    snakerUI.Init(row, sss, OnSelectedSnaker, OnClickSnaker);
+                    GameObject groupObj = Instantiate(snakerGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
+                    skinGroup.Init(row, rowList, OnSelectedSnaker, OnClickSnaker);
                     step = 0;
-                    sss.Clear();
+                    rowList.Clear();
                 }
             }
 
@@ -218,14 +218,14 @@ namespace Snaker
         {
             // Row count comes from the unsorted snakerDataList, while the rows were built from the
             // sorted list.
-            int allRowIndex = Mathf.CeilToInt((float)GameManager.Instance.snakerDataList.Count / rowCount);
+            int maxGroup = Mathf.CeilToInt((float)GameManager.Instance.snakerDataList.Count / rowCount);
             if (ss.skinGroup.group == 1)
             {
                 scrollRect.verticalNormalizedPosition = 1;
                 upArrowObj.SetActive(false);
                 downArrowObj.SetActive(true);
             }
-            else if (ss.skinGroup.group == allRowIndex)
+            else if (ss.skinGroup.group == maxGroup)
             {
                 scrollRect.verticalNormalizedPosition = 0;
                 upArrowObj.SetActive(true);

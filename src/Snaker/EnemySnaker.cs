@@ -74,7 +74,7 @@ namespace Snaker
 			}
 
 			// 分数跟随蛇的长度变化
-			score = initBodyLength * 10 + 10;
+			score = initBodyLength * GameData.perBodyScore + GameData.headScore;
 			// 用分数排序
 			GameController.Instance.UpdateHighBoard(this);
 
@@ -104,7 +104,7 @@ namespace Snaker
 			// Integer division floors before FloorToInt. At length 12 and score 130, eating 25
 			// makes 155, so the target is 14 and 2 segments are added. Gains below the next
 			// multiple of 10 add nothing.
-			int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+			int addLength = Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore) - bodyList.Count;
 			if (addLength > 0)
 			{
 				AddSnaker(addLength);
@@ -125,7 +125,7 @@ namespace Snaker
 			var currentLength = bodyList.Count;
 			// Shrinks to the same length rule as AddFood. Dropping below a multiple of 10 removes
 			// a whole segment.
-			var newLength = Mathf.FloorToInt((score - 10) / 10);
+			var newLength = Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore);
 			int reduceLength = currentLength - newLength;
 			if (reduceLength > 0)
 			{
@@ -202,7 +202,7 @@ namespace Snaker
 				if(Singleton<GameController>.Instance.survivalController.HasSnakerFired(bodyList[i].transform.position))
 				{
 					// 着火了 减少分数
-					ReduceFood(10 * (bodyList.Count - i));
+					ReduceFood(GameData.perBodyScore * (bodyList.Count - i));
 					break;
 				}
 			}

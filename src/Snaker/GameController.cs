@@ -85,11 +85,11 @@ namespace Snaker
 			uiManager.ShowKillCount(killCount);
 			if (gameMode == GameMode.TIME)
 			{
-				gameTime = 3 * 60;
+				gameTime = GameData.timeLimit;
 			}
 			else if (gameMode == GameMode.SURVIVAL)
 			{
-				gameTime = 5 * 60;
+				gameTime = GameData.survivalTimeLimit;
 				survivalController.gameObject.SetActive(true);
 			}
 
@@ -206,46 +206,46 @@ namespace Snaker
 			if (gameMode != GameMode.ENDLESS)
 			{
 				//根据游戏进程给经验
-				GameData.experience += 250 * (GameData.CanDoubleExperience ? 2 : 1);
+				GameData.experience += GameData.gameOverPrice * (GameData.CanDoubleExperience ? 2 : 1);
 				// Rank is 1-based. A name missing from the board gives rank 0, which earns no
 				// placing bonus.
 				int rank = snakerScoreList.IndexOf(snakerScoreList.Find(
 					obj => obj.snakerName == PlayerSnaker.Instance.snakerName)) + 1;
 				if (rank == 1)
 				{
-					GameData.experience += 150 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.firstRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
 					// The timed bonus needs the clock to have run out, so first place after an
 					// early death earns only the 150.
 					if (gameMode == GameMode.TIME && gameTime <= 0)
 					{
-						GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+						GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 					}
 					else if (gameMode == GameMode.FFA)
 					{
-						GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+						GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 					}
 					else if (gameMode == GameMode.SURVIVAL && gameTime <= 0)
 					{
-						GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+						GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 					}
 				}
 				else if (rank == 2)
 				{
-					GameData.experience += 100 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.secondRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 				else if (rank == 3)
 				{
-					GameData.experience += 50 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.thirdRankPrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 
-				if (gameMode == GameMode.SCORE && PlayerSnaker.Instance.score >= 800)
+				if (gameMode == GameMode.SCORE && PlayerSnaker.Instance.score >= GameData.scoreLimit)
 				{
-					GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 
-				if (gameMode == GameMode.COMPETITION && PlayerSnaker.Instance.ballCount >= 5)
+				if (gameMode == GameMode.COMPETITION && PlayerSnaker.Instance.ballCount >= GameData.ballCountLimit)
 				{
-					GameData.experience += 500 * (GameData.CanDoubleExperience ? 2 : 1);
+					GameData.experience += GameData.winGamePrice * (GameData.CanDoubleExperience ? 2 : 1);
 				}
 			}
 
@@ -277,7 +277,7 @@ namespace Snaker
         public void ShowGameOverUI()
         {
             // A score of 1000 or more shows the red packet instead of the game-over screen.
-            if (PlayerSnaker.Instance.score >= 1000)
+            if (PlayerSnaker.Instance.score >= GameData.redPacketRewardScore)
             {
 				uiManager.OpenRedPacket(true);
             }

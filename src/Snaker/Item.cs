@@ -267,7 +267,7 @@ namespace Snaker
                         {
                             // Dead body segments are worth three times plain food, and this is
                             // doubled again when GameData.CanDoubleLength is set.
-                            eatenBy.SendMessage("AddFood", 3 * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
+                            eatenBy.SendMessage("AddFood", GameData.bodyScore * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
                             Singleton<GameController>.Instance.itemSpawner.itemPool.Push(this);
                         }
                         // If snaker is out of radius

@@ -61,7 +61,7 @@ namespace Snaker
         /// </summary>
         void StartSnaker()
         {
-            score = initBodyLength * 10 + 10;
+            score = initBodyLength * GameData.perBodyScore + GameData.headScore;
             Singleton<GameController>.Instance.UpdateHighBoard(this);
             InitSnaker(initBodyLength + 1);
             Singleton<GameController>.Instance.uiManager.ShowSnakerLength(score);
@@ -100,7 +100,7 @@ namespace Snaker
         public override void AddFood(int food)
         {
             score += food;
-            int addLength = Mathf.FloorToInt((score - 10) / 10) - bodyList.Count;
+            int addLength = Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore) - bodyList.Count;
             if (addLength > 0)
             {
                 AddSnaker(addLength);
@@ -116,7 +116,7 @@ namespace Snaker
                 food = score;
             }
             score -= food;
-            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - 10) / 10);
+            int reduceLength = bodyList.Count - Mathf.FloorToInt((score - GameData.headScore) / GameData.perBodyScore);
             if (reduceLength > 0)
             {
                 ReduceSnaker(reduceLength);
@@ -201,7 +201,7 @@ namespace Snaker
             {
                 if (Singleton<GameController>.Instance.survivalController.HasSnakerFired(bodyList[i].transform.position))
                 {
-                    ReduceFood(10 * (bodyList.Count - i));
+                    ReduceFood(GameData.perBodyScore * (bodyList.Count - i));
                     break;
                 }
             }

@@ -40,7 +40,7 @@ namespace Snaker {
         public virtual void Init()
 		{
 			gameObject.layer = transform.parent.gameObject.layer;
-			moveSpeed = 10;
+			moveSpeed = GameData.minSpeed;
             raceTime = -1f;
             isAlive = true;
 		}
@@ -55,14 +55,14 @@ namespace Snaker {
             // second it eases down to 10. For example raceTime 0.5 gives Lerp(30, 10, 0.5) = 20.
             if (raceTime > 1)
             {
-                moveSpeed = 30;
+                moveSpeed = GameData.maxSpeed;
             }
             else if (raceTime > 0)
             {
-				moveSpeed = Mathf.Lerp(30, 10, Mathf.InverseLerp(1, 0, raceTime));
+				moveSpeed = Mathf.Lerp(GameData.maxSpeed, GameData.minSpeed, Mathf.InverseLerp(1, 0, raceTime));
             } else
             {
-                moveSpeed = 10;
+                moveSpeed = GameData.minSpeed;
             }
 
             // The countdown keeps running below zero, so any negative value means no boost. Init
@@ -118,7 +118,7 @@ namespace Snaker {
 		public virtual void InitSnaker(int bodyLength)
 		{
             // Caps the length at 150, which matches the scale range and the sorting orders below.
-            bodyLength = Mathf.Clamp(bodyLength, 0, 150);
+            bodyLength = Mathf.Clamp(bodyLength, 0, GameData.maxBodyCount);
 
 			bodyList = new List<Item> ();
 			ballCount = 0;
@@ -143,8 +143,8 @@ namespace Snaker {
 		public virtual void AddSnaker(int addLength)
 		{
 			// Clamps the added length so the body never exceeds 150 segments.
-			if (bodyList.Count + addLength > 150) {
-				addLength = 150 - bodyList.Count;
+			if (bodyList.Count + addLength > GameData.maxBodyCount) {
+				addLength = GameData.maxBodyCount - bodyList.Count;
 			}
 			int bodyCount = bodyList.Count;
 			for (int i = 1; i <= addLength; i++)
@@ -185,7 +185,7 @@ namespace Snaker {
 			Singleton<GameController>.Instance.UpdateHighBoard(this);
 			// In SCORE mode, reaching 800 score ends the round. The player snake is destroyed
 			// whichever snake scored.
-			if (GameController.gameMode == GameController.GameMode.SCORE && Singleton<GameController>.Instance.gameState.CheckIsInGame () && score >= 800) {
+			if (GameController.gameMode == GameController.GameMode.SCORE && Singleton<GameController>.Instance.gameState.CheckIsInGame () && score >= GameData.scoreLimit) {
 				PlayerSnaker.Instance.DestroySnaker ();
 				Singleton<GameController>.Instance.GameOver (false);
 			}
@@ -216,7 +216,7 @@ namespace Snaker {
 			// not exceed the body length.
 			bodyList [ballCount - 1].CreateBallEffect ();
 			// In COMPETITION mode the fifth ball ends the round.
-			if (GameController.gameMode == GameController.GameMode.COMPETITION && Singleton<GameController>.Instance.gameState.CheckIsInGame () && ballCount >= 5) {
+			if (GameController.gameMode == GameController.GameMode.COMPETITION && Singleton<GameController>.Instance.gameState.CheckIsInGame () && ballCount >= GameData.ballCountLimit) {
 				PlayerSnaker.Instance.DestroySnaker ();
 				Singleton<GameController> .Instance.GameOver (false);
 			}

@@ -28,7 +28,7 @@ namespace Snaker
 
 			snakerName = GameData.RandomNickname();
 			GameData.usedNameList.Add(snakerName);
-			nickNameTM.text = snakerName.ToString();
+			nickNameTM.text = snakerName;
 			snakerData = GameData.RandomSnaker();
 			if (snakerData.headSprite == null)
 			{

@@ -107,11 +107,11 @@ namespace Snaker
                 {
                     group++;
                     
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab) as GameObject;
-                    goupi.transform.SetParent(scrollRect.content);
-                    goupi.transform.localPosition = Vector3.zero;
-                    goupi.transform.localScale = Vector3.one;
-                    SkinGroupUI skinGroup = goupi.GetComponent<SkinGroupUI>();
+                    GameObject groupObj = GameObject.Instantiate(headGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
                     // headList is passed and later cleared, so each row relies on Init using the
                     // items before the next Clear.
                     skinGroup.Init(group, headList, OnSelectedHead, OnClickHead);
@@ -121,11 +121,11 @@ namespace Snaker
                 {
                     //每达到一行，创建一行对象
                     group++;
-                    GameObject goupi = GameObject.Instantiate(headGroupPrefab) as GameObject;
-                    goupi.transform.SetParent(scrollRect.content);
-                    goupi.transform.localPosition = Vector3.zero;
-                    goupi.transform.localScale = Vector3.one;
-                    SkinGroupUI skinGroup = goupi.GetComponent<SkinGroupUI>();
+                    GameObject groupObj = GameObject.Instantiate(headGroupPrefab);
+                    groupObj.transform.SetParent(scrollRect.content);
+                    groupObj.transform.localPosition = Vector3.zero;
+                    groupObj.transform.localScale = Vector3.one;
+                    SkinGroupUI skinGroup = groupObj.GetComponent<SkinGroupUI>();
                     skinGroup.Init(group, headList, OnSelectedHead, OnClickHead);
 
                     indexInGroup = 0;
@@ -134,7 +134,7 @@ namespace Snaker
             }
 
             //更新滑动的大小
-            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, (100 + 240 * Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count/ (float)rowCount)));
+            scrollRect.content.sizeDelta = new Vector2(scrollRect.content.sizeDelta.x, (100 + 240 * Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count/ rowCount)));
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace Snaker
         /// <param name="ss"></param>
         public void OnSelectedHead(SnakerSkin ss)
         {
-            int maxGroup = Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count / (float)rowCount);
+            int maxGroup = Mathf.CeilToInt((float)Singleton<GameManager>.Instance.headPicDataList.Count / rowCount);
 
             // Row numbers start at 1, matching the group value given to Init.
             if (ss.skinGroup.group == 1)//第一行

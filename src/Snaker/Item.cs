@@ -28,7 +28,7 @@ namespace Snaker
         public SingleSnaker eatenBy;
         private float livingTime;
         private float detectDistance = 2f;
-        private float AttractSnakerTime;
+        private float attractSnakerTime;
         private GameObject ballEffectObj;
         private float scaleX = 1f;
         public Item targetItem;                 // If it is BODY_ALIVE, it will also store target item
@@ -233,8 +233,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         // Squared distances are compared to avoid a square root. Contact happens
                         // when the centres are closer than the sum of the two radii.
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
@@ -263,13 +262,12 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             // Dead body segments are worth three times plain food, and this is
                             // doubled again when GameData.CanDoubleLength is set.
-                            eatenBy.SendMessage("AddFood", 3 * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
+                            eatenBy.SendMessage("AddFood", GameData.bodyScore * (GameData.CanDoubleLength ? 2 : 1), SendMessageOptions.DontRequireReceiver);
                             Singleton<GameController>.Instance.itemSpawner.itemPool.Push(this);
                         }
                         // If snaker is out of radius
@@ -291,12 +289,12 @@ namespace Snaker
                     // At most once every 5 seconds, the first live enemy within 30 units is
                     // steered toward this item. The timer is only reset when a snake is found, so
                     // the search repeats every frame until one is.
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -310,8 +308,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             eatenBy.SendMessage("AddFood", 10, SendMessageOptions.DontRequireReceiver);
@@ -334,12 +331,12 @@ namespace Snaker
                     }
                     break;
                 case ItemState.CANDY:
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -353,8 +350,7 @@ namespace Snaker
                         transform.position = Vector2.MoveTowards(transform.position, eatenBy.transform.position, 0.03f * eatenBy.moveSpeed);
 
                         // If collided
-                        float distance = 0f;
-                        distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
+                        float distance = (transform.position - eatenBy.transform.position).sqrMagnitude;
                         if (distance < (eatenBy.radius + radius) * (eatenBy.radius + radius))
                         {
                             eatenBy.SendMessage("EatCandy", SendMessageOptions.DontRequireReceiver);
@@ -375,12 +371,12 @@ namespace Snaker
                     }
                     break;
                 case ItemState.REDPACKET:
-                    if (Time.time - AttractSnakerTime > 5f)
+                    if (Time.time - attractSnakerTime > 5f)
                     {
                         SingleSnaker snaker = GetNearestEnemySnaker(30f);
                         if (snaker != null)
                         {
-                            AttractSnakerTime = Time.time;
+                            attractSnakerTime = Time.time;
                             snaker.SendMessage("ForceFindFood", transform, SendMessageOptions.DontRequireReceiver);
                         }
                     }
@@ -428,10 +424,10 @@ namespace Snaker
 
                     // A snake within 0.2 units, plus both radii, counts as touching the body and
                     // is killed.
-                    SingleSnaker snake2 = GetNearestSnaker(0.2f);
-                    if (snake2 != null)
+                    SingleSnaker hitSnake = GetNearestSnaker(0.2f);
+                    if (hitSnake != null)
                     {
-                        if (gc.gameState.CheckIsInGame() && snake2 == PlayerSnaker.Instance)
+                        if (gc.gameState.CheckIsInGame() && hitSnake == PlayerSnaker.Instance)
                         {
                             if (GameData.CanUnbeatable)
                             {
@@ -450,15 +446,15 @@ namespace Snaker
                                 Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(PlayerSnaker.Instance, PlayerSnaker.Instance.bodyList.ToArray(), 1f);
                                 Singleton<GameController>.Instance.gameState.EnterToNextState();
                                 Singleton<GameController>.Instance.GameOver(true);
-                                snake2.DestroySnaker();
-                                snake2 = null;
+                                hitSnake.DestroySnaker();
+                                hitSnake = null;
                             }
                         }
-                        else if (snake2 != PlayerSnaker.Instance)
+                        else if (hitSnake != PlayerSnaker.Instance)
                         {
-                            Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(snake2, snake2.bodyList.ToArray(), 1f);
-                            snake2.DestroySnaker();
-                            Singleton<GameController>.Instance.enemySpawner.AddDeadEnemy((EnemySnaker)snake2);
+                            Singleton<GameController>.Instance.itemSpawner.SpawnBodyAround(hitSnake, hitSnake.bodyList.ToArray(), 1f);
+                            hitSnake.DestroySnaker();
+                            Singleton<GameController>.Instance.enemySpawner.AddDeadEnemy((EnemySnaker)hitSnake);
                             // A kill is only credited when the body that was touched belongs to
                             // the player.
                             if (targetSnaker == PlayerSnaker.Instance)
@@ -466,7 +462,7 @@ namespace Snaker
                                 Singleton<GameController>.Instance.AddKillCount();
                                 Singleton<AudioManager>.Instance.PlayKillSuccess();
                             }
-                            snake2 = null;
+                            hitSnake = null;
                         }
                     }
                     break;

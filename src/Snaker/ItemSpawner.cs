@@ -51,9 +51,9 @@ namespace Snaker
             StartCoroutine(GameController.Instance.enemySpawner.InitEnemy());
         }
 
-        public void SpawnFood(int num)
+        public void SpawnFood(int count)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 var item = itemPool.Pop(true);
                 item.transform.position = GameController.Instance.cAlivingBoundary.RandomArea(new Vector2(5, 5));
@@ -171,7 +171,7 @@ namespace Snaker
             SGBezier curve = new SGBezier(startPos, middlePos, targetPos);
             while (percent < 1)
             {
-                moveTrans.position = curve.getPointAtTime(percent / 1f);
+                moveTrans.position = curve.getPointAtTime(percent);
                 // percent grows by elapsed seconds, so each flight lasts about one second.
                 percent += Time.deltaTime;
                 yield return 0;

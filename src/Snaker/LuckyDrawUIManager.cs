@@ -23,15 +23,15 @@ namespace Snaker
             hasOpen = false;
             boxStateTxt.text = "开启宝箱";
             lightImg.color = new Color(1, 1, 1, 0);
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if (item.GetType() == typeof(TweenPos))
+                if (tween.GetType() == typeof(TweenPos))
                 {
-                    item.transform.localPosition = ((TweenPos)item).from;
+                    tween.transform.localPosition = ((TweenPos)tween).from;
                 }
-                else if (item.GetType() == typeof(TweenScale))
+                else if (tween.GetType() == typeof(TweenScale))
                 {
-                    item.transform.localScale = ((TweenScale)item).from;
+                    tween.transform.localScale = ((TweenScale)tween).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -44,11 +44,11 @@ namespace Snaker
             {
                 // t grows 10 per second and the loop ends at 6, so one shake lasts about 0.6 s;
                 // PingPong turns t into a tilt of -5 to 5 degrees, giving three full swings.
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(t, 1) * 10 - 5, 0, Mathf.PingPong(t, 1) * 10 - 5);
                 t += Time.deltaTime * 10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if (onFinish != null) onFinish();
         }
         void Update()
@@ -69,7 +69,7 @@ namespace Snaker
             hasOpen = true;
             // Stopping by name works only because the coroutine was started by name.
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
             boxStateTxt.text = "恭喜获得";
             for (int i = 0; i < snakerSkins.Length; i++)
@@ -78,11 +78,11 @@ namespace Snaker
                 float r = Random.Range(0, 10F);
                 if (r < 4)
                 {
-                    SnakerData s = GameData.GetLuckyDrawSnaker();
-                    snakerSkins[i].SetSnakerInLuckyDraw(s);
-                    if (GameData.CheckSnakerIsOwner(s.id))//如已拥有
+                    SnakerData snakerData = GameData.GetLuckyDrawSnaker();
+                    snakerSkins[i].SetSnakerInLuckyDraw(snakerData);
+                    if (GameData.CheckSnakerIsOwner(snakerData.id))//如已拥有
                     {
-                        GameData.GameCoin += GameData.qualityValue[s.quality];
+                        GameData.GameCoin += GameData.qualityValue[snakerData.quality];
                         coinDataUI.UpdateCoin();
                         // The screen stays open longer when coins were given for a skin already
                         // owned.
@@ -90,22 +90,22 @@ namespace Snaker
                     }
                     else
                     {
-                        GameData.AddSnaker(s.id);
+                        GameData.AddSnaker(snakerData.id);
                     }
                 }
                 else
                 {
-                    var h = GameData.GetLuckyDrawHead();
-                    snakerSkins[i].SetHeadInLuckyDraw(h);
-                    GameData.AddHead(h.id);
+                    var headData = GameData.GetLuckyDrawHead();
+                    snakerSkins[i].SetHeadInLuckyDraw(headData);
+                    GameData.AddHead(headData.id);
                 }
             }
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only on later openings. OnEnable has already put each
                 // TweenPos and TweenScale back to its start values.
-                if (!firstTime) item.ResetToBeginning();
-                item.Play();
+                if (!firstTime) tween.ResetToBeginning();
+                tween.Play();
             }
             firstTime = false;
             GameData.BoxCount--;

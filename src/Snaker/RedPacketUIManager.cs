@@ -28,15 +28,15 @@ namespace Snaker
             boxStateTxt.text = "开启红包";
             lightImg.color = new Color(1, 1, 1, 0);
 
-            foreach (var v in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if (v.GetType() == typeof(TweenPos))
+                if (tween.GetType() == typeof(TweenPos))
                 {
-                    v.transform.localPosition = ((TweenPos)v).from;
+                    tween.transform.localPosition = ((TweenPos)tween).from;
                 }
-                else if (v.GetType() == typeof(TweenScale))
+                else if (tween.GetType() == typeof(TweenScale))
                 {
-                    v.transform.localScale = ((TweenScale)v).from;
+                    tween.transform.localScale = ((TweenScale)tween).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -50,13 +50,13 @@ namespace Snaker
             var time = 0f;
             while (time < 6f && !hasOpen)
             {
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Time advances 10 units per real second and PingPong repeats every 2 units, so 6
                 // units give three swings of ±5 degrees in 0.6 s.
                 time += Time.unscaledDeltaTime * 10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if (onFinish != null)
                 onFinish();
         }
@@ -74,14 +74,14 @@ namespace Snaker
 
         private IEnumerator Open()
         {
-            float time = 2;
+            float hideDelayTime = 2;
 
             Singleton<AudioManager>.Instance.PlayOK();
 
             // Set before the first yield, so Update cannot start Open a second time.
             hasOpen = true;
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
 
             boxStateTxt.text = "恭喜获得";
@@ -91,8 +91,8 @@ namespace Snaker
 
             if (random < 1)
             {
-                float random2 = Random.Range(0, 10f);
-                if (random2 < 4)
+                float skinRandom = Random.Range(0, 10f);
+                if (skinRandom < 4)
                 {
                     SnakerData snakerData = GameData.GetLuckyDrawSnaker();
                     snakerSkin.SetSnakerInLuckyDraw(snakerData);
@@ -102,7 +102,7 @@ namespace Snaker
                         GameData.GameCoin += GameData.qualityValue[snakerData.quality];
                         Singleton<PlayerDataUI>.Instance.UpdateCoin();
                         // An owned skin is paid out as coins and shown for 4 s instead of 2.
-                        time = 4;
+                        hideDelayTime = 4;
                     }
                     else
                     {
@@ -126,20 +126,20 @@ namespace Snaker
                 Singleton<PlayerDataUI>.Instance.UpdateCoin();
                 snakerSkin.SetCoinInLuckyDraw(coinValue);
             }
-            foreach (var v in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only after their first run.
                 if (firstTime == false)
                 {
-                    v.ResetToBeginning();
+                    tween.ResetToBeginning();
                 }
-                v.Play();
+                tween.Play();
             }
             firstTime = false;
-            float time2 = 0;
-            while (time2 < time)
+            float timeElapsed = 0;
+            while (timeElapsed < hideDelayTime)
             {
-                time2 += Time.unscaledDeltaTime;
+                timeElapsed += Time.unscaledDeltaTime;
                 yield return 0;
             }
             HideLuckyDraw();

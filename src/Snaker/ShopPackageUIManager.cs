@@ -32,15 +32,15 @@ namespace Snaker
             Debug.LogError(" -> " + transform.name);
             hasOpen = false;
             lightImg.color = new Color(1, 1, 1, 0);
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
-                if(item.GetType() == typeof(TweenPos))
+                if(tween.GetType() == typeof(TweenPos))
                 {
-                    item.transform.localPosition = (item as TweenPos).from;
+                    tween.transform.localPosition = (tween as TweenPos).from;
                 }
-                else if(item.GetType() == typeof(TweenScale))
+                else if(tween.GetType() == typeof(TweenScale))
                 {
-                    item.transform.localScale = (item as TweenScale).from;
+                    tween.transform.localScale = (tween as TweenScale).from;
                 }
             }
             decorationTrans.SetParent(boxTrans.parent);
@@ -63,12 +63,12 @@ namespace Snaker
             // PingPong keeps the tilt between -5 and 5 degrees; for example, time 0.3 gives -2.
             while (time < 6 && !hasOpen)
             {
-                boxTrans.transform.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
+                boxTrans.localEulerAngles = new Vector3(Mathf.PingPong(time, 1) * 10 - 5, 0, Mathf.PingPong(time, 1) * 10 - 5);
                 // Unscaled time keeps the shake running when Time.timeScale is 0.
                 time += Time.unscaledDeltaTime*10;
                 yield return 0;
             }
-            boxTrans.transform.localEulerAngles = Vector3.zero;
+            boxTrans.localEulerAngles = Vector3.zero;
             if(onFinish != null)
                 onFinish();
         }
@@ -80,7 +80,7 @@ namespace Snaker
             Singleton<AudioManager>.Instance.PlayOK();
             hasOpen = true;
             StopCoroutine("WaitForOpenBox");
-            boxTrans.transform.rotation = Quaternion.identity;
+            boxTrans.rotation = Quaternion.identity;
             decorationTrans.SetParent(downBoxTrans);
             // One reward uses slots 1 and 2, and slots 0 and 3 stay hidden.
             if(GameData.rewardSnakerList.Count == 1)
@@ -133,13 +133,13 @@ namespace Snaker
             }
             // Cleared so a later open cannot credit the same rewards again.
             GameData.rewardSnakerList.Clear();
-            foreach (var item in openBoxTm)
+            foreach (var tween in openBoxTm)
             {
                 // Tweens are rewound only after their first run, when they already sit at their
                 // end.
                 if (!firstTime)
-                    item.ResetToBeginning();
-                item.Play();
+                    tween.ResetToBeginning();
+                tween.Play();
             }
             firstTime = false;
             var time = 0f;
